@@ -1,0 +1,7 @@
+namespace Car
+{
+    public partial class _default
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}
