@@ -550,7 +550,7 @@ namespace luminaire
                                 lConeAngles = (double[])lConeArray;
                                 for (int lLoop = 0; lLoop < lConeAngles.Length; lLoop++)
                                 {
-                                    IntensityTable.ListConeAngles[lLoop] = lConeAngles[lLoop];
+                                    IntensityTable.ListConeAngles[lLoop] = lConeAngles[lLoop] / Dralevel.CMath.RAD_TO_DEG;
                                 }
                             }
                         }
@@ -565,7 +565,7 @@ namespace luminaire
                                 lPlaneAngles = (double[])lPlaneArray;
                                 for (int lLoop = 0; lLoop < lPlaneAngles.Length; lLoop++)
                                 {
-                                    IntensityTable.ListPlaneAngles[lLoop] = lPlaneAngles[lLoop];
+                                    IntensityTable.ListPlaneAngles[lLoop] = lPlaneAngles[lLoop] / Dralevel.CMath.RAD_TO_DEG;
                                 }
                             }
                         }

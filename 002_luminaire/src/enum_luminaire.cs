@@ -37,6 +37,7 @@ namespace luminaire
 	/// </summary>
 	public enum EDataOrigin
 	{
+		ORIGIN_DIRECT_MEASURED_DATA = 2,
 		PDT_COM = 0,
 		FILE = 1
 	};
@@ -259,6 +260,7 @@ namespace luminaire
     /// </summary>
     public enum ELumShape
     { 
+        UNKNOWN_SHAPE=-1,
         /// <summary>
         /// The numeric values are set explicitly, so reordering the members does not change them.
         /// </summary>

@@ -185,18 +185,6 @@ namespace luminaire
 		int ID { get; set; }
 	}
 
-	public interface IPhotometricPerformance
-	{
-		void Copy(IPhotometricPerformance aPhotometricPerformance);
-		double SpacingHeightRatioLength { get; set; }
-		double SpacingHeightRatioCross { get; set; }
-		double VisualBeamAngle0 { get; set; }
-		double VisualBeamAngle180 { get; set; }
-		int KFactor { get; set; }
-		string UTEClassification { get; set; }
-		ICIECode CIECode { get; set; }
-	}
-	
 	public interface IShape
 	{
 		void Copy(IShape aShape);
