@@ -166,8 +166,7 @@ public sealed class Client
     public Response Login(string user, string password)
     {
         var page = Get("login.aspx");
-        return Post(page, Regex.Match(page.Body, "<input[^>]*type=\"submit\"[^>]*name=\"([^\"]+)\"").Groups[1].Value,
-            (Name(page.Body, "username"), user), (Name(page.Body, "password"), password));
+        return Post(page, "Button1", ("txt_username", user), ("txt_pwd", password));
     }
 
     // The name of the first input whose name ends with the given id (controls in masters get a prefix).

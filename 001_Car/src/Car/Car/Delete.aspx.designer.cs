@@ -1,0 +1,7 @@
+namespace Car.Car
+{
+    public partial class Delete
+    {
+        protected global::System.Web.UI.WebControls.HiddenField hf_myemail;
+    }
+}

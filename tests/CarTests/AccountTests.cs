@@ -1,0 +1,97 @@
+using System.IO;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Install, log in and out, deny, password reset, and the car master: the account jobs over HTTP.
+[Collection("site")]
+public class AccountTests
+{
+    const string Hash123456 = "CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C";
+    readonly Site site;
+
+    public AccountTests(Site site) { this.site = site; }
+
+    Response Login(Client c, string user, string password)
+    {
+        return c.Post(c.Get("login.aspx"), "Button1", ("txt_username", user), ("txt_pwd", password));
+    }
+
+    [Fact]
+    public void Install_MadeDatabaseAndRefusesEmptyFieldAndSecondRun()
+    {
+        Assert.Equal("administrators", site.Scalar("select rolename from users_usersinroles where uid=(select uid from users_users where username='admin')"));
+        Assert.Contains("127.0.0.1," + site.SqlPort, File.ReadAllText(Path.Combine(site.Dir, "web.config")));
+        var c = site.NewClient();
+        var page = c.Get("install/default.aspx");
+        Assert.Contains("参数无法为空", c.Post(page, "Button1", ("svr", ""), ("db", "car"), ("uid", "sa"), ("pwd", site.Password)).Body);
+        var again = c.Post(page, "Button1", ("svr", "127.0.0.1," + site.SqlPort), ("db", "car"), ("uid", "sa"), ("pwd", site.Password));
+        Assert.Contains("请先删除install下的lock.txt文件", again.Body);
+    }
+
+    [Fact]
+    public void Login_AdminLandsOnDefaultAndWrongPasswordIsRefused()
+    {
+        var c = site.NewClient();
+        var bad = Login(c, "admin", "wrong");
+        Assert.Equal(HttpStatusCode.OK, bad.Status);
+        Assert.Contains("用户名或者密码错误", bad.Body);
+        var ok = Login(c, "admin", "123456");
+        Assert.Equal(HttpStatusCode.Found, ok.Status);
+        Assert.EndsWith("/default.aspx", ok.Location);
+    }
+
+    [Fact]
+    public void Logout_EndsLoginAndRootDefaultGoesIntoCar()
+    {
+        var c = site.NewClient();
+        Login(c, "admin", "123456");
+        Assert.EndsWith("/car", c.Get("default.aspx").Location);
+        Assert.StartsWith("http://www.vendor-portal.example", c.Get("admin/default.aspx").Location);
+        var r = c.Get("logout.aspx");
+        Assert.EndsWith("/default.aspx", r.Location);
+        Assert.EndsWith("/deny.aspx", c.Get("admin/default.aspx").Location);
+    }
+
+    [Fact]
+    public void Deny_IsWhereANonAdministratorIsSent()
+    {
+        site.Query("insert into users_users(username,password) values('denyuser','" + Hash123456 + "')");
+        var c = site.NewClient();
+        Login(c, "denyuser", "123456");
+        var r = c.Get("admin/default.aspx");
+        Assert.EndsWith("/deny.aspx", r.Location);
+        var deny = c.Get("deny.aspx");
+        Assert.Equal(HttpStatusCode.OK, deny.Status);
+        Assert.Contains("您没有权限访问该页面", deny.Body);
+    }
+
+    [Fact]
+    public void GetPassword_MailsCodeThatChangepwdTakes()
+    {
+        site.Query("insert into users_users(username,password,email) values('pwuser','" + Hash123456 + "','pwuser@localhost')");
+        var c = site.NewClient();
+        var sent = c.Post(c.Get("getpassword.aspx"), "btn_getpassword", ("myemail", "pwuser@localhost"));
+        Assert.Contains("系统已经把账户发送到您的邮件里", sent.Body);
+        var link = Regex.Match(site.Mail.WaitFor("pwuser") ?? "", @"changepwd\.aspx\?uid=(\d+)&code=\w+");
+        Assert.True(link.Success);
+
+        var wrong = c.Get("changepwd.aspx?uid=" + link.Groups[1].Value + "&code=0");
+        Assert.Contains("修改失败", c.Post(wrong, "btn_submit", ("pwd", "newpw1")).Body);
+        var right = c.Get(link.Value);
+        Assert.Contains("修改成功", c.Post(right, "btn_submit", ("pwd", "newpw1")).Body);
+
+        Assert.Equal(HttpStatusCode.Found, Login(site.NewClient(), "pwuser", "newpw1").Status);
+        Assert.Equal(HttpStatusCode.OK, Login(site.NewClient(), "pwuser", "123456").Status);
+    }
+
+    [Fact]
+    public void CarMaster_RunsThenExpiryRedirectsToVendor()
+    {
+        var c = site.NewClient();
+        Login(c, "admin", "123456");
+        var r = c.Get("car/default.aspx");
+        Assert.Equal(HttpStatusCode.Found, r.Status);
+        Assert.StartsWith("http://www.vendor.example", r.Location);
+    }
+}
