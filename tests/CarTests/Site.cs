@@ -138,6 +138,7 @@ public sealed class Client
     {
         this.site = site;
         http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false });
+        http.DefaultRequestHeaders.ConnectionClose = true;
     }
 
     public Response Get(string path) { return Send(path, new HttpRequestMessage(HttpMethod.Get, site.Url(path))); }
@@ -176,9 +177,18 @@ public sealed class Client
             .First(n => n == id || n.EndsWith("$" + id));
     }
 
+    // A page that saves web.config restarts the application under Mono, and a request sent during
+    // the restart may get no answer: it is sent again once the site answers.
     Response Send(string path, HttpRequestMessage req)
     {
-        var r = http.SendAsync(req).GetAwaiter().GetResult();
+        HttpResponseMessage r;
+        try { r = http.SendAsync(req).GetAwaiter().GetResult(); }
+        catch (HttpRequestException)
+        {
+            Thread.Sleep(2000);
+            var again = new HttpRequestMessage(req.Method, req.RequestUri) { Content = req.Content };
+            r = http.SendAsync(again).GetAwaiter().GetResult();
+        }
         return new Response
         {
             Status = r.StatusCode,
