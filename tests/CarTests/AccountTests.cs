@@ -12,11 +12,6 @@ public class AccountTests
 
     public AccountTests(Site site) { this.site = site; }
 
-    Response Login(Client c, string user, string password)
-    {
-        return c.Post(c.Get("login.aspx"), "Button1", ("txt_username", user), ("txt_pwd", password));
-    }
-
     [Fact]
     public void Install_MadeDatabaseAndRefusesEmptyFieldAndSecondRun()
     {
@@ -33,10 +28,10 @@ public class AccountTests
     public void Login_AdminLandsOnDefaultAndWrongPasswordIsRefused()
     {
         var c = site.NewClient();
-        var bad = Login(c, "admin", "wrong");
+        var bad = c.Login("admin", "wrong");
         Assert.Equal(HttpStatusCode.OK, bad.Status);
         Assert.Contains("用户名或者密码错误", bad.Body);
-        var ok = Login(c, "admin", "123456");
+        var ok = c.Login("admin", "123456");
         Assert.Equal(HttpStatusCode.Found, ok.Status);
         Assert.EndsWith("/default.aspx", ok.Location);
     }
@@ -45,7 +40,7 @@ public class AccountTests
     public void Logout_EndsLoginAndRootDefaultGoesIntoCar()
     {
         var c = site.NewClient();
-        Login(c, "admin", "123456");
+        c.Login("admin", "123456");
         Assert.EndsWith("/car", c.Get("default.aspx").Location);
         Assert.StartsWith("http://www.vendor-portal.example", c.Get("admin/default.aspx").Location);
         var r = c.Get("logout.aspx");
@@ -58,7 +53,7 @@ public class AccountTests
     {
         site.Query("insert into users_users(username,password) values('denyuser','" + Hash123456 + "')");
         var c = site.NewClient();
-        Login(c, "denyuser", "123456");
+        c.Login("denyuser", "123456");
         var r = c.Get("admin/default.aspx");
         Assert.EndsWith("/deny.aspx", r.Location);
         var deny = c.Get("deny.aspx");
@@ -81,15 +76,15 @@ public class AccountTests
         var right = c.Get(link.Value);
         Assert.Contains("修改成功", c.Post(right, "btn_submit", ("pwd", "newpw1")).Body);
 
-        Assert.Equal(HttpStatusCode.Found, Login(site.NewClient(), "pwuser", "newpw1").Status);
-        Assert.Equal(HttpStatusCode.OK, Login(site.NewClient(), "pwuser", "123456").Status);
+        Assert.Equal(HttpStatusCode.Found, site.NewClient().Login("pwuser", "newpw1").Status);
+        Assert.Equal(HttpStatusCode.OK, site.NewClient().Login("pwuser", "123456").Status);
     }
 
     [Fact]
     public void CarMaster_RunsThenExpiryRedirectsToVendor()
     {
         var c = site.NewClient();
-        Login(c, "admin", "123456");
+        c.Login("admin", "123456");
         var r = c.Get("car/default.aspx");
         Assert.Equal(HttpStatusCode.Found, r.Status);
         Assert.StartsWith("http://www.vendor.example", r.Location);

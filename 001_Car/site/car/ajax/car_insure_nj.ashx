@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="Car.Car.ajax.car_insure_nj" %>

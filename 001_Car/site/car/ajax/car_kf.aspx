@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="Car.Car.ajax.car_kf" %>
