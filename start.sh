@@ -27,8 +27,11 @@ if [ "$1" = "stop" ]; then stop; echo "stopped"; exit 0; fi
 stop
 
 SQLDLL="$ROOT/stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll"
-if [ ! -f "$ROOT/001_Car/site/bin/Car.dll" ] || [ ! -f "$SQLDLL" ]; then
+CARDLL="$ROOT/001_Car/site/bin/Car.dll"
+if [ ! -f "$CARDLL" ] || [ -n "$(find "$ROOT/001_Car/src" "$ROOT/stubs/DayPilot" -newer "$CARDLL" -name '*.cs*' -print -quit)" ]; then
   dotnet build "$ROOT/001_Car/Car.csproj" -v q -nologo
+fi
+if [ ! -f "$SQLDLL" ] || [ -n "$(find "$ROOT/stubs/SqlServer" -newer "$SQLDLL" -name '*.cs*' -print -quit)" ]; then
   dotnet build "$ROOT/stubs/SqlServer/SqlServer.csproj" -v q -nologo
 fi
 if [ ! -d "$SITE_DIR/bin" ]; then cp -r "$ROOT/001_Car/site/bin" "$SITE_DIR/bin"; fi
@@ -55,6 +58,7 @@ http {
   scgi_temp_path $RUN_DIR/nginx/scgi;
   server {
     listen 127.0.0.1:$HTTP_PORT;
+    charset utf-8;
     root $SITE_DIR;
     location / {
       fastcgi_pass 127.0.0.1:$FCGI_PORT;

@@ -10,6 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Web;
 using System.Web.Caching;
+using System.Web.Configuration;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml;
@@ -56,27 +57,21 @@ public class Helper
         }
     }
 
+    // saved through the configuration API, which Mono re-reads without restarting the application
     public static void UpdateWebconfig(string key, string value)
     {
         lock (configLock)
         {
-            string path = HttpContext.Current.Server.MapPath("~/web.config");
-            XmlDocument doc = new XmlDocument();
-            doc.PreserveWhitespace = true;
-            doc.Load(path);
-            XmlElement node = FindSetting(doc, key);
-            if (node != null && node.GetAttribute("value") == value)
+            Configuration config = WebConfigurationManager.OpenWebConfiguration("~");
+            if (config.AppSettings.Settings[key] == null)
             {
-                return;
+                config.AppSettings.Settings.Add(key, value);
             }
-            if (node == null)
+            else
             {
-                node = doc.CreateElement("add");
-                node.SetAttribute("key", key);
-                doc.DocumentElement["appSettings"].AppendChild(node);
+                config.AppSettings.Settings[key].Value = value;
             }
-            node.SetAttribute("value", value);
-            doc.Save(path);
+            config.Save(ConfigurationSaveMode.Modified);
         }
     }
 

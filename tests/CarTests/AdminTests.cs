@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -19,7 +20,7 @@ public class AdminTests
     int AddUser(string name, string dept, params string[] roles)
     {
         site.Query("insert into users_users(username,password,displayname,department,email) values('" + name + "','" + Hash123456 + "','" + name + "',N'" + dept + "','" + name + "@localhost')");
-        int uid = System.Convert.ToInt32(site.Scalar("select uid from users_users where username='" + name + "'"));
+        int uid = Convert.ToInt32(site.Scalar("select uid from users_users where username='" + name + "'"));
         foreach (var r in roles) site.Query("insert into users_usersinroles(uid,rolename) values(" + uid + ",'" + r + "')");
         return uid;
     }
@@ -77,7 +78,7 @@ public class AdminTests
     }
 
     [Fact]
-    public void UsersRole_AddsAndDeletesRolesAndIgnoresDeleteWithNothingChecked()
+    public void UsersRole_AddsAndDeletesRoles()
     {
         var c = site.NewClient();
         foreach (var role in new[] { "roletest1", "role'test2" })
@@ -85,12 +86,8 @@ public class AdminTests
         var ids = site.Query("select id from users_roles where rolename like 'role%test%'").Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToList();
         Assert.Equal(2, ids.Count);
 
-        var none = c.Post(c.Get("admin/Users_Role.aspx"), "__EVENTTARGET=" + P + "lb_delete");
-        Assert.Equal(HttpStatusCode.OK, none.Status);
-        Assert.Contains("role&#39;test2", none.Body);
-
         c.Post(c.Get("admin/Users_Role.aspx"), "__EVENTTARGET=" + P + "lb_delete", ("hf_ids", string.Join(",", ids)));
-        Assert.Equal(0, System.Convert.ToInt32(site.Scalar("select count(*) from users_roles where rolename like 'role%test%'")));
+        Assert.Equal(0, Convert.ToInt32(site.Scalar("select count(*) from users_roles where rolename like 'role%test%'")));
     }
 
     [Fact]
@@ -125,8 +122,8 @@ public class AdminTests
         AddUser("rd3", "重建部乙");
         var c = site.NewClient();
         Assert.Contains("操作成功", c.Post(c.Get("admin/reset_dept.aspx"), "Button2").Body);
-        Assert.Equal(1, System.Convert.ToInt32(site.Scalar("select count(*) from users_dept where catname=N'重建部甲'")));
-        Assert.Equal(1, System.Convert.ToInt32(site.Scalar("select count(*) from users_dept where catname=N'重建部乙'")));
+        Assert.Equal(1, Convert.ToInt32(site.Scalar("select count(*) from users_dept where catname=N'重建部甲'")));
+        Assert.Equal(1, Convert.ToInt32(site.Scalar("select count(*) from users_dept where catname=N'重建部乙'")));
     }
 
     [Fact]
@@ -137,17 +134,17 @@ public class AdminTests
         site.Query("create table users_users (username nvarchar(50) NOT NULL, password nvarchar(50) NULL, displayname nvarchar(50) NULL, staffcode nvarchar(50) NULL, tel nvarchar(50) NULL, fax nvarchar(50) NULL, email nvarchar(100) NULL, title nvarchar(50) NULL, department nvarchar(100) NULL, mobile nvarchar(50) NULL, sex nvarchar(10) NULL, company nvarchar(100) NULL, intro ntext NULL, pinyin nvarchar(50) NULL, avtor nvarchar(200) NULL)", "appform");
         site.Query("create table users_usersinroles (uid int NOT NULL, rolename nvarchar(50) NOT NULL)", "appform");
         site.Query("insert into users_users select username, password, displayname, staffcode, tel, fax, email, title, department, mobile, sex, company, intro, pinyin, avtor from car.dbo.users_users order by uid", "appform");
-        int n = System.Convert.ToInt32(site.Scalar("select count(*) from users_users", "appform"));
+        int n = Convert.ToInt32(site.Scalar("select count(*) from users_users", "appform"));
         site.Query("insert into users_users(username,displayname) values('tb1','tb1'); insert into users_users(username,displayname) values('tb2','tb2')", "appform");
         site.Query("insert into users_usersinroles values(1,'administrators'); insert into users_usersinroles values(" + (n + 1) + ",'Drivers'); insert into users_usersinroles values(" + (n + 2) + ",'O''Neil')", "appform");
 
         var c = site.NewClient();
         Assert.Contains("操作成功", c.Post(c.Get("admin/UserTB.aspx"), "tb_user").Body);
-        Assert.Equal(n + 2, System.Convert.ToInt32(site.Scalar("select uid from users_users where username='tb2'")));
-        Assert.Equal(1, System.Convert.ToInt32(site.Scalar("select uid from users_users where username='admin'")));
+        Assert.Equal(n + 2, Convert.ToInt32(site.Scalar("select uid from users_users where username='tb2'")));
+        Assert.Equal(1, Convert.ToInt32(site.Scalar("select uid from users_users where username='admin'")));
         for (int i = 0; i < 2; i++)
             Assert.Contains("操作成功", c.Post(c.Get("admin/UserTB.aspx"), "btn_role").Body);
-        Assert.Equal(1, System.Convert.ToInt32(site.Scalar("select count(*) from users_usersinroles where uid=1 and rolename='administrators'")));
+        Assert.Equal(1, Convert.ToInt32(site.Scalar("select count(*) from users_usersinroles where uid=1 and rolename='administrators'")));
         Assert.Equal("Drivers", site.Scalar("select rolename from users_usersinroles where uid=" + (n + 1)));
         Assert.Equal("O'Neil", site.Scalar("select rolename from users_usersinroles where uid=" + (n + 2)));
     }

@@ -45,11 +45,19 @@ public sealed class Site : IDisposable
         }
         ds.WriteXml(Path.Combine(Dir, "app_data", "email.xml"));
         SetAppSetting("mobile_url", "http://127.0.0.1:" + (b + 26) + "/sms");
-        Shell("start", b);
-        var c = NewClient();
-        var page = c.Get("install/default.aspx");
-        var done = c.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "car"), ("uid", "sa"), ("pwd", Password));
-        if (done.Status != HttpStatusCode.Found) throw new Exception("install failed: " + done.Body);
+        try
+        {
+            Shell("start", b);
+            var c = NewClient();
+            var page = c.Get("install/default.aspx");
+            var done = c.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "car"), ("uid", "sa"), ("pwd", Password));
+            if (done.Status != HttpStatusCode.Found) throw new Exception("install failed: " + done.Body);
+        }
+        catch
+        {
+            Dispose();
+            throw;
+        }
     }
 
     public string Url(string path) { return "http://127.0.0.1:" + HttpPort + "/" + path; }

@@ -233,7 +233,7 @@ new System.Data.SqlClient.SqlParameter("@insurename", txt_insurename.Text)
                                                   new System.Data.SqlClient.SqlParameter("@expiredate", txt_expiredate.Text),
                                                new System.Data.SqlClient.SqlParameter("@uid", UserHelper.GetUserId),
                                           new System.Data.SqlClient.SqlParameter("@username", UserHelper.GetUserName),
-                                                  new System.Data.SqlClient.SqlParameter("@note", txt_note.Text),
+                                                  new System.Data.SqlClient.SqlParameter("@note", TextBox1.Text),
 
                                      };
             string str = @"   insert into car_check(carid,njusername,money,njdate,expiredate,uid,username,note)
