@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -68,7 +70,10 @@ public class AccountTests
         var c = site.NewClient();
         var sent = c.Post(c.Get("getpassword.aspx"), "btn_getpassword", ("myemail", "pwuser@localhost"));
         Assert.Contains("系统已经把账户发送到您的邮件里", sent.Body);
-        var link = Regex.Match(site.Mail.WaitFor("pwuser") ?? "", @"changepwd\.aspx\?uid=(\d+)&code=\w+");
+        var mail = site.Mail.WaitFor("pwuser@localhost") ?? "";
+        var b64 = Regex.Match(mail, @"base64\s+([A-Za-z0-9+/=\s]+)").Groups[1].Value;
+        mail += Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Replace(b64, @"\s", "")));
+        var link = Regex.Match(mail, @"changepwd\.aspx\?uid=(\d+)&code=\w+");
         Assert.True(link.Success);
 
         var wrong = c.Get("changepwd.aspx?uid=" + link.Groups[1].Value + "&code=0");
