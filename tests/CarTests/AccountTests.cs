@@ -71,8 +71,6 @@ public class AccountTests
         var sent = c.Post(c.Get("getpassword.aspx"), "btn_getpassword", ("myemail", "pwuser@localhost"));
         Assert.Contains("系统已经把账户发送到您的邮件里", sent.Body);
         var mail = site.Mail.WaitFor("pwuser@localhost") ?? "";
-        var b64 = Regex.Match(mail, @"base64\s+([A-Za-z0-9+/=\s]+)").Groups[1].Value;
-        mail += Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Replace(b64, @"\s", "")));
         var link = Regex.Match(mail, @"changepwd\.aspx\?uid=(\d+)&code=\w+");
         Assert.True(link.Success);
 

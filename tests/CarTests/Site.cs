@@ -292,7 +292,7 @@ public sealed class Listener : IDisposable
                 if (cmd.StartsWith("DATA"))
                 {
                     w.WriteLine("354 go");
-                    while ((l = r.ReadLine()) != null && l != ".") msg.AppendLine(l.StartsWith("..") ? l.Substring(1) : l);
+                    while ((l = r.ReadLine()) != null && l != ".") msg.Append(l.StartsWith("..") ? l.Substring(1) : l).Append("\r\n");
                     Received.Enqueue(Decode(msg.ToString()));
                     msg.Clear();
                 }

@@ -4,7 +4,7 @@
 事由 <asp:TextBox ID="txt_reason" runat="server" /><br />
 开始 <asp:TextBox ID="txt_startdate" runat="server" /> <asp:DropDownList ID="ddl_starttime" runat="server" />
 结束 <asp:TextBox ID="txt_enddate" runat="server" /> <asp:DropDownList ID="ddl_endtime" runat="server" /><br />
-人数 <asp:TextBox ID="txt_num" runat="server" Text="1" /><br />
+人数 <asp:TextBox ID="txt_num" runat="server" /><br />
 去程 <asp:TextBox ID="txt_from1" runat="server" /> → <asp:TextBox ID="txt_to1" runat="server" />
 途经 <asp:TextBox ID="txt_address1" runat="server" /> <asp:TextBox ID="txt_address2" runat="server" /> <asp:TextBox ID="txt_address3" runat="server" /><br />
 返程 <asp:TextBox ID="txt_from2" runat="server" /> → <asp:TextBox ID="txt_to2" runat="server" />
