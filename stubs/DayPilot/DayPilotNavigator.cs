@@ -33,7 +33,7 @@ namespace DayPilot.Web.Ui
             StartDate = day;
             if (VisibleRangeChanged != null)
             {
-                VisibleRangeChanged(this, new VisibleRangeChangedEventArgs(MonthStart, MonthStart.AddMonths(1)));
+                VisibleRangeChanged(this, new VisibleRangeChangedEventArgs());
             }
             DayPilotScheduler bound = BoundDayPilotID == null ? null : NamingContainer.FindControl(BoundDayPilotID) as DayPilotScheduler;
             if (eventArgument[0] == 'd' && bound != null)

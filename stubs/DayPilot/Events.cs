@@ -26,14 +26,6 @@ namespace DayPilot.Web.Ui.Events.Navigator
 {
     public class VisibleRangeChangedEventArgs : EventArgs
     {
-        public VisibleRangeChangedEventArgs(DateTime start, DateTime end)
-        {
-            Start = start;
-            End = end;
-        }
-
-        public DateTime Start { get; private set; }
-        public DateTime End { get; private set; }
     }
 
     public delegate void VisibleRangeChangedEventHandler(object sender, VisibleRangeChangedEventArgs e);
