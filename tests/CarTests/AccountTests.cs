@@ -9,7 +9,6 @@ using Xunit;
 [Collection("site")]
 public class AccountTests
 {
-    const string Hash123456 = "CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C";
     readonly Site site;
 
     public AccountTests(Site site) { this.site = site; }
@@ -53,7 +52,7 @@ public class AccountTests
     [Fact]
     public void Deny_IsWhereANonAdministratorIsSent()
     {
-        site.Query("insert into users_users(username,password) values('denyuser','" + Hash123456 + "')");
+        site.AddUser("denyuser", "");
         var c = site.NewClient();
         c.Login("denyuser", "123456");
         var r = c.Get("admin/default.aspx");
@@ -66,7 +65,7 @@ public class AccountTests
     [Fact]
     public void GetPassword_MailsCodeThatChangepwdTakes()
     {
-        site.Query("insert into users_users(username,password,email) values('pwuser','" + Hash123456 + "','pwuser@localhost')");
+        site.AddUser("pwuser", "");
         var c = site.NewClient();
         var sent = c.Post(c.Get("getpassword.aspx"), "btn_getpassword", ("myemail", "pwuser@localhost"));
         Assert.Contains("系统已经把账户发送到您的邮件里", sent.Body);

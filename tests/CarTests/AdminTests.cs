@@ -11,19 +11,10 @@ using Xunit;
 [Collection("site")]
 public class AdminTests
 {
-    const string Hash123456 = "CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C";
     const string P = "ctl00$ContentPlaceHolder1$";
     readonly Site site;
 
     public AdminTests(Site site) { this.site = site; }
-
-    int AddUser(string name, string dept, params string[] roles)
-    {
-        site.Query("insert into users_users(username,password,displayname,department,email) values('" + name + "','" + Hash123456 + "','" + name + "',N'" + dept + "','" + name + "@localhost')");
-        int uid = Convert.ToInt32(site.Scalar("select uid from users_users where username='" + name + "'"));
-        foreach (var r in roles) site.Query("insert into users_usersinroles(uid,rolename) values(" + uid + ",'" + r + "')");
-        return uid;
-    }
 
     string Setting(string key)
     {
@@ -56,8 +47,8 @@ public class AdminTests
     [Fact]
     public void CarMgr_SetsTheDefaultDriverOfEachCar()
     {
-        AddUser("mgrdriver1", "车队", "Drivers");
-        AddUser("mgrdriver2", "车队", "Drivers");
+        site.AddUser("mgrdriver1", "车队", "Drivers");
+        site.AddUser("mgrdriver2", "车队", "Drivers");
         site.Query("insert into car_lists(carname,carnum,num,duid,dusername) values('mgrcar1','A1',5,-1,'')");
         site.Query("insert into car_lists(carname,carnum,num,duid,dusername) values('mgrcar2','A2',7,-1,'')");
         var c = site.NewClient();
@@ -93,9 +84,9 @@ public class AdminTests
     [Fact]
     public void UsersQuery_ListsUsersByDepartmentAndByRole()
     {
-        AddUser("qa1", "查询部甲", "QueryRole");
-        AddUser("qa2", "查询部甲");
-        AddUser("qb1", "查询部乙", "QueryRole");
+        site.AddUser("qa1", "查询部甲", "QueryRole");
+        site.AddUser("qa2", "查询部甲");
+        site.AddUser("qb1", "查询部乙", "QueryRole");
         site.Query("insert into users_dept(catname) values(N'查询部甲'); insert into users_dept(catname) values(N'查询部乙')");
         site.Query("insert into users_roles(rolename) values('QueryRole')");
         var c = site.NewClient();
@@ -117,9 +108,9 @@ public class AdminTests
     [Fact]
     public void ResetDept_RebuildsOneRowPerDepartment()
     {
-        AddUser("rd1", "重建部甲");
-        AddUser("rd2", "重建部甲");
-        AddUser("rd3", "重建部乙");
+        site.AddUser("rd1", "重建部甲");
+        site.AddUser("rd2", "重建部甲");
+        site.AddUser("rd3", "重建部乙");
         var c = site.NewClient();
         Assert.Contains("操作成功", c.Post(c.Get("admin/reset_dept.aspx"), "Button2").Body);
         Assert.Equal(1, Convert.ToInt32(site.Scalar("select count(*) from users_dept where catname=N'重建部甲'")));
@@ -176,7 +167,7 @@ public class AdminTests
     public void AdmBase_NonAdministratorIsDenied(string page)
     {
         var user = "plain" + Regex.Replace(page, "[^A-Za-z]", "");
-        AddUser(user, "", "Drivers");
+        site.AddUser(user, "", "Drivers");
         var c = site.NewClient();
         c.Login(user, "123456");
         Assert.EndsWith("/deny.aspx", c.Get("admin/" + page).Location);

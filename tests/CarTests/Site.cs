@@ -60,6 +60,16 @@ public sealed class Site : IDisposable
         }
     }
 
+    // a user with password 123456, mail <name>@localhost, mobile m-<name>, tel t-<name> and the roles; returns its uid
+    public int AddUser(string name, string dept, params string[] roles)
+    {
+        Query("insert into users_users(username,password,displayname,department,email,mobile,tel) values('" + name +
+            "','CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C','" + name + "',N'" + dept + "','" + name + "@localhost','m-" + name + "','t-" + name + "')");
+        int uid = Convert.ToInt32(Scalar("select uid from users_users where username='" + name + "'"));
+        foreach (var r in roles) Query("insert into users_usersinroles(uid,rolename) values(" + uid + ",'" + r + "')");
+        return uid;
+    }
+
     public string Url(string path) { return "http://127.0.0.1:" + HttpPort + "/" + path; }
 
     public Client NewClient() { return new Client(this); }
