@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
@@ -123,14 +124,13 @@ public class UsersHelper
     public static void UpdateUserRoles(int uid, string[] roles)
     {
         DBHelper.Instance.ExeNonquery(" delete from users_usersinroles where uid=@uid ", new SqlParameter[] { new SqlParameter("@uid", uid) });
-        string added = ";";
+        HashSet<string> added = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         foreach (string role in roles)
         {
-            if (role == "" || added.ToLower().Contains(";" + role.ToLower() + ";"))
+            if (role == "" || !added.Add(role))
             {
                 continue;
             }
-            added += role + ";";
             DBHelper.Instance.ExeNonquery(" insert into users_usersinroles(uid,rolename) values(@uid,@rolename) ",
                 new SqlParameter[] { new SqlParameter("@uid", uid), new SqlParameter("@rolename", role) });
         }
