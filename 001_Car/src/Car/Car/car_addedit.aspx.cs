@@ -123,7 +123,7 @@ namespace Car.Car
 
             string u_drivers = "-1";
             string u_driver = "";
-            if (ddl_duid.SelectedValue != null)
+            if (ddl_duid.SelectedItem != null)
             {
                 u_drivers = ddl_duid.SelectedItem.Value;
                 u_driver = ddl_duid.SelectedItem.Text;
@@ -173,7 +173,7 @@ INSERT INTO  car_lists(carname,carnum,num,status,purchasedate,njdate,note,km,col
 
             string u_drivers = "-1";
             string u_driver = "";
-            if (ddl_duid.SelectedValue != null)
+            if (ddl_duid.SelectedItem != null)
             {
                 u_drivers = ddl_duid.SelectedItem.Value;
                 u_driver = ddl_duid.SelectedItem.Text;
