@@ -56,12 +56,20 @@ http {
   fastcgi_temp_path $RUN_DIR/nginx/fastcgi;
   uwsgi_temp_path $RUN_DIR/nginx/uwsgi;
   scgi_temp_path $RUN_DIR/nginx/scgi;
+  # Mono drops a request that comes while the application restarts after a change to web.config
+  # (no answer, or an empty one): nginx sends it again, to the same server listed twice.
+  upstream mono {
+    server 127.0.0.1:$FCGI_PORT max_fails=0;
+    server 127.0.0.1:$FCGI_PORT max_fails=0;
+  }
   server {
     listen 127.0.0.1:$HTTP_PORT;
     charset utf-8;
     root $SITE_DIR;
     location / {
-      fastcgi_pass 127.0.0.1:$FCGI_PORT;
+      fastcgi_pass mono;
+      fastcgi_read_timeout 5s;
+      fastcgi_next_upstream error timeout invalid_header non_idempotent;
       include /etc/nginx/fastcgi_params;
       fastcgi_param HTTP_HOST \$http_host;
       fastcgi_param PATH_INFO "";

@@ -52,6 +52,9 @@ public sealed class Site : IDisposable
             var page = c.Get("install/default.aspx");
             var done = c.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "car"), ("uid", "sa"), ("pwd", Password));
             if (done.Status != HttpStatusCode.Found) throw new Exception("install failed: " + done.Body);
+            // a browser follows the redirect at once, while the application restarts for the new web.config
+            var next = c.Get(new Uri(done.Location).PathAndQuery.TrimStart('/'));
+            if (next.Status != HttpStatusCode.Found) throw new Exception("page after install: " + next.Status);
         }
         catch
         {
@@ -195,18 +198,9 @@ public sealed class Client
             .First(n => n == id || n.EndsWith("$" + id));
     }
 
-    // A page that saves web.config restarts the application under Mono, and a request sent during
-    // the restart may get no answer: it is sent again once the site answers.
     Response Send(string path, HttpRequestMessage req)
     {
-        HttpResponseMessage r;
-        try { r = http.SendAsync(req).GetAwaiter().GetResult(); }
-        catch (HttpRequestException)
-        {
-            Thread.Sleep(2000);
-            var again = new HttpRequestMessage(req.Method, req.RequestUri) { Content = req.Content };
-            r = http.SendAsync(again).GetAwaiter().GetResult();
-        }
+        var r = http.SendAsync(req).GetAwaiter().GetResult();
         return new Response
         {
             Status = r.StatusCode,
