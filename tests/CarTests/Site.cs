@@ -53,7 +53,7 @@ public sealed class Site : IDisposable
             var done = c.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "car"), ("uid", "sa"), ("pwd", Password));
             if (done.Status != HttpStatusCode.Found) throw new Exception("install failed: " + done.Body);
             // a browser follows the redirect at once, while the application restarts for the new web.config
-            var next = c.Get(new Uri(done.Location).PathAndQuery.TrimStart('/'));
+            var next = c.Get(new Uri(new Uri(Url("install/")), done.Location).PathAndQuery.TrimStart('/'));
             if (next.Status != HttpStatusCode.Found) throw new Exception("page after install: " + next.Status);
         }
         catch
