@@ -91,6 +91,7 @@ public sealed class Site : IDisposable
         }
         n.SetAttribute("value", value);
         doc.Save(file);
+        Thread.Sleep(1000); // the application restarts for the new web.config: a request sent before that gets the old setting
     }
 
     public DataTable Query(string sql, string db = "car")
