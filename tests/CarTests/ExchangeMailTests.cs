@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Data;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -20,23 +16,14 @@ public class ExchangeMailTests
     [Fact]
     public void GetPassword_MailsCodeThroughExchange()
     {
-        int port = int.Parse(Environment.GetEnvironmentVariable("TEST_PORT_BASE") ?? "18000") + 88;
-        string stub = Path.Combine(site.Root, "stubs", "Exchange"), dll = Path.Combine(stub, "bin", "Debug", "net10.0", "Exchange.dll");
+        int port = site.PortBase + 88;
         string outbox = Path.Combine(site.RunDir, "outbox"), xml = Path.Combine(site.Dir, "app_data", "email.xml");
-        if (!File.Exists(dll)) Process.Start(new ProcessStartInfo("dotnet", "build \"" + stub + "\" -v q -nologo") { UseShellExecute = false }).WaitForExit();
-        var ews = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port + " --user ews:Ews_pw1 --outbox \"" + outbox + "\"")
-            { UseShellExecute = false, RedirectStandardOutput = true });
+        var ews = site.StartStub("Exchange", "--port " + port + " --user ews:Ews_pw1 --outbox \"" + outbox + "\"");
         var saved = File.ReadAllBytes(xml);
         try
         {
-            ews.StandardOutput.ReadLine(); // "... listening on ..."
-            var set = new Dictionary<string, string> {
-                { "ews_exchangewebservice", "http://127.0.0.1:" + port + "/EWS/Exchange.asmx" },
-                { "ews_username", "ews" }, { "ews_password", "Ews_pw1" }, { "ews_domain", "CORP" } };
-            var ds = new DataSet();
-            ds.ReadXml(xml);
-            foreach (DataRow r in ds.Tables[0].Rows) if (set.ContainsKey(r[0].ToString())) r[1] = set[r[0].ToString()];
-            ds.WriteXml(xml);
+            site.SetEmailSettings(("ews_exchangewebservice", "http://127.0.0.1:" + port + "/EWS/Exchange.asmx"),
+                ("ews_username", "ews"), ("ews_password", "Ews_pw1"), ("ews_domain", "CORP"));
             site.SetAppSetting("isusenetsendmail", "0");
             site.AddUser("ewsuser", "");
 

@@ -1,6 +1,3 @@
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Net;
 using Xunit;
 
@@ -15,14 +12,10 @@ public class LdapLoginTests
     [Fact]
     public void Login_DirectoryAccountIsSignedInAndMadeAUserWrongPasswordIsRefused()
     {
-        int port = int.Parse(Environment.GetEnvironmentVariable("TEST_PORT_BASE") ?? "18000") + 89;
-        var dll = Path.Combine(site.Root, "stubs", "Ldap", "bin", "Debug", "net10.0", "Ldap.dll");
-        if (!File.Exists(dll)) Process.Start("dotnet", "build \"" + Path.Combine(site.Root, "stubs", "Ldap") + "\" -v q -nologo").WaitForExit();
-        var ldap = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + port + " --user li:Li_pw1")
-            { UseShellExecute = false, RedirectStandardOutput = true });
+        int port = site.PortBase + 89;
+        var ldap = site.StartStub("Ldap", "--port " + port + " --user li:Li_pw1");
         try
         {
-            ldap.StandardOutput.ReadLine(); // listening
             site.SetAppSetting("isusead", "1");
             site.SetAppSetting("ad_path", "LDAP://127.0.0.1:" + port + "/DC=corp,DC=local");
             var c = site.NewClient();

@@ -22,13 +22,13 @@ using Xunit;
 public sealed class Site : IDisposable
 {
     public readonly string Root, Dir, RunDir, Password = "Car_sa_Pw1";
-    public readonly int HttpPort, SqlPort;
+    public readonly int PortBase, HttpPort, SqlPort;
     public readonly Listener Mail, Sms;
 
     public Site()
     {
         int b = int.Parse(Environment.GetEnvironmentVariable("TEST_PORT_BASE") ?? "18000");
-        HttpPort = b + 80; SqlPort = b + 33;
+        PortBase = b; HttpPort = b + 80; SqlPort = b + 33;
         Root = AppDomain.CurrentDomain.BaseDirectory;
         while (!File.Exists(Path.Combine(Root, "start.sh"))) Root = Path.GetDirectoryName(Root);
         var tmp = Path.Combine(Path.GetTempPath(), "cartest-" + Guid.NewGuid().ToString("N"));
@@ -36,14 +36,7 @@ public sealed class Site : IDisposable
         Copy(Path.Combine(Root, "001_Car", "site"), Dir);
         Mail = new Listener(b + 25, smtp: true);
         Sms = new Listener(b + 26, smtp: false);
-        var ds = new DataSet();
-        ds.ReadXml(Path.Combine(Dir, "app_data", "email.xml"));
-        foreach (DataRow r in ds.Tables[0].Rows)
-        {
-            if (r[0].ToString() == "smtp") r[1] = "127.0.0.1";
-            if (r[0].ToString() == "port") r[1] = (b + 25).ToString();
-        }
-        ds.WriteXml(Path.Combine(Dir, "app_data", "email.xml"));
+        SetEmailSettings(("smtp", "127.0.0.1"), ("port", (b + 25).ToString()));
         SetAppSetting("mobile_url", "http://127.0.0.1:" + (b + 26) + "/sms");
         try
         {
@@ -92,6 +85,28 @@ public sealed class Site : IDisposable
         n.SetAttribute("value", value);
         doc.Save(file);
         Thread.Sleep(1000); // the application restarts for the new web.config: a request sent before that gets the old setting
+    }
+
+    // sets items of app_data/email.xml, which the site reads at each mail
+    public void SetEmailSettings(params (string key, string value)[] items)
+    {
+        var file = Path.Combine(Dir, "app_data", "email.xml");
+        var ds = new DataSet();
+        ds.ReadXml(file);
+        foreach (DataRow r in ds.Tables[0].Rows)
+            foreach (var i in items) if (r[0].ToString() == i.key) r[1] = i.value;
+        ds.WriteXml(file);
+    }
+
+    // starts stubs/<name> (built first when it is not) and waits for the line that says it listens
+    public Process StartStub(string name, string args)
+    {
+        var dir = Path.Combine(Root, "stubs", name);
+        var dll = Path.Combine(dir, "bin", "Debug", "net10.0", name + ".dll");
+        if (!File.Exists(dll)) Process.Start(new ProcessStartInfo("dotnet", "build \"" + dir + "\" -v q -nologo") { UseShellExecute = false }).WaitForExit();
+        var p = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true });
+        p.StandardOutput.ReadLine();
+        return p;
     }
 
     public DataTable Query(string sql, string db = "car")
