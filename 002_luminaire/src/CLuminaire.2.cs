@@ -570,7 +570,7 @@ namespace luminaire
                             }
                         }
                         //intensity values
-                        if (lErrorCode == 0 && lConeAngles.Length > 0 && lPlaneAngles.Length > 0)
+                        if (lErrorCode == 0 && lConeAngles != null && lPlaneAngles != null && lConeAngles.Length > 0 && lPlaneAngles.Length > 0)
                         {
                             object lArray = null;
                             lErrorCode = lIExport4Instance.ListIntensityValues(GeneralInfo.PdtLumId, out lArray);
@@ -701,10 +701,11 @@ namespace luminaire
                 }
             }
 
-            //remove temporary luminaire
+            //remove temporary luminaire, also after an error (the first error is returned)
+            int lRemoveErrorCode = RemoveLuminaireFromPdtCom();
             if (lErrorCode == 0)
             {
-                lErrorCode = RemoveLuminaireFromPdtCom();
+                lErrorCode = lRemoveErrorCode;
             }
 
             //return parameter
@@ -992,6 +993,7 @@ namespace luminaire
                         byte[] lPicture = (byte[])lPictureData;
                         Stream stm = new MemoryStream();
                         stm.Write(lPicture, 0, lLength);
+                        stm.Position = 0;
 
                         //convert
                         aPicture = new Bitmap(stm);
@@ -1048,6 +1050,7 @@ namespace luminaire
                         byte[] lPicture = (byte[])lPictureData;
                         Stream stm = new MemoryStream();
                         stm.Write(lPicture, 0, lLength);
+                        stm.Position = 0;
 
                         //convert
                         aPicture = new Bitmap(stm);
@@ -1103,6 +1106,7 @@ namespace luminaire
                         byte[] lPicture = (byte[])lPictureData;
                         Stream stm = new MemoryStream();
                         stm.Write(lPicture, 0, lLength);
+                        stm.Position = 0;
 
                         //convert
                         aPicture = new Bitmap(stm);

@@ -194,6 +194,18 @@ namespace LuminaireTests
         }
 
         [Fact]
+        public void FillLORs_UndefinedConeListStillReadsTheRest()
+        {
+            PdtRepository lPdt = new PdtRepository();
+            ILuminaire lLum = Parsed(lPdt);
+            Assert.Equal(0, lLum.SendLuminaireToPdtCom(false));
+            lPdt.SetListConeAngles(lLum.GeneralInfo.PdtLumId, null);   // the repository now reports no cone list
+            Assert.Equal(0, lLum.FillLORsPdtCom());
+            Assert.Equal(Math.PI, lLum.IntensityTable.ListPlaneAngles[1], 10);
+            Assert.Equal(0.65, lLum.PhotometricPerformance.CIECode[4], 5);
+        }
+
+        [Fact]
         public void RemoveLuminaire_UnknownIdKeepsIdAndReportsError()
         {
             ILuminaire lLum = Parsed(new PdtRepository());
