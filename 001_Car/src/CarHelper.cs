@@ -66,14 +66,14 @@ select uid from users_usersinroles where rolename='Drivers'
 
     public static string GetFullUrl( string url)
     {
-        if (HttpContext.Current.Request.Url.Port == 80)
+        if (HttpContext.Current.Request.Url.IsDefaultPort)
         {
-            return "http://" + HttpContext.Current.Request.Url.Host + AppHelper.GetAppPath() + url;
+            return HttpContext.Current.Request.Url.Scheme + "://" + HttpContext.Current.Request.Url.Host + AppHelper.GetAppPath() + url;
         }
         else
         {
 
-            return "http://" + HttpContext.Current.Request.Url.Host + ":" + HttpContext.Current.Request.Url.Port + AppHelper.GetAppPath() + url;
+            return HttpContext.Current.Request.Url.Scheme + "://" + HttpContext.Current.Request.Url.Host + ":" + HttpContext.Current.Request.Url.Port + AppHelper.GetAppPath() + url;
         }
 
     }

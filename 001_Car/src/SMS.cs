@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Text;
 using System.Net;
+using System.Web;
 public class Sms
 {
     public static bool IsSendMobile
@@ -27,17 +28,20 @@ public class Sms
             string url = Helper.GetWebconfig("mobile_url");
             string reg = "account={0}&password={1}&mobile={2}&content={3}";
             UTF8Encoding utf8encoding = new UTF8Encoding();
-            byte[] arrRequest = utf8encoding.GetBytes(string.Format(reg, account, password, mobile, content));
+            byte[] arrRequest = utf8encoding.GetBytes(string.Format(reg, HttpUtility.UrlEncode(account), HttpUtility.UrlEncode(password), HttpUtility.UrlEncode(mobile), HttpUtility.UrlEncode(content)));
 
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
             webRequest.Method = "POST";
             webRequest.ContentType = "application/x-www-form-urlencoded;charset=UTF-8";
             webRequest.ContentLength = arrRequest.Length;
 
-            Stream httpstream = webRequest.GetRequestStream();
-            httpstream.Write(arrRequest, 0, arrRequest.Length);
-            httpstream.Flush();
-            httpstream.Close();
+            using (Stream httpstream = webRequest.GetRequestStream())
+            {
+                httpstream.Write(arrRequest, 0, arrRequest.Length);
+                httpstream.Flush();
+                httpstream.Close();
+            }
+            webRequest.GetResponse().Close();
         }
 
     }

@@ -21,8 +21,26 @@ public class AccountTests
         var c = site.NewClient();
         var page = c.Get("install/default.aspx");
         Assert.Contains("参数无法为空", c.Post(page, "Button1", ("svr", ""), ("db", "car"), ("uid", "sa"), ("pwd", site.Password)).Body);
+        Assert.Contains("参数无法为空", c.Post(page, "Button1", ("svr", "127.0.0.1," + site.SqlPort), ("db", ""), ("uid", "sa"), ("pwd", site.Password)).Body);
         var again = c.Post(page, "Button1", ("svr", "127.0.0.1," + site.SqlPort), ("db", "car"), ("uid", "sa"), ("pwd", site.Password));
         Assert.Contains("请先删除install下的lock.txt文件", again.Body);
+    }
+
+    [Fact]
+    public void Install_StopsWhenTheDatabaseCannotBeMade()
+    {
+        var lockFile = Path.Combine(site.Dir, "install", "lock.txt");
+        File.Delete(lockFile);
+        try
+        {
+            var c = site.NewClient();
+            var r = c.Post(c.Get("install/default.aspx"), "Button1", ("svr", "127.0.0.1," + site.SqlPort), ("db", "master"), ("uid", "sa"), ("pwd", site.Password));
+            Assert.Equal(HttpStatusCode.OK, r.Status);
+            Assert.Contains("系统无法创建数据库", r.Body);
+            Assert.False(File.Exists(lockFile));
+            Assert.Contains("database=car;", File.ReadAllText(Path.Combine(site.Dir, "web.config")));
+        }
+        finally { File.WriteAllText(lockFile, "1"); }
     }
 
     [Fact]
@@ -77,6 +95,13 @@ public class AccountTests
         Assert.Contains("修改失败", c.Post(wrong, "btn_submit", ("pwd", "newpw1")).Body);
         var right = c.Get(link.Value);
         Assert.Contains("修改成功", c.Post(right, "btn_submit", ("pwd", "newpw1")).Body);
+        var last = "";
+        for (int i = 0; i < 6; i++)
+        {
+            var cookieless = site.NewClient();
+            last = cookieless.Post(cookieless.Get(wrong.Path), "btn_submit", ("pwd", "newpw2")).Body;
+        }
+        Assert.Contains("你多次修改失败，系统暂停修改密码", last);
 
         Assert.Equal(HttpStatusCode.Found, site.NewClient().Login("pwuser", "newpw1").Status);
         Assert.Equal(HttpStatusCode.OK, site.NewClient().Login("pwuser", "123456").Status);

@@ -27,20 +27,21 @@ namespace Worklog
             string uid = Request.QueryString["uid"];
             string code = Request.QueryString["code"];
             string pwds = pwd.Text;
-            if ( Session["c"]!=null)
+            string key = "changepwd_c" + uid;
+            if (Cache[key] != null)
             {
-                int c=int.Parse(Session["c"].ToString());
+                int c=int.Parse(Cache[key].ToString());
                 if (c>5)
                 {
                     Helper.Result(this,"你多次修改失败，系统暂停修改密码");
                     return ;
                 }
                 c++;
-                Session["c"]=c;
+                Cache.Insert(key, c, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
             else
             {
-                Session["c"]=0;
+                Cache.Insert(key, 0, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
 
             if (UsersHelper.GetPwd(int.Parse(uid),code,pwds))

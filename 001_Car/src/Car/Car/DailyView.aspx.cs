@@ -33,6 +33,7 @@ namespace Car.Car
         }
         protected void DayPilotNavigator1_VisibleRangeChanged(object sender, EventArgs e)
         {
+            DayPilotNavigator1.DataSource = Session["Day"];
             DayPilotNavigator1.DataBind();
         }
         
@@ -57,6 +58,7 @@ namespace Car.Car
         }
         protected void DayPilotNavigator1_VisibleRangeChanged(object sender, DayPilot.Web.Ui.Events.Navigator.VisibleRangeChangedEventArgs e)
         {
+            DayPilotNavigator1.DataSource = Session["Day"];
             DayPilotNavigator1.DataBind();
         }
         public void InitView(DateTime dt)

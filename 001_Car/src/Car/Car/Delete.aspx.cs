@@ -17,7 +17,7 @@ namespace Car.Car
         public bool isadmin = false;
         protected void Page_Load(object sender, EventArgs e)
         {
-            id = int.Parse(Request.QueryString["id"]);
+            id = Page.IsPostBack ? Convert.ToInt32(ViewState["id"]) : int.Parse(Request.QueryString["id"]);
             uid = UserHelper.GetUserId;
             isadmin = UserHelper.IsInAnyRoles("administrators;Admin Operator");
             if (!Page.IsPostBack)
@@ -30,6 +30,7 @@ namespace Car.Car
                 }
                 DataRow dr = ds.Tables[0].Rows[0];
 
+                ViewState["id"] = id;
                 ViewState["appuid"] = dr["appuid"].ToString();
                 ViewState["appusername"] = dr["appusername"].ToString();
                 ViewState["ccemail"] = dr["ccemail"].ToString();
@@ -55,6 +56,10 @@ namespace Car.Car
         protected void Button1_Click(object sender, EventArgs e)
         {
             string tomail = "";
+            if (ViewState["appuid"] == null)
+            {
+                return;
+            }
             if (ViewState["ccemail"] != null)
             {
                 tomail = ViewState["ccemail"].ToString();

@@ -81,10 +81,10 @@ namespace Car.Car
 
 
                 string carname = ddl_car.SelectedItem.Text;
-                string displayname = carname.Split('(')[1];
+                string displayname = carname.Contains("(") ? carname.Split('(')[1] : "";
                 displayname = displayname.Split(')')[0];
                 sql = " select mobile from users_users where displayname='" + displayname.Replace("'", "''") + "'";
-                txt_noticemobile.Text = DBHelper.Instance.ExeScalar(sql).ToString();
+                txt_noticemobile.Text = displayname == "" ? "" : Convert.ToString(DBHelper.Instance.ExeScalar(sql));
 
             }
             else {
@@ -153,14 +153,15 @@ DBHelper.Instance.ExeDataSet(" select * from users_users where uid=" + UserHelpe
                 string carid = int.Parse(this.ddl_car.SelectedItem.Value).ToString();
                 DataSet ds = DBHelper.Instance.ExeDataSet(" select * from car_lists where id=" + carid + "; select * from users_users where uid=" + UserHelper.GetUserId);
                 DataRow drcar = ds.Tables[0].Rows[0];
-                DataRow driverdr = DBHelper.Instance.ExeDataSet("  select * from users_users where uid=" + drcar["duid"]).Tables[0].Rows[0];
+                DataTable drivers = DBHelper.Instance.ExeDataSet("  select * from users_users where uid=@uid", new SqlParameter[] { new SqlParameter("@uid", drcar["duid"]) }).Tables[0];
+                DataRow driverdr = drivers.Rows.Count > 0 ? drivers.Rows[0] : drivers.NewRow();
 
                 DataRow dr = ds.Tables[1].Rows[0];
 
                 string id2 = drcar["id"].ToString();
                 string carname = drcar["carname"].ToString();
                 string carnum = drcar["carnum"].ToString();
-                string uid2 = driverdr["uid"].ToString();
+                string uid2 = driverdr.IsNull("uid") ? "-1" : driverdr["uid"].ToString();
                 string duname = driverdr["displayname"].ToString();
                 string dutel = driverdr["tel"].ToString();
                 string carcolor = drcar["color"].ToString();

@@ -133,7 +133,7 @@ public partial class car : System.Web.UI.MasterPage
     public string GetCss(string url)
     {
 
-        url = apppath + "/car/" + url;
+        url = apppath.TrimEnd('/') + "/car/" + url;
 
 
         if (Request.CurrentExecutionFilePath.StartsWith(url, StringComparison.OrdinalIgnoreCase))

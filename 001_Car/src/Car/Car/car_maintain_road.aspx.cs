@@ -18,7 +18,7 @@ namespace Car.Car
 
                 BindYear();
                 ddl_year.Text = DateTime.Now.Year.ToString();
-                if (Request.QueryString["year"] != null)
+                if (ddl_year.Items.FindByValue(Request.QueryString["year"]) != null)
                 {
                     ddl_year.Text = Request.QueryString["year"];
                 }
@@ -50,8 +50,8 @@ namespace Car.Car
                 tr = "";
                 tr += "<tr>";
 
-                tr += "<td>" + dr["carname"] + "</td>";
-                tr += "<td>" + dr["displayname"] + "</td>";
+                tr += "<td>" + Server.HtmlEncode(dr["carname"].ToString()) + "</td>";
+                tr += "<td>" + Server.HtmlEncode(dr["displayname"].ToString()) + "</td>";
                 tr += "<td class='tdedit hide' >" + dr["carid"] + "</td>";
 
 

@@ -59,9 +59,9 @@ namespace Car.Car
                 tr += "<tr>";
 
                 tr += "<td>" + i + "</td>";
-                tr += "<td>" + dr["carname"] + "</td>";
-                tr += "<td>" + dr["carnum"] + "</td>";
-                tr += "<td>" + dr["dusername"] + "</td>";
+                tr += "<td>" + Server.HtmlEncode(dr["carname"].ToString()) + "</td>";
+                tr += "<td>" + Server.HtmlEncode(dr["carnum"].ToString()) + "</td>";
+                tr += "<td>" + Server.HtmlEncode(dr["dusername"].ToString()) + "</td>";
 
                 DataView dv1 = ds.Tables[1].DefaultView;
                 dv1.RowFilter = "carid=" + carid + " and year=" + beforeyear + " and month=" + beforemonth;

@@ -146,7 +146,7 @@ namespace Car.Car
                             rowscount = dv.Count;
                             for (int i = 0; i < rowscount; i++)
                             {
-                                leave = (dv[i]["contactname"] + " " + dv[i]["contactdept"] + " " + dv[i]["contacttel"] + " " + dv[i]["reason"]);
+                                leave += (dv[i]["contactname"] + " " + dv[i]["contactdept"] + " " + dv[i]["contacttel"] + " " + dv[i]["reason"] + " ");
                             }
                             string_strtitle = "<div class=contleave title='" + HttpUtility.HtmlAttributeEncode(leave.Replace("'", "")) + "'>&nbsp;</div>";
                             dtc4.Controls.Add(new LiteralControl(string_strtitle));

@@ -16,8 +16,8 @@ namespace Car.Car
         protected void Page_Load(object sender, EventArgs e)
         {
            DataTable dt= DBHelper.Instance.ExeDataSet(" select * from car_booklists where id=" + int.Parse(Request.QueryString["id"])).Tables[0];
-           DataRow drow = dt.Rows[0];
-           if (int.Parse(drow["carid"].ToString()) <= 0)
+           DataRow drow = dt.Rows.Count > 0 ? dt.Rows[0] : null;
+           if (drow == null || int.Parse(drow["carid"].ToString()) <= 0)
            {
                Helper.Result(this, "审批正在进行或者已经取消，暂时无法打印","default.aspx");
                return;

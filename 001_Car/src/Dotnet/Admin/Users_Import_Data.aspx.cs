@@ -55,9 +55,17 @@ namespace Dotnet.Admin
         {
             string sql = "";
             string abspath = "";
+            string defaultpwd = Helper.GetWebconfig("default_password");
+            SqlParameter[] pwdparameter = { new SqlParameter("@password", Helper.Encrypt(defaultpwd)) };
 
             if(FileUpload1.HasFile){
-                abspath = "../temp/"+ DateTime.Now.ToString("yyyyMMddHHmmss") + System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName);
+                string ext = System.IO.Path.GetExtension(FileUpload1.PostedFile.FileName).ToLower();
+                if (ext != ".xls" && ext != ".xlsx")
+                {
+                    Helper.Result(this, "请上传Excel文件（.xls或.xlsx）");
+                    return;
+                }
+                abspath = "../temp/"+ DateTime.Now.ToString("yyyyMMddHHmmss") + ext;
                 FileUpload1.SaveAs(Server.MapPath(abspath));
 
                 if (cb_del.Checked)
@@ -72,11 +80,11 @@ namespace Dotnet.Admin
 
                         if(not exists(select * from users_users where username=@username))
                             begin 
-                              insert into users_users(username,Password)values(@username,'CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C')
+                              insert into users_users(username,Password)values(@username,@password)
                             end
                         else
                             begin
-                              update users_users set Password='CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C' where username=@username
+                              update users_users set Password=@password where username=@username
                             end
 
 
@@ -87,7 +95,7 @@ namespace Dotnet.Admin
                           insert into users_usersinroles(uid,rolename)values(@uid,'administrators')
                         end
                     ";
-                    DBHelper.Instance.ExeNonquery(sql);
+                    DBHelper.Instance.ExeNonquery(sql, pwdparameter);
                 }
 
                 DataTable dt = ExcelHelper.ExcelToTable(abspath);
@@ -176,16 +184,16 @@ namespace Dotnet.Admin
                 dbConnection.Close();
 
                 // 更新密码
-                sql = @" update users_users set password='CE-0B-FD-15-05-9B-68-D6-76-88-88-4D-7A-3D-3E-8C' where password is null ";
-                DBHelper.Instance.ExeNonquery(sql);
+                sql = @" update users_users set password=@password where password is null ";
+                DBHelper.Instance.ExeNonquery(sql, pwdparameter);
 
                 if (cb_del.Checked)
                 {
-                    Helper.Result(this, "导入清空了管理员管理员账户，系统将自动建立admin并重置其密码为123456");
+                    Helper.Result(this, "导入清空了管理员管理员账户，系统将自动建立admin并重置其密码为" + defaultpwd);
                 }
                 else
                 {
-                    Helper.Result(this, "操作成功，如果新用户未设置密码，系统将统一重置为123456");
+                    Helper.Result(this, "操作成功，如果新用户未设置密码，系统将统一重置为" + defaultpwd);
                 }
 
             }

@@ -26,7 +26,10 @@ namespace Dotnet.Admin
             string ids = Request["hf_ids"];
             ids = string.Join(",", (ids ?? "").Split(',').Where(s => { int n; return int.TryParse(s, out n); }));
             sql = " delete from users_roles where id in (" + ids + ")";
-            DBHelper.Instance.ExeNonquery(sql);
+            if (ids != "")
+            {
+                DBHelper.Instance.ExeNonquery(sql);
+            }
 
             Response.Redirect(Request.Url.PathAndQuery);
         }

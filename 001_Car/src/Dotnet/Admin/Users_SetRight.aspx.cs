@@ -68,7 +68,7 @@ namespace Dotnet.Admin
                 {
                     if (right != "")
                     {
-                        script += "AddListItem( document.getElementById('" + ctlRoles.ClientID + "_rightlstbox') ,'" + right + "', '" + right + "');";
+                        script += "AddListItem( document.getElementById('" + ctlRoles.ClientID + "_rightlstbox') ,'" + HttpUtility.JavaScriptStringEncode(right) + "', '" + HttpUtility.JavaScriptStringEncode(right) + "');";
 
                         lefts.Remove(right);
                     }

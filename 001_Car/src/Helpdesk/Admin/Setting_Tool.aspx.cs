@@ -54,13 +54,14 @@ namespace Helpdesk.Admin
             while (objValue.Read())
             {
                 col = objValue["name"].ToString().ToLower();
-                if (keyname.Contains(col))
+                if (Array.IndexOf(keyname.Split(), col) >= 0)
                 {
 
                     continue;
                 }
                 script = script + " truncate table " + col + " ; ";
             }
+            objValue.Close();
 
             return script;
 

@@ -27,7 +27,7 @@ namespace Helpdesk.Install
             string conn = " server=" + svr.Text + "; database=" + db.Text + "; uid=" + uid.Text + "; pwd=" + pwd.Text + ";";
             string connmaster = " server=" + svr.Text + "; database=master; uid=" + uid.Text + "; pwd=" + pwd.Text + ";";
 
-            if (svr.Text == "" || uid.Text == "" || pwd.Text == "")
+            if (svr.Text == "" || db.Text == "" || uid.Text == "" || pwd.Text == "")
             {
                 Helper.Result(this, "参数无法为空");
                 return;
@@ -71,7 +71,11 @@ namespace Helpdesk.Install
 
             try
             {
-                CreateDatabase(connmaster, db.Text);
+                if (!CreateDatabase(connmaster, db.Text))
+                {
+                    Helper.Result(this, "系统无法创建数据库");
+                    return;
+                }
             }
             catch
             {
@@ -119,6 +123,7 @@ namespace Helpdesk.Install
             catch (Exception ex)
             {
                 Response.Write(string.Format("An error occured: {0}", ex.ToString()));
+                return;
             }
             finally
             {
@@ -136,7 +141,11 @@ namespace Helpdesk.Install
                 }
             }
 
-            WriteWebConfig(Server.MapPath("~/web.config"), conn, apppath);
+            if (!WriteWebConfig(Server.MapPath("~/web.config"), conn, apppath))
+            {
+                Helper.Result(this, "系统无法写入web.config");
+                return;
+            }
             System.IO.File.WriteAllText(Server.MapPath("lock.txt"), "1");
 
             Response.Redirect("../");
@@ -215,13 +224,15 @@ namespace Helpdesk.Install
             string sqlcmd = string.Format("EXEC msdb.dbo.sp_delete_database_backuphistory @database_name = @dbname; ALTER DATABASE {0} SET SINGLE_USER WITH ROLLBACK IMMEDIATE; DROP DATABASE {0}", quotedName);
             try
             {
-                SqlConnection sqlcon = new SqlConnection(conn);
-                SqlCommand sqlcmds = new SqlCommand(sqlcmd);
-                sqlcmds.Parameters.AddWithValue("@dbname", dbname ?? "");
-                sqlcmds.Connection = sqlcon;
-                sqlcon.Open();
-                sqlcmds.ExecuteNonQuery();
-                sqlcon.Close();
+                using (SqlConnection sqlcon = new SqlConnection(conn))
+                {
+                    SqlCommand sqlcmds = new SqlCommand(sqlcmd);
+                    sqlcmds.Parameters.AddWithValue("@dbname", dbname ?? "");
+                    sqlcmds.Connection = sqlcon;
+                    sqlcon.Open();
+                    sqlcmds.ExecuteNonQuery();
+                    sqlcon.Close();
+                }
 
             }
             catch (Exception)
@@ -236,12 +247,14 @@ namespace Helpdesk.Install
             string sqlcmd = string.Format("CREATE DATABASE [{0}] ", (dbname ?? "").Replace("]", "]]"));
             try
             {
-                SqlConnection sqlcon = new SqlConnection(conn);
-                SqlCommand sqlcmds = new SqlCommand(sqlcmd);
-                sqlcmds.Connection = sqlcon;
-                sqlcon.Open();
-                sqlcmds.ExecuteNonQuery();
-                sqlcon.Close();
+                using (SqlConnection sqlcon = new SqlConnection(conn))
+                {
+                    SqlCommand sqlcmds = new SqlCommand(sqlcmd);
+                    sqlcmds.Connection = sqlcon;
+                    sqlcon.Open();
+                    sqlcmds.ExecuteNonQuery();
+                    sqlcon.Close();
+                }
                 return true;
             }
             catch (Exception)

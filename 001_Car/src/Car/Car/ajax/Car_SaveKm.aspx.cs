@@ -14,7 +14,7 @@ namespace Car.Car.ajax
         {
             string year = Request["year"];
             int yearNumber;
-            if (!int.TryParse(year, out yearNumber))
+            if (UserHelper.GetUserId <= 0 || !int.TryParse(year, out yearNumber))
             {
                 return;
             }
