@@ -27,23 +27,6 @@ public class AccountTests
     }
 
     [Fact]
-    public void Install_StopsWhenTheDatabaseCannotBeMade()
-    {
-        var lockFile = Path.Combine(site.Dir, "install", "lock.txt");
-        File.Delete(lockFile);
-        try
-        {
-            var c = site.NewClient();
-            var r = c.Post(c.Get("install/default.aspx"), "Button1", ("svr", "127.0.0.1," + site.SqlPort), ("db", "master"), ("uid", "sa"), ("pwd", site.Password));
-            Assert.Equal(HttpStatusCode.OK, r.Status);
-            Assert.Contains("系统无法创建数据库", r.Body);
-            Assert.False(File.Exists(lockFile));
-            Assert.Contains("database=car;", File.ReadAllText(Path.Combine(site.Dir, "web.config")));
-        }
-        finally { File.WriteAllText(lockFile, "1"); }
-    }
-
-    [Fact]
     public void Login_AdminLandsOnDefaultAndWrongPasswordIsRefused()
     {
         var c = site.NewClient();

@@ -77,11 +77,19 @@ namespace Car.Car
             txt_num.Text = dr["num"].ToString();
             txt_color.Text = dr["color"].ToString();
             txt_note.Text = dr["note"].ToString();
+            if (ddl_status.Items.FindByText(dr["status"].ToString()) == null)
+            {
+                ddl_status.Items.Add(dr["status"].ToString());
+            }
             try
             {
                 ddl_status.Items.FindByText(dr["status"].ToString()).Selected = true;
             }
             catch { }
+            if (ddl_duid.Items.FindByValue(dr["duid"].ToString()) == null)
+            {
+                ddl_duid.Items.Add(new ListItem(dr["dusername"].ToString(), dr["duid"].ToString()));
+            }
             try
             {
                 ddl_duid.Items.FindByValue(dr["duid"].ToString()).Selected = true;

@@ -45,6 +45,8 @@ namespace Car.Car
         }
         private void CountWeekAndDay(string dt, DataTable room, DataTable bookData)
         {
+            DateTime day;
+            dt = DateTime.TryParse(dt, out day) ? day.ToString("yyyy-MM-dd") : "1900-01-01";
             string string_tdclass = "";
             int tmpi = room.Rows.Count;
             int cols = 14;
