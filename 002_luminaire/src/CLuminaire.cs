@@ -131,12 +131,12 @@ namespace luminaire
                 lErrorCode = RemoveLuminaireFromPdtCom();
 
                 //try to cast to IData8 interface
-                IData8 lIData7Instance = ivPdtComInstance as IData8;
-                if (lIData7Instance != null)
+                IData8 lIData8Instance = ivPdtComInstance as IData8;
+                if (lIData8Instance != null)
                 {
                     //add new
                     object lPdtComId = null;
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.AddLuminaire(out lPdtComId); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.AddLuminaire(out lPdtComId); }
                     if (lErrorCode == 0)
                     {
                         // The component returns the new id boxed as an object. All later setters
@@ -149,32 +149,32 @@ namespace luminaire
                     int lPdtComID = ivGeneralInfo.PdtLumId;
 
                     //set all parameter to pdt.com
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetBallastName(lPdtComID, PhotometricProduct.GearName); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetBallastName(lPdtComID, PhotometricProduct.GearName); }
                     // Angles are held in radians but sent in degrees. The B angle is sent only
                     // when it lies within -180..180 degrees, allowing the float tolerance.
                     if (lErrorCode == 0 && this.CheckAngle_min180_plus180(ivMeasurement.BAngle * Dralevel.CMath.RAD_TO_DEG))
-                    { lErrorCode = lIData7Instance.SetBAngle(lPdtComID, ivMeasurement.BAngle * Dralevel.CMath.RAD_TO_DEG); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetBrandCode(lPdtComID, CommercialInfo.BrandCode); }
+                    { lErrorCode = lIData8Instance.SetBAngle(lPdtComID, ivMeasurement.BAngle * Dralevel.CMath.RAD_TO_DEG); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetBrandCode(lPdtComID, CommercialInfo.BrandCode); }
                     // The five CIE code parts go to slots 1 to 5. Each part is sent only when it
                     // is strictly positive, so a zero or -1 part leaves its slot unset.
                     if (PhotometricPerformance.CIECode.Defined())
                     {
                         if (lErrorCode == 0 && this.CheckDouble(PhotometricPerformance.CIECode[0], false))
-                        { lErrorCode = lIData7Instance.SetCIECode(lPdtComID, 1, (float)PhotometricPerformance.CIECode[0]); }
+                        { lErrorCode = lIData8Instance.SetCIECode(lPdtComID, 1, (float)PhotometricPerformance.CIECode[0]); }
                         if (lErrorCode == 0 && this.CheckDouble(PhotometricPerformance.CIECode[1], false))
-                        { lErrorCode = lIData7Instance.SetCIECode(lPdtComID, 2, (float)PhotometricPerformance.CIECode[1]); }
+                        { lErrorCode = lIData8Instance.SetCIECode(lPdtComID, 2, (float)PhotometricPerformance.CIECode[1]); }
                         if (lErrorCode == 0 && this.CheckDouble(PhotometricPerformance.CIECode[2], false))
-                        { lErrorCode = lIData7Instance.SetCIECode(lPdtComID, 3, (float)PhotometricPerformance.CIECode[2]); }
+                        { lErrorCode = lIData8Instance.SetCIECode(lPdtComID, 3, (float)PhotometricPerformance.CIECode[2]); }
                         if (lErrorCode == 0 && this.CheckDouble(PhotometricPerformance.CIECode[3], false))
-                        { lErrorCode = lIData7Instance.SetCIECode(lPdtComID, 4, (float)PhotometricPerformance.CIECode[3]); }
+                        { lErrorCode = lIData8Instance.SetCIECode(lPdtComID, 4, (float)PhotometricPerformance.CIECode[3]); }
                         if (lErrorCode == 0 && this.CheckDouble(PhotometricPerformance.CIECode[4], false))
-                        { lErrorCode = lIData7Instance.SetCIECode(lPdtComID, 5, (float)PhotometricPerformance.CIECode[4]); }
+                        { lErrorCode = lIData8Instance.SetCIECode(lPdtComID, 5, (float)PhotometricPerformance.CIECode[4]); }
                     }
-                    if (lErrorCode == 0 && this.CheckDouble(PhotometricProduct.CorrectionFactor, false)) { lErrorCode = lIData7Instance.SetCorrectionFactor(lPdtComID, (float)PhotometricProduct.CorrectionFactor); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetFamilyCode(lPdtComID, CommercialInfo.CatalogFamilyCode); }
+                    if (lErrorCode == 0 && this.CheckDouble(PhotometricProduct.CorrectionFactor, false)) { lErrorCode = lIData8Instance.SetCorrectionFactor(lPdtComID, (float)PhotometricProduct.CorrectionFactor); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetFamilyCode(lPdtComID, CommercialInfo.CatalogFamilyCode); }
                     // The shape enum is sent as its integer value. The switch below then decides
                     // which of the three geometry dimensions carry data.
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetGeometricalType(lPdtComID, (int)ivHousing.GeometricalShape.LumShape); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetGeometricalType(lPdtComID, (int)ivHousing.GeometricalShape.LumShape); }
                     if (lErrorCode == 0)
                     {
                         // Dimension slots by shape: a point sends 0,0,0; a sphere sends
@@ -184,51 +184,51 @@ namespace luminaire
                         switch (Housing.GeometricalShape.LumShape)
                         {
                             case ELumShape.POINT:
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetGeol1(lPdtComID, (float)0.0); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetGeol2(lPdtComID, (float)0.0); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetGeol3(lPdtComID, (float)0.0); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetGeol1(lPdtComID, (float)0.0); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetGeol2(lPdtComID, (float)0.0); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetGeol3(lPdtComID, (float)0.0); }
                                 break;
                             case ELumShape.SPHERE:
                                 if (lErrorCode == 0 && this.CheckDouble(Housing.GeometricalShape.Diameter, true))
-                                { lErrorCode = lIData7Instance.SetGeol1(lPdtComID, (float)Housing.GeometricalShape.Diameter); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetGeol2(lPdtComID, (float)0.0); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetGeol3(lPdtComID, (float)0.0); }
+                                { lErrorCode = lIData8Instance.SetGeol1(lPdtComID, (float)Housing.GeometricalShape.Diameter); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetGeol2(lPdtComID, (float)0.0); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetGeol3(lPdtComID, (float)0.0); }
                                 break;
 
                             case ELumShape.CYLINDER:
                                 if (lErrorCode == 0 && this.CheckDouble(Housing.GeometricalShape.Height, true))
-                                { lErrorCode = lIData7Instance.SetGeol1(lPdtComID, (float)Housing.GeometricalShape.Height); }
+                                { lErrorCode = lIData8Instance.SetGeol1(lPdtComID, (float)Housing.GeometricalShape.Height); }
                                 if (lErrorCode == 0 && this.CheckDouble(Housing.GeometricalShape.Diameter, true))
-                                { lErrorCode = lIData7Instance.SetGeol2(lPdtComID, (float)Housing.GeometricalShape.Diameter); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetGeol3(lPdtComID, (float)0.0); }
+                                { lErrorCode = lIData8Instance.SetGeol2(lPdtComID, (float)Housing.GeometricalShape.Diameter); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetGeol3(lPdtComID, (float)0.0); }
                                 break;
 
                             case ELumShape.RECTANGLE:
                                 if (lErrorCode == 0 && this.CheckDouble(Housing.GeometricalShape.Height, true))
-                                { lErrorCode = lIData7Instance.SetGeol1(lPdtComID, (float)Housing.GeometricalShape.Height); }
+                                { lErrorCode = lIData8Instance.SetGeol1(lPdtComID, (float)Housing.GeometricalShape.Height); }
                                 if (lErrorCode == 0 && this.CheckDouble(Housing.GeometricalShape.Width, true))
-                                { lErrorCode = lIData7Instance.SetGeol2(lPdtComID, (float)Housing.GeometricalShape.Width); }
+                                { lErrorCode = lIData8Instance.SetGeol2(lPdtComID, (float)Housing.GeometricalShape.Width); }
                                 if (lErrorCode == 0 && this.CheckDouble(Housing.GeometricalShape.Length, true))
-                                { lErrorCode = lIData7Instance.SetGeol3(lPdtComID, (float)Housing.GeometricalShape.Length); }
+                                { lErrorCode = lIData8Instance.SetGeol3(lPdtComID, (float)Housing.GeometricalShape.Length); }
                                 break;
                         }
                     }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetHousingName(lPdtComID, Housing.Name); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetHousingName(lPdtComID, Housing.Name); }
                     // Only K factors from 0 to 5 inclusive are sent.
                     if (lErrorCode == 0 && this.PhotometricPerformance.KFactor >= 0 && this.PhotometricPerformance.KFactor <= 5)
-                    { lErrorCode = lIData7Instance.SetKFactor(lPdtComID, PhotometricPerformance.KFactor); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetLampColorCode(lPdtComID, Lamp.ColourCode); }
+                    { lErrorCode = lIData8Instance.SetKFactor(lPdtComID, PhotometricPerformance.KFactor); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetLampColorCode(lPdtComID, Lamp.ColourCode); }
                     if (lErrorCode == 0 && this.CheckDouble(PhotometricProduct.Flux, false)) 
-                    { lErrorCode = lIData7Instance.SetLampFlux(lPdtComID, (float)PhotometricProduct.Flux); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetLampName(lPdtComID, Lamp.Name); }
+                    { lErrorCode = lIData8Instance.SetLampFlux(lPdtComID, (float)PhotometricProduct.Flux); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetLampName(lPdtComID, Lamp.Name); }
                     if (lErrorCode == 0 && this.CheckDouble(Measurement.LumenBasis, false)) 
-                    { lErrorCode = lIData7Instance.SetLumenBasis(lPdtComID, (float)Measurement.LumenBasis); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetLuminaireCategoryName(lPdtComID, CommercialInfo.ProductSubCategoryName); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetLuminaireName(lPdtComID, GeneralInfo.ReferenceName); }
+                    { lErrorCode = lIData8Instance.SetLumenBasis(lPdtComID, (float)Measurement.LumenBasis); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetLuminaireCategoryName(lPdtComID, CommercialInfo.ProductSubCategoryName); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetLuminaireName(lPdtComID, GeneralInfo.ReferenceName); }
                     if (lErrorCode == 0 && this.CheckDouble(PhotometricProduct.PowerConsumption, false))
-                    { lErrorCode = lIData7Instance.SetLuminaireWattage(lPdtComID, (float)PhotometricProduct.PowerConsumption); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetMeasurementCode(lPdtComID, Measurement.Code); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetMeasurementDate(lPdtComID, Measurement.Date); }
+                    { lErrorCode = lIData8Instance.SetLuminaireWattage(lPdtComID, (float)PhotometricProduct.PowerConsumption); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetMeasurementCode(lPdtComID, Measurement.Code); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetMeasurementDate(lPdtComID, Measurement.Date); }
                     if (lErrorCode == 0)
                     {
                         // Each status is sent as a single letter, and unknown is sent as a blank.
@@ -236,31 +236,31 @@ namespace luminaire
                         switch (Measurement.Status)
                         {
                             case ELumStatus.LUMSTAT_COMPETITIVE: //competitive
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, "C");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, "C");
                                 break;
                             case ELumStatus.LUMSTAT_DEVELOPMENT: //development
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, "D");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, "D");
                                 break;
                             case ELumStatus.LUMSTAT_FADE_OUT: //fade out
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, "F");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, "F");
                                 break;
                             case ELumStatus.LUMSTAT_PRELIMINARY: //preliminary
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, "P");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, "P");
                                 break;
                             case ELumStatus.LUMSTAT_QUALITY_CONTROL: //Qualiaty control
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, "Q");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, "Q");
                                 break;
                             case ELumStatus.LUMSTAT_RELEASED: //Released
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, "R");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, "R");
                                 break;
                             case ELumStatus.LUMSTAT_SPECIAL: //Special
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, "S");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, "S");
                                 break;
                             case ELumStatus.LUMSTAT_TEMPORARY: //Temporary
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, "T");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, "T");
                                 break;
                             case ELumStatus.LUMSTAT_UNKNOWN: //Unknown
-                                lErrorCode = lIData7Instance.SetMeasurementStatus(lPdtComID, " ");
+                                lErrorCode = lIData8Instance.SetMeasurementStatus(lPdtComID, " ");
                                 break;
                         }
                     }
@@ -272,42 +272,42 @@ namespace luminaire
                         if (Measurement.System == EMeasurementSystem.C_GAMMA) { lGammaType = 99; }
                         else if (Measurement.System == EMeasurementSystem.B_BETA) { lGammaType = 98; }
 
-                        if (lGammaType != 0) { lErrorCode = lIData7Instance.SetMeasuringSystem(lPdtComID, lGammaType); }
+                        if (lGammaType != 0) { lErrorCode = lIData8Instance.SetMeasuringSystem(lPdtComID, lGammaType); }
                     }
-                    if (lErrorCode == 0 && CheckInt(PhotometricProduct.NrOfLamps, false)) { lErrorCode = lIData7Instance.SetNrOfLamps(lPdtComID, PhotometricProduct.NrOfLamps); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOpticalType(lPdtComID, (int)HousingOptic.OpticalShape.LumShape); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOpticName(lPdtComID, HousingOptic.Name); }
+                    if (lErrorCode == 0 && CheckInt(PhotometricProduct.NrOfLamps, false)) { lErrorCode = lIData8Instance.SetNrOfLamps(lPdtComID, PhotometricProduct.NrOfLamps); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOpticalType(lPdtComID, (int)HousingOptic.OpticalShape.LumShape); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOpticName(lPdtComID, HousingOptic.Name); }
                     if (lErrorCode == 0)
                     {
                         switch (HousingOptic.OpticalShape.LumShape)
                         {
                             case ELumShape.POINT:
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOptl1(lPdtComID, (float)0.0); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOptl2(lPdtComID, (float)0.0); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOptl3(lPdtComID, (float)0.0); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOptl1(lPdtComID, (float)0.0); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOptl2(lPdtComID, (float)0.0); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOptl3(lPdtComID, (float)0.0); }
                                 break;
                             case ELumShape.SPHERE:
                                 if (lErrorCode == 0 && this.CheckDouble(HousingOptic.OpticalShape.Diameter, true))
-                                { lErrorCode = lIData7Instance.SetOptl1(lPdtComID, (float)HousingOptic.OpticalShape.Diameter); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOptl2(lPdtComID, (float)0.0); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOptl3(lPdtComID, (float)0.0); }
+                                { lErrorCode = lIData8Instance.SetOptl1(lPdtComID, (float)HousingOptic.OpticalShape.Diameter); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOptl2(lPdtComID, (float)0.0); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOptl3(lPdtComID, (float)0.0); }
                                 break;
 
                             case ELumShape.CYLINDER:
                                 if (lErrorCode == 0 && this.CheckDouble(HousingOptic.OpticalShape.Height, true))
-                                { lErrorCode = lIData7Instance.SetOptl1(lPdtComID, (float)HousingOptic.OpticalShape.Height); }
+                                { lErrorCode = lIData8Instance.SetOptl1(lPdtComID, (float)HousingOptic.OpticalShape.Height); }
                                 if (lErrorCode == 0 && this.CheckDouble(HousingOptic.OpticalShape.Diameter, true))
-                                { lErrorCode = lIData7Instance.SetOptl2(lPdtComID, (float)HousingOptic.OpticalShape.Diameter); }
-                                if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOptl3(lPdtComID, (float)0.0); }
+                                { lErrorCode = lIData8Instance.SetOptl2(lPdtComID, (float)HousingOptic.OpticalShape.Diameter); }
+                                if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOptl3(lPdtComID, (float)0.0); }
                                 break;
 
                             case ELumShape.RECTANGLE:
                                 if (lErrorCode == 0 && this.CheckDouble(HousingOptic.OpticalShape.Height, true))
-                                { lErrorCode = lIData7Instance.SetOptl1(lPdtComID, (float)HousingOptic.OpticalShape.Height); }
+                                { lErrorCode = lIData8Instance.SetOptl1(lPdtComID, (float)HousingOptic.OpticalShape.Height); }
                                 if (lErrorCode == 0 && this.CheckDouble(HousingOptic.OpticalShape.Width, true))
-                                { lErrorCode = lIData7Instance.SetOptl2(lPdtComID, (float)HousingOptic.OpticalShape.Width); }
+                                { lErrorCode = lIData8Instance.SetOptl2(lPdtComID, (float)HousingOptic.OpticalShape.Width); }
                                 if (lErrorCode == 0 && this.CheckDouble(HousingOptic.OpticalShape.Length, true))
-                                { lErrorCode = lIData7Instance.SetOptl3(lPdtComID, (float)HousingOptic.OpticalShape.Length); }
+                                { lErrorCode = lIData8Instance.SetOptl3(lPdtComID, (float)HousingOptic.OpticalShape.Length); }
                                 break;
                         }
                     }
@@ -324,33 +324,33 @@ namespace luminaire
                         byte[] lPictureArray = null;
                         lPictureArray = lStm.ToArray();
                         object lPictureData = lPictureArray;
-                        lErrorCode = lIData7Instance.SetPicture(lPdtComID, ref lPictureData, (int)EPictureTypes.PICTUEW_TYPE_JPEG); 
+                        lErrorCode = lIData8Instance.SetPicture(lPdtComID, ref lPictureData, (int)EPictureTypes.PICTUEW_TYPE_JPEG); 
                     }
                     // Recessed depth is sent unchecked, so a negative value reaches the component
                     // as is.
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetRecessedDepth(lPdtComID, (float)Housing.RecessedDepth); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetRecessedDepth(lPdtComID, (float)Housing.RecessedDepth); }
                     if (lErrorCode == 0 && this.CheckDouble(PhotometricPerformance.SpacingHeightRatioCross, true))
-                    { lErrorCode = lIData7Instance.SetSpacingHeightRatioC(lPdtComID, (float)PhotometricPerformance.SpacingHeightRatioCross); }
+                    { lErrorCode = lIData8Instance.SetSpacingHeightRatioC(lPdtComID, (float)PhotometricPerformance.SpacingHeightRatioCross); }
                     if (lErrorCode == 0 && this.CheckDouble(PhotometricPerformance.SpacingHeightRatioLength, true))
-                    { lErrorCode = lIData7Instance.SetSpacingHeightRatioL(lPdtComID, (float)PhotometricPerformance.SpacingHeightRatioLength); }
-                    if (lErrorCode == 0 && this.CheckDouble(HousingOptic.Surface76, true)) { lErrorCode = lIData7Instance.SetSurface76(lPdtComID, (float)HousingOptic.Surface76); }
-                    if (lErrorCode == 0 && this.CheckDouble(HousingOptic.Surface85, true)) { lErrorCode = lIData7Instance.SetSurface85(lPdtComID, (float)HousingOptic.Surface85); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetTemplateCode(lPdtComID, CommercialInfo.TemplateCode); }
+                    { lErrorCode = lIData8Instance.SetSpacingHeightRatioL(lPdtComID, (float)PhotometricPerformance.SpacingHeightRatioLength); }
+                    if (lErrorCode == 0 && this.CheckDouble(HousingOptic.Surface76, true)) { lErrorCode = lIData8Instance.SetSurface76(lPdtComID, (float)HousingOptic.Surface76); }
+                    if (lErrorCode == 0 && this.CheckDouble(HousingOptic.Surface85, true)) { lErrorCode = lIData8Instance.SetSurface85(lPdtComID, (float)HousingOptic.Surface85); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetTemplateCode(lPdtComID, CommercialInfo.TemplateCode); }
                     if (lErrorCode == 0 && this.CheckAngle_min180_plus180(Measurement.TiltAtMeasurement * Dralevel.CMath.RAD_TO_DEG))
-                    { lErrorCode = lIData7Instance.SetTiltAtMeasurement(lPdtComID, (Measurement.TiltAtMeasurement * Dralevel.CMath.RAD_TO_DEG)); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetUteClassification(lPdtComID, PhotometricPerformance.UTEClassification); }
+                    { lErrorCode = lIData8Instance.SetTiltAtMeasurement(lPdtComID, (Measurement.TiltAtMeasurement * Dralevel.CMath.RAD_TO_DEG)); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetUteClassification(lPdtComID, PhotometricPerformance.UTEClassification); }
                     // The beam angle is stored in radians and accepted only for 0 to 90 degrees.
                     // Example: 0.5 rad is about 28.65 degrees, which is sent.
                     if (lErrorCode == 0 && PhotometricPerformance.VisualBeamAngle0 >= 0 && PhotometricPerformance.VisualBeamAngle0 * Dralevel.CMath.RAD_TO_DEG <= 90)
-                    { lErrorCode = lIData7Instance.SetVisualBeamAngle0(lPdtComID, (float)PhotometricPerformance.VisualBeamAngle0 * (float)Dralevel.CMath.RAD_TO_DEG); }
+                    { lErrorCode = lIData8Instance.SetVisualBeamAngle0(lPdtComID, (float)PhotometricPerformance.VisualBeamAngle0 * (float)Dralevel.CMath.RAD_TO_DEG); }
                     if (lErrorCode == 0 && PhotometricPerformance.VisualBeamAngle180 >= 0 && PhotometricPerformance.VisualBeamAngle180 * Dralevel.CMath.RAD_TO_DEG <= 90)
-                    { lErrorCode = lIData7Instance.SetVisualBeamAngle180(lPdtComID, (float)PhotometricPerformance.VisualBeamAngle180 * (float)Dralevel.CMath.RAD_TO_DEG); }
+                    { lErrorCode = lIData8Instance.SetVisualBeamAngle180(lPdtComID, (float)PhotometricPerformance.VisualBeamAngle180 * (float)Dralevel.CMath.RAD_TO_DEG); }
                     // The counts must be set before the lists so the component can size them. The
                     // lists below are expected to hold exactly this many entries.
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetNumberOfConeAngles(lPdtComID, IntensityTable.NrOfConeAngles); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetNumberOfPlaneAngles(lPdtComID, IntensityTable.NrOfPlaneAngles); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetSymmetryCodeCones(lPdtComID, Measurement.SymmetryCodeCones); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetSymmetryCodePlanes(lPdtComID, Measurement.SymmetryCodePlanes); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetNumberOfConeAngles(lPdtComID, IntensityTable.NrOfConeAngles); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetNumberOfPlaneAngles(lPdtComID, IntensityTable.NrOfPlaneAngles); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetSymmetryCodeCones(lPdtComID, Measurement.SymmetryCodeCones); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetSymmetryCodePlanes(lPdtComID, Measurement.SymmetryCodePlanes); }
 
                     //insert angle and values tables
                     string angles;
@@ -368,7 +368,7 @@ namespace luminaire
                             angles += string.Format(new CultureInfo("en-US"), "{0:F} ",
                                                     IntensityTable.ListConeAngles[i] * Dralevel.CMath.RAD_TO_DEG);
                         }
-                        lErrorCode = lIData7Instance.SetListConeAngles(lPdtComID, angles);
+                        lErrorCode = lIData8Instance.SetListConeAngles(lPdtComID, angles);
                     }
                     if (lErrorCode == 0)
                     {
@@ -378,7 +378,7 @@ namespace luminaire
                             angles += string.Format(new CultureInfo("en-US"), "{0:F} ",
                                                     IntensityTable.ListPlaneAngles[i] * Dralevel.CMath.RAD_TO_DEG);
                         }
-                        lErrorCode = lIData7Instance.SetListPlaneAngles(lPdtComID, angles);
+                        lErrorCode = lIData8Instance.SetListPlaneAngles(lPdtComID, angles);
                     }
                     if (lErrorCode == 0)
                     {
@@ -394,14 +394,14 @@ namespace luminaire
                                                         IntensityTable.ListIntensityValues[i, j]);
                             }
                         }
-                        lErrorCode = lIData7Instance.SetListIntensityValues(lPdtComID, angles);
+                        lErrorCode = lIData8Instance.SetListIntensityValues(lPdtComID, angles);
                     }
 
                     //missing
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetBallastCode(lPdtComID, PhotometricProduct.GearCode); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetFamilyName(lPdtComID, CommercialInfo.CatalogFamilyName); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetBrandName(lPdtComID, CommercialInfo.BrandName); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetPhotometricProductID(lPdtComID, PhotometricProduct.ID); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetBallastCode(lPdtComID, PhotometricProduct.GearCode); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetFamilyName(lPdtComID, CommercialInfo.CatalogFamilyName); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetBrandName(lPdtComID, CommercialInfo.BrandName); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetPhotometricProductID(lPdtComID, PhotometricProduct.ID); }
                     if (lErrorCode == 0)
                     {
                         int lNrOfLampColorTemperatureLists = 0;
@@ -411,41 +411,41 @@ namespace luminaire
                         // added in table order until the first error.
                         if (lNrOfLampColorTemperatureLists != 0)
                         {
-                            lErrorCode = lIData7Instance.SetNrOfColourTemperature(lPdtComID, lNrOfLampColorTemperatureLists);
+                            lErrorCode = lIData8Instance.SetNrOfColourTemperature(lPdtComID, lNrOfLampColorTemperatureLists);
                             if (lErrorCode == 0)
                             {
                                 for (int lLoop = 0; lLoop < lNrOfLampColorTemperatureLists && lErrorCode == 0; lLoop++)
                                 {
-                                    lErrorCode = lIData7Instance.AddLampColourTemperature(lPdtComID, Lamp.ColourTemperatureTable[lLoop].ColourTemperature,
+                                    lErrorCode = lIData8Instance.AddLampColourTemperature(lPdtComID, Lamp.ColourTemperatureTable[lLoop].ColourTemperature,
                                         (float)Lamp.ColourTemperatureTable[lLoop].CorrectionPower, (float)Lamp.ColourTemperatureTable[lLoop].CorrectionPhi);
                                 }
                             }
                         }
                     }
                     if (lErrorCode == 0 && this.CheckDouble(PhotometricProduct.Voltage, false)) 
-                    { lErrorCode = lIData7Instance.SetLuminaireVoltage(lPdtComID, (float)PhotometricProduct.Voltage); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetOriginCountry(lPdtComID, CommercialInfo.OriginCountry); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetMainApplAreaName(lPdtComID, CommercialInfo.CatalogGroupName); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetFullDescription(lPdtComID, CommercialInfo.CatalogFamilyText); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetMarketGroup(lPdtComID, CommercialInfo.ProductCategoryName); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetLuminaireCategoryCode(lPdtComID, CommercialInfo.ProductSubCategoryCode); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetMainApplAreaCode(lPdtComID, CommercialInfo.CatalogGroupCode); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetPFC(lPdtComID, Housing.PFC); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetShortDescription(lPdtComID, GeneralInfo.ShortDescription); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetLampCategoryCode(lPdtComID, Lamp.CategoryCode); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetLampCategoryName(lPdtComID, Lamp.CategoryName); }
-                    if (lErrorCode == 0) { lErrorCode = lIData7Instance.SetLampType(lPdtComID, Lamp.LampFamilyCode); }
+                    { lErrorCode = lIData8Instance.SetLuminaireVoltage(lPdtComID, (float)PhotometricProduct.Voltage); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetOriginCountry(lPdtComID, CommercialInfo.OriginCountry); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetMainApplAreaName(lPdtComID, CommercialInfo.CatalogGroupName); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetFullDescription(lPdtComID, CommercialInfo.CatalogFamilyText); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetMarketGroup(lPdtComID, CommercialInfo.ProductCategoryName); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetLuminaireCategoryCode(lPdtComID, CommercialInfo.ProductSubCategoryCode); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetMainApplAreaCode(lPdtComID, CommercialInfo.CatalogGroupCode); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetPFC(lPdtComID, Housing.PFC); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetShortDescription(lPdtComID, GeneralInfo.ShortDescription); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetLampCategoryCode(lPdtComID, Lamp.CategoryCode); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetLampCategoryName(lPdtComID, Lamp.CategoryName); }
+                    if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetLampType(lPdtComID, Lamp.LampFamilyCode); }
                     if (lErrorCode == 0)
                     {
                         //convert Market group code from Text to short
                         string lCode = CommercialInfo.ProductCategoryCode.Trim().ToUpper();
                         if (lCode == "IND")
                         {
-                            lErrorCode = lIData7Instance.SetMarketGroupCode(lPdtComID, 1);
+                            lErrorCode = lIData8Instance.SetMarketGroupCode(lPdtComID, 1);
                         }
                         else if (lCode == "OUT")
                         {
-                            lErrorCode = lIData7Instance.SetMarketGroupCode(lPdtComID, 2);
+                            lErrorCode = lIData8Instance.SetMarketGroupCode(lPdtComID, 2);
                         }
                     }
 
@@ -470,19 +470,19 @@ namespace luminaire
             //only if lumId>=0
             if (GeneralInfo.PdtLumId >= 0 && ivPdtComInstance != null)
             {
-                IData7 lIData7Instnace = null;
+                IData7 lIData7Instance = null;
                 try
                 {
-                    lIData7Instnace = ivPdtComInstance as IData7;
+                    lIData7Instance = ivPdtComInstance as IData7;
                 }
                 catch (Exception)
                 {
                 }
-                if (lIData7Instnace != null)
+                if (lIData7Instance != null)
                 {
                     // The as-cast does not throw, so the empty catch never fires. A missing
                     // interface is treated as success with nothing removed.
-                    lErrorCode = lIData7Instnace.RemoveLuminaire(GeneralInfo.PdtLumId);
+                    lErrorCode = lIData7Instance.RemoveLuminaire(GeneralInfo.PdtLumId);
                     System.Console.WriteLine("This luminaire is removed from pdtcom: " + GeneralInfo.ReferenceName + " (Pdt-Com ID: " + GeneralInfo.PdtLumId + ")");
                     if (lErrorCode == 0)
                     { GeneralInfo.PdtLumId = -1; }
@@ -875,7 +875,7 @@ namespace luminaire
 
         //creates lum-file string with current settings
         //returns 0 if no error
-        public int CreateLumListString(bool lWithHeader,
+        public int CreateLumListString(bool aWithHeader,
                                        out string aLuminaireString)
         {
             string lSeperator = "\t";
@@ -888,7 +888,7 @@ namespace luminaire
             lErrorCode = FillLORsPdtCom();
 
             //create string
-            if (lWithHeader)
+            if (aWithHeader)
             {
                 lLuminaireString = lLuminaireString + "Measurement" + lSeperator;
                 lLuminaireString = lLuminaireString + "Product ID" + lSeperator;

@@ -540,11 +540,11 @@ namespace luminaire
             //
             // Check whether the familyname occures also in the productname
             //
-            string s1 = aFamilyName.ToUpper();
-            s1 = s1.Replace(" ", "");
-            string s2 = aHousingName.ToUpper();
+            string lUpperFamilyName = aFamilyName.ToUpper();
+            lUpperFamilyName = lUpperFamilyName.Replace(" ", "");
+            string lUpperHousingName = aHousingName.ToUpper();
 
-            bool isFamilyPartOfProductName = (s1 == s2.Substring(0, Math.Min(s1.Length, s2.Length)));
+            bool isFamilyPartOfProductName = (lUpperFamilyName == lUpperHousingName.Substring(0, Math.Min(lUpperFamilyName.Length, lUpperHousingName.Length)));
 
             lStringBuilder = new StringBuilder();
 
