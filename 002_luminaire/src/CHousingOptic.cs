@@ -23,8 +23,8 @@ namespace luminaire
         {
             ivName = "";
             ivOpticalShape = new CShape();
-            ivSurface76 = (double)CConsts.UNDEFINED_DOUBLE;
-            ivSurface85 = (double)CConsts.UNDEFINED_DOUBLE;
+            ivSurface76 = CConsts.UNDEFINED_DOUBLE;
+            ivSurface85 = CConsts.UNDEFINED_DOUBLE;
             ivModel3DCode = "";
             ivPictureCode = "";
             ivPicture = null;

@@ -321,9 +321,7 @@ namespace luminaire
                         HousingOptic.Picture.Save(lStm, ImageFormat.Jpeg);
 
                         //send to pdt com
-                        byte[] lPictureArray = null;
-                        lPictureArray = lStm.ToArray();
-                        object lPictureData = lPictureArray;
+                        object lPictureData = lStm.ToArray();
                         lErrorCode = lIData8Instance.SetPicture(lPdtComID, ref lPictureData, (int)EPictureTypes.PICTUEW_TYPE_JPEG); 
                     }
                     // Recessed depth is sent unchecked, so a negative value reaches the component
@@ -404,8 +402,7 @@ namespace luminaire
                     if (lErrorCode == 0) { lErrorCode = lIData8Instance.SetPhotometricProductID(lPdtComID, PhotometricProduct.ID); }
                     if (lErrorCode == 0)
                     {
-                        int lNrOfLampColorTemperatureLists = 0;
-                        lNrOfLampColorTemperatureLists = Lamp.ColourTemperatureTable.Count;
+                        int lNrOfLampColorTemperatureLists = Lamp.ColourTemperatureTable.Count;
                         // With an empty colour temperature table, neither the count nor any
                         // entries are sent. Otherwise the count is set first and each entry is
                         // added in table order until the first error.
@@ -485,7 +482,7 @@ namespace luminaire
                     lErrorCode = lIData7Instance.RemoveLuminaire(GeneralInfo.PdtLumId);
                     System.Console.WriteLine("This luminaire is removed from pdtcom: " + GeneralInfo.ReferenceName + " (Pdt-Com ID: " + GeneralInfo.PdtLumId + ")");
                     if (lErrorCode == 0)
-                    { GeneralInfo.PdtLumId = -1; }
+                    { GeneralInfo.PdtLumId = CConsts.UNDEFINED_INT; }
                 }
             }
 
@@ -743,8 +740,7 @@ namespace luminaire
                         {
                             // The whole model file is loaded into memory and passed as a boxed
                             // byte array by ref.
-                            byte[] lData = File.ReadAllBytes(aModelM3DPath);
-                            object lValue = lData;
+                            object lValue = File.ReadAllBytes(aModelM3DPath);
                             lErrorCode = lIData7Instance.SetModel3D(GeneralInfo.PdtLumId, ref lValue);
                         }
                         catch
@@ -989,10 +985,9 @@ namespace luminaire
                     {
                         // The component returns boxed bytes. These are copied into a stream, and
                         // Bitmap reads them from that stream.
-                        int lLength = ((byte[])lPictureData).Length;
                         byte[] lPicture = (byte[])lPictureData;
                         Stream stm = new MemoryStream();
-                        stm.Write(lPicture, 0, lLength);
+                        stm.Write(lPicture, 0, lPicture.Length);
                         stm.Position = 0;
 
                         //convert
@@ -1046,10 +1041,9 @@ namespace luminaire
                     //convert
                     if (lErrorCode == 0 && lPictureData != null)
                     {
-                        int lLength = ((byte[])lPictureData).Length;
                         byte[] lPicture = (byte[])lPictureData;
                         Stream stm = new MemoryStream();
-                        stm.Write(lPicture, 0, lLength);
+                        stm.Write(lPicture, 0, lPicture.Length);
                         stm.Position = 0;
 
                         //convert
@@ -1102,10 +1096,9 @@ namespace luminaire
                     //convert
                     if (lErrorCode == 0 && lPictureData != null)
                     {
-                        int lLength = ((byte[])lPictureData).Length;
                         byte[] lPicture = (byte[])lPictureData;
                         Stream stm = new MemoryStream();
-                        stm.Write(lPicture, 0, lLength);
+                        stm.Write(lPicture, 0, lPicture.Length);
                         stm.Position = 0;
 
                         //convert
@@ -1152,10 +1145,9 @@ namespace luminaire
                     IData7 lIData7Instance = ivPdtComInstance as IData7;
                     if (lIData7Instance != null)
                     {
-                        int lN_quadrant = (int)aN_quadrant;
                         int lRotatePossible = 0;
 
-                        lErrorCode = lIData7Instance.RotateDistributionAllowed(GeneralInfo.PdtLumId, lN_quadrant, out lRotatePossible);
+                        lErrorCode = lIData7Instance.RotateDistributionAllowed(GeneralInfo.PdtLumId, aN_quadrant, out lRotatePossible);
                         if (lErrorCode == 0 && lRotatePossible > 0)
                         {
                             lAllowed = true;
@@ -1194,9 +1186,7 @@ namespace luminaire
                 IData7 lIData7Instance = ivPdtComInstance as IData7;
                 if (lIData7Instance != null)
                 {
-                    int lN_quadrant = (int)aN_quadrant;
-
-                    aErrorCode = lIData7Instance.RotateDistribution(GeneralInfo.PdtLumId, lN_quadrant);
+                    aErrorCode = lIData7Instance.RotateDistribution(GeneralInfo.PdtLumId, aN_quadrant);
 
                     if (aErrorCode == 0)
                     {

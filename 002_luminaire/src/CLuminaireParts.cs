@@ -31,7 +31,7 @@ namespace luminaire
             ivDate = "";
             ivTiltAtMeasurement = 0.0;
             ivBAngle = 0.0;
-            ivLumenBasis = (double)CConsts.UNDEFINED_DOUBLE;
+            ivLumenBasis = CConsts.UNDEFINED_DOUBLE;
             ivSymmetryCodeCones = CConsts.UNDEFINED_INT;
             ivSymmetryCodePlanes = CConsts.UNDEFINED_INT;
         }
@@ -596,15 +596,15 @@ namespace luminaire
             }
             // First shortening step: remove every occurrence of the family name, which may also
             // cut it out of other parts. After that the text is cut hard at 60 characters.
-            if (lStringBuilder.Length > 60)
+            if (lStringBuilder.Length > CLuminaire.REFERENCE_NAME_LENGTH)
             {
                 if (aFamilyName != "")
                 {
                     lStringBuilder.Replace(aFamilyName, "");
                 }
-                if (lStringBuilder.Length > 60)
+                if (lStringBuilder.Length > CLuminaire.REFERENCE_NAME_LENGTH)
                 {
-                    lStringBuilder.Remove(60, lStringBuilder.Length - 60);
+                    lStringBuilder.Remove(CLuminaire.REFERENCE_NAME_LENGTH, lStringBuilder.Length - CLuminaire.REFERENCE_NAME_LENGTH);
                 }
             }
             // Trim removes the trailing blank left when an optional part is missing or the cut

@@ -1,5 +1,3 @@
-using System;
-
 namespace Dralevel
 {
     //****************************************************
@@ -8,8 +6,8 @@ namespace Dralevel
     //****************************************************
     internal class CMath
     {
-        public const double RAD_TO_DEG = 180.0 / Math.PI;
-        public const double HALF_PI = Math.PI / 2.0;
+        public const double RAD_TO_DEG = luminaire.CConsts.DEG_RAD;
+        public const double HALF_PI = luminaire.CConsts.RAD_90;
         public const double MAX_LIMIT_FLOAT_MATH_INACCURACY = 0.001;
     }
 }

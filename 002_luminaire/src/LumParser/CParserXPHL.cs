@@ -1009,8 +1009,7 @@ namespace luminaire.LumParser
 				else
 				{
 					double[] angles = new double[nocones];
-					String s1 = RemoveEscapeCharacters(s);
-					String[] values = s1.Split();
+					String[] values = RemoveEscapeCharacters(s).Split();
 					if (values.Length != nocones)
 					{
 						rc = ELumErrors.CONA_NOT_EQUAL_TO_NCON;
@@ -1059,8 +1058,7 @@ namespace luminaire.LumParser
 				else
 				{
 					double[] angles = new double[noplanes];
-					String s1 = RemoveEscapeCharacters(s);
-					String[] values = s1.Split();
+					String[] values = RemoveEscapeCharacters(s).Split();
 					if (values.Length != noplanes)
 					{
 						rc = ELumErrors.PLANA_NOT_EQUAL_TO_NPLANA;
@@ -1107,12 +1105,11 @@ namespace luminaire.LumParser
 					// cones and 2 planes, token 4 lands in values[0,1].
 					float[,] values = new float[nocones, noplanes];
 
-					String s1 = RemoveEscapeCharacters(s);
-					String[] aux = s1.Split();
+					String[] tokens = RemoveEscapeCharacters(s).Split();
 					// Token counts must match exactly, so every value has to be separated by
 					// whitespace. RemoveEscapeCharacters collapses runs of whitespace so that
 					// Split yields no empty tokens.
-					if (aux.Length != noplanes * nocones)
+					if (tokens.Length != noplanes * nocones)
 					{
 						rc = ELumErrors.NO_ELEMENTS_ITABLE_INCORRECT;
 					}
@@ -1123,7 +1120,7 @@ namespace luminaire.LumParser
 						{
 							for (int i = 0; i < nocones && rc == ELumErrors.CORRECT; ++i)
 							{
-								values[i, j] = Single.Parse(aux[index], ivCulture);
+								values[i, j] = Single.Parse(tokens[index], ivCulture);
 								if (values[i, j] < 0)
 								{
 									rc = ELumErrors.ITABLE_WRONG;
@@ -1159,8 +1156,7 @@ namespace luminaire.LumParser
 			if (s != "")
 			{
 				float[] lvalues = new float[5];
-				String s1 = RemoveEscapeCharacters(s);
-				String[] values = s1.Split();
+				String[] values = RemoveEscapeCharacters(s).Split();
 				if (values.Length != 5)
 				{
 					rc = ELumErrors.CIECODE_NO_WRONG;
