@@ -15,11 +15,11 @@ namespace luminaire
 		{
 			// All five values start negative, so Defined returns false until every value is set.
 			ivCIECode = new double [5] ;
-			ivCIECode[0] = -1.0 ;
-			ivCIECode[1] = -1.0 ;
-			ivCIECode[2] = -1.0 ;
-			ivCIECode[3] = -1.0 ;
-			ivCIECode[4] = -1.0 ;
+			ivCIECode[0] = CConsts.UNDEFINED_DOUBLE ;
+			ivCIECode[1] = CConsts.UNDEFINED_DOUBLE ;
+			ivCIECode[2] = CConsts.UNDEFINED_DOUBLE ;
+			ivCIECode[3] = CConsts.UNDEFINED_DOUBLE ;
+			ivCIECode[4] = CConsts.UNDEFINED_DOUBLE ;
 		}
 
 		public void Copy (ICIECode aCIECode)

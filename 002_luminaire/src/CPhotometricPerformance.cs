@@ -17,11 +17,11 @@ namespace luminaire
 		{
 			// A value of -1 marks a figure as not yet known; the CIE code uses the same negative
 			// convention.
-			ivSpacingHeightRatioLength = -1 ; 
-			ivSpacingHeightRatioCross = -1 ; 
-			ivVisualBeamAngle0 = -1 ; 
-			ivVisualBeamAngle180 = -1 ; 
-			ivKFactor = -1 ; 
+			ivSpacingHeightRatioLength = CConsts.UNDEFINED_DOUBLE ; 
+			ivSpacingHeightRatioCross = CConsts.UNDEFINED_DOUBLE ; 
+			ivVisualBeamAngle0 = CConsts.UNDEFINED_DOUBLE ; 
+			ivVisualBeamAngle180 = CConsts.UNDEFINED_DOUBLE ; 
+			ivKFactor = CConsts.UNDEFINED_INT ; 
 			ivUTEClassification = "";
 			// The CIE code is created here so that Copy can fill it in place without a null check.
 			ivCIECode = new CCIECode() ; 
