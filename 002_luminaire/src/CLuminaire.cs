@@ -1216,7 +1216,7 @@ namespace luminaire
             bool lSortedConeAngles = false;
             bool lSortedPlaneAngles = false;
             int i;
-            int lCountedAngle = 0;
+            int lAngleIndex = 0;
 
             int lSizePlaneAngles;
             while (!lSortedConeAngles)
@@ -1228,12 +1228,12 @@ namespace luminaire
                     if (!(IntensityTable.ListConeAngles[i] < IntensityTable.ListConeAngles[i + 1] - Dralevel.CMath.MAX_LIMIT_FLOAT_MATH_INACCURACY))
                     {
                         lSortedConeAngles = false;
-                        lCountedAngle = i;
+                        lAngleIndex = i;
                     }
                 }
                 if (!lSortedConeAngles)
                 {
-                    RemoveConeAngle(lCountedAngle);
+                    RemoveConeAngle(lAngleIndex);
                 }
             }
             while (!lSortedPlaneAngles)
@@ -1245,12 +1245,12 @@ namespace luminaire
                     if (!(IntensityTable.ListPlaneAngles[i] < IntensityTable.ListPlaneAngles[i + 1] - Dralevel.CMath.MAX_LIMIT_FLOAT_MATH_INACCURACY))
                     {
                         lSortedPlaneAngles = false;
-                        lCountedAngle = i;
+                        lAngleIndex = i;
                     }
                 }
                 if (!lSortedPlaneAngles)
                 {
-                    RemovePlaneAngle(lCountedAngle);
+                    RemovePlaneAngle(lAngleIndex);
                 }
             }
             lSizePlaneAngles = IntensityTable.NrOfPlaneAngles;
@@ -1258,16 +1258,16 @@ namespace luminaire
             {
                 if (!CheckPlaneAngle(IntensityTable.ListPlaneAngles[i]))
                 {
-                    lCountedAngle = i;
+                    lAngleIndex = i;
                 }
             } 
         }
 
         /// <summary>
-        /// Rebuilds the cone list and the intensity table one cone shorter, with the row at aAngle
+        /// Rebuilds the cone list and the intensity table one cone shorter, with the row at aAngleIndex
         /// left out. The caller's plane count is unchanged.
         /// </summary>
-        private void RemoveConeAngle(int aAngle)
+        private void RemoveConeAngle(int aAngleIndex)
         {
             //copy angles into temporary array
             CAngles lTempAngles = new CAngles(IntensityTable.NrOfConeAngles - 1);
@@ -1280,7 +1280,7 @@ namespace luminaire
             k = 0;
             for (i = 0; i < lSizeConeAngles; ++i)
             {
-                if (i != aAngle)
+                if (i != aAngleIndex)
                 {
                     lTempAngles[k] = IntensityTable.ListConeAngles[i];
                     k++;
@@ -1291,7 +1291,7 @@ namespace luminaire
             k = 0;
             for (i = 0; i < lSizeConeAngles; ++i)
             {
-                if (i != aAngle)
+                if (i != aAngleIndex)
                 {
                     for (j = 0; j < lSizePlaneAngles; j++)
                     {
@@ -1305,9 +1305,9 @@ namespace luminaire
 
         /// <summary>
         /// Plane counterpart of RemoveConeAngle. Intensities keep their [cone, plane] layout, and
-        /// the column at aPlaneAngle is left out.
+        /// the column at aAngleIndex is left out.
         /// </summary>
-        private void RemovePlaneAngle(int aAngle)
+        private void RemovePlaneAngle(int aAngleIndex)
         {
             //copy angles into temporary array
             CAngles lTempAngles = new CAngles(IntensityTable.NrOfPlaneAngles - 1);
@@ -1320,7 +1320,7 @@ namespace luminaire
             k = 0;
             for (i = 0; i < lSizePlaneAngles; ++i)
             {
-                if (i != aAngle)
+                if (i != aAngleIndex)
                 {
                     lTempAngles[k] = IntensityTable.ListPlaneAngles[i];
                     k++;
@@ -1331,7 +1331,7 @@ namespace luminaire
             k = 0;
             for (i = 0; i < lSizePlaneAngles; ++i)
             {
-                if (i != aAngle)
+                if (i != aAngleIndex)
                 {
                     for (j = 0; j < lSizeConeAngles; j++)
                     {
