@@ -29,8 +29,7 @@ namespace DayPilot.Web.Ui
         // argument: "d" (a day) or "m" (a month) followed by yyyy-MM-dd
         public void RaisePostBackEvent(string eventArgument)
         {
-            DateTime day = DateTime.ParseExact(eventArgument.Substring(1), "yyyy-MM-dd", CultureInfo.InvariantCulture);
-            StartDate = day;
+            StartDate = DateTime.ParseExact(eventArgument.Substring(1), "yyyy-MM-dd", CultureInfo.InvariantCulture);
             if (VisibleRangeChanged != null)
             {
                 VisibleRangeChanged(this, new VisibleRangeChangedEventArgs());

@@ -7,7 +7,7 @@ namespace DayPilot.Json
 {
     public class JsonData
     {
-        private readonly object value;
+        private readonly object scalar;
         private readonly Dictionary<string, JsonData> items = new Dictionary<string, JsonData>();
 
         public JsonData()
@@ -16,7 +16,7 @@ namespace DayPilot.Json
 
         public JsonData(object value)
         {
-            this.value = value;
+            this.scalar = value;
         }
 
         public JsonData this[string name]
@@ -27,7 +27,7 @@ namespace DayPilot.Json
 
         public static explicit operator DateTime(JsonData data)
         {
-            return Convert.ToDateTime(data.value);
+            return Convert.ToDateTime(data.scalar);
         }
     }
 }

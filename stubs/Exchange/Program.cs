@@ -14,8 +14,8 @@ using System.Xml;
 
 class Program
 {
-    const string M = "http://schemas.microsoft.com/exchange/services/2006/messages";
-    const string T = "http://schemas.microsoft.com/exchange/services/2006/types";
+    const string MessagesNs = "http://schemas.microsoft.com/exchange/services/2006/messages";
+    const string TypesNs = "http://schemas.microsoft.com/exchange/services/2006/types";
     static string user = "", password = "", outbox = "outbox";
     static int count;
 
@@ -27,8 +27,8 @@ class Program
             {
                 case "--port": port = int.Parse(args[i + 1]); break;
                 case "--user":
-                    int c = args[i + 1].IndexOf(':');
-                    user = args[i + 1].Substring(0, c); password = args[i + 1].Substring(c + 1); break;
+                    int colon = args[i + 1].IndexOf(':');
+                    user = args[i + 1].Substring(0, colon); password = args[i + 1].Substring(colon + 1); break;
                 case "--outbox": outbox = args[i + 1]; break;
             }
         Directory.CreateDirectory(outbox);
@@ -65,8 +65,8 @@ class Program
             var doc = new XmlDocument();
             doc.Load(ctx.Request.InputStream);
             var ns = new XmlNamespaceManager(doc.NameTable);
-            ns.AddNamespace("m", M);
-            ns.AddNamespace("t", T);
+            ns.AddNamespace("m", MessagesNs);
+            ns.AddNamespace("t", TypesNs);
             var messages = doc.SelectNodes("//m:CreateItem/m:Items/t:Message", ns);
             if (messages.Count == 0) results.Append(Result("ErrorInvalidRequest", "The request holds no CreateItem message."));
             foreach (XmlElement m in messages) results.Append(Deliver(m, ns));
@@ -77,7 +77,7 @@ class Program
         }
         var reply = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?>"
             + "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>"
-            + "<m:CreateItemResponse xmlns:m=\"" + M + "\" xmlns:t=\"" + T + "\"><m:ResponseMessages>" + results
+            + "<m:CreateItemResponse xmlns:m=\"" + MessagesNs + "\" xmlns:t=\"" + TypesNs + "\"><m:ResponseMessages>" + results
             + "</m:ResponseMessages></m:CreateItemResponse></s:Body></s:Envelope>");
         ctx.Response.ContentType = "text/xml; charset=utf-8";
         ctx.Response.OutputStream.Write(reply, 0, reply.Length);

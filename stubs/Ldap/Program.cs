@@ -90,26 +90,26 @@ class Program
 
     static void Send(Stream s, int id, byte[] op)
     {
-        var n = BitConverter.GetBytes(id).Reverse().SkipWhile(x => x == 0).ToList();
-        if (n.Count == 0 || n[0] >= 0x80) n.Insert(0, 0);
-        s.Write(Ber.Tlv(0x30, Ber.Tlv(0x02, n.ToArray()), op));
+        var idBytes = BitConverter.GetBytes(id).Reverse().SkipWhile(x => x == 0).ToList();
+        if (idBytes.Count == 0 || idBytes[0] >= 0x80) idBytes.Insert(0, 0);
+        s.Write(Ber.Tlv(0x30, Ber.Tlv(0x02, idBytes.ToArray()), op));
     }
 }
 
 // BER: reads the elements of a constructed value one after another; writes tag-length-value
 class Ber
 {
-    readonly byte[] d;
-    int p;
+    readonly byte[] data;
+    int pos;
 
-    public Ber(byte[] d) { this.d = d; }
+    public Ber(byte[] data) { this.data = data; }
 
     public (byte, byte[]) Next()
     {
-        byte tag = d[p++];
-        int len = Length(() => d[p++]);
-        var v = d[p..(p + len)];
-        p += len;
+        byte tag = data[pos++];
+        int len = Length(() => data[pos++]);
+        var v = data[pos..(pos + len)];
+        pos += len;
         return (tag, v);
     }
 

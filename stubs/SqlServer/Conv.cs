@@ -69,7 +69,7 @@ static class Conv
         return false;
     }
 
-    public static object N(object v) => v is DBNull ? null : v;
+    public static object NullIfDbNull(object v) => v is DBNull ? null : v;
 
     public static string Str(object v) => v switch
     {
@@ -85,7 +85,7 @@ static class Conv
     // Converts a value to a column or variable type the way SQL Server does it implicitly.
     public static object To(string type, object v)
     {
-        v = N(v);
+        v = NullIfDbNull(v);
         if (v == null) return null;
         switch (Kind(type))
         {
@@ -121,7 +121,7 @@ static class Conv
 
     public static object Add(object a, object b)
     {
-        a = N(a); b = N(b);
+        a = NullIfDbNull(a); b = NullIfDbNull(b);
         if (a == null || b == null) return null;
         if (a is string sa && b is string sb) return sa + sb;
         a = Num(a); b = Num(b);
@@ -137,7 +137,7 @@ static class Conv
         throw Fail(245, "Conversion failed when converting the nvarchar value '" + s + "' to data type int.");
     }
 
-    static DateTime? D(object v) => TryDate(N(v), out var d) ? d : (DateTime?)null;
+    static DateTime? AsDate(object v) => TryDate(NullIfDbNull(v), out var d) ? d : (DateTime?)null;
 
     static string Unit(string u)
     {
@@ -160,7 +160,7 @@ static class Conv
 
     static object DateDiff(string u, object a, object b)
     {
-        var x = D(a); var y = D(b);
+        var x = AsDate(a); var y = AsDate(b);
         if (x == null || y == null) return null;
         DateTime p = x.Value, q = y.Value;
         switch (Unit(u))
@@ -171,8 +171,8 @@ static class Conv
             case "day": case "dayofyear": return (long)(q.Date - p.Date).TotalDays;
             case "week": return (long)Math.Floor((q.Date.AddDays(-(int)q.DayOfWeek) - p.Date.AddDays(-(int)p.DayOfWeek)).TotalDays / 7);
             case "hour": return (long)((q.Date - p.Date).TotalHours + q.Hour - p.Hour);
-            case "minute": return (long)(Trunc(q, 600000000) - Trunc(p, 600000000)) / 600000000;
-            case "second": return (long)(Trunc(q, 10000000) - Trunc(p, 10000000)) / 10000000;
+            case "minute": return (Trunc(q, TimeSpan.TicksPerMinute) - Trunc(p, TimeSpan.TicksPerMinute)) / TimeSpan.TicksPerMinute;
+            case "second": return (Trunc(q, TimeSpan.TicksPerSecond) - Trunc(p, TimeSpan.TicksPerSecond)) / TimeSpan.TicksPerSecond;
             default: return (long)(q - p).TotalMilliseconds;
         }
     }
@@ -180,9 +180,9 @@ static class Conv
 
     static object DateAdd(string u, object n, object v)
     {
-        var x = D(v);
-        if (x == null || N(n) == null) return null;
-        int k = Convert.ToInt32(N(n), Inv);
+        var x = AsDate(v);
+        if (x == null || NullIfDbNull(n) == null) return null;
+        int k = Convert.ToInt32(NullIfDbNull(n), Inv);
         DateTime d = x.Value;
         switch (Unit(u))
         {
@@ -201,7 +201,7 @@ static class Conv
 
     static object DatePart(string u, object v)
     {
-        var x = D(v);
+        var x = AsDate(v);
         if (x == null) return null;
         DateTime d = x.Value;
         switch (Unit(u))
@@ -222,7 +222,7 @@ static class Conv
 
     static object ConvertTo(string type, object v, long style)
     {
-        v = N(v);
+        v = NullIfDbNull(v);
         if (Kind(type) != K.Str || v == null) return To(type, v);
         string s;
         if (v is string t && Regex.IsMatch(t, @"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d\.\d{3}$") && TryDate(t, out var d))
@@ -243,9 +243,9 @@ static class Conv
 
     static object CharIndex(object sub, object s, object start)
     {
-        string a = Str(N(sub)), b = Str(N(s));
+        string a = Str(NullIfDbNull(sub)), b = Str(NullIfDbNull(s));
         if (a == null || b == null) return null;
-        int st = Math.Max(1, Convert.ToInt32(N(start) ?? 1L, Inv));
+        int st = Math.Max(1, Convert.ToInt32(NullIfDbNull(start) ?? 1L, Inv));
         if (st > b.Length) return 0L;
         return (long)(b.IndexOf(a, st - 1, StringComparison.OrdinalIgnoreCase) + 1);
     }
@@ -263,7 +263,7 @@ static class Conv
         c.CreateFunction("year", (object v) => DatePart("year", v));
         c.CreateFunction("month", (object v) => DatePart("month", v));
         c.CreateFunction("day", (object v) => DatePart("day", v));
-        c.CreateFunction("len", (object v) => N(v) == null ? null : (object)(long)Str(N(v)).TrimEnd(' ').Length);
+        c.CreateFunction("len", (object v) => NullIfDbNull(v) == null ? null : (object)(long)Str(NullIfDbNull(v)).TrimEnd(' ').Length);
         c.CreateFunction("charindex", (object a, object b) => CharIndex(a, b, null));
         c.CreateFunction("charindex", (object a, object b, object st) => CharIndex(a, b, st));
     }

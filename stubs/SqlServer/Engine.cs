@@ -10,7 +10,7 @@ using SQLitePCL;
 class SqlError : Exception
 {
     public int Number, Class;
-    public SqlError(int n, string m, int c = 16) : base(m) { Number = n; Class = c; }
+    public SqlError(int number, string message, int severity = 16) : base(message) { Number = number; Class = severity; }
 }
 
 class Col { public string Name, Type; }
@@ -25,7 +25,7 @@ interface IOut
 
 class Tab
 {
-    public NamedTableReference Node; public string Schema, Name, Alias;
+    public NamedTableReference Node; public string Name, Alias;
     public List<(string Name, string Type, bool Identity)> Cols;
     public string Type(string c) => Cols.FirstOrDefault(x => x.Name.Equals(c, StringComparison.OrdinalIgnoreCase)).Type;
     public bool HasIdentity => Cols.Any(c => c.Identity);
@@ -379,10 +379,10 @@ class Tr : TSqlFragmentVisitor
 {
     const StringComparison IC = StringComparison.OrdinalIgnoreCase;
     const string Now = "strftime('%Y-%m-%d %H:%M:%f','now','localtime')";
-    readonly Session S;
-    readonly TSqlFragment F;
-    readonly IList<TSqlParserToken> T;
-    readonly Dictionary<int, string> rep = new Dictionary<int, string>();
+    readonly Session session;
+    readonly TSqlFragment fragment;
+    readonly IList<TSqlParserToken> tokens;
+    readonly Dictionary<int, string> replaced = new Dictionary<int, string>();
     readonly Dictionary<int, List<string>> pre = new Dictionary<int, List<string>>(), post = new Dictionary<int, List<string>>();
     public readonly List<Tab> Tabs = new List<Tab>();
     public Tab InsertTab;
@@ -394,14 +394,14 @@ class Tr : TSqlFragmentVisitor
         public override void Visit(NamedTableReference t)
         {
             if (t.SchemaObject.BaseIdentifier.Value.Equals("sysobjects", IC)) return;
-            var (sc, nm) = tr.S.Resolve(t.SchemaObject);
-            tr.Tabs.Add(new Tab { Node = t, Schema = sc, Name = nm, Alias = t.Alias?.Value, Cols = tr.S.Columns(sc, nm) });
+            var (sc, nm) = tr.session.Resolve(t.SchemaObject);
+            tr.Tabs.Add(new Tab { Node = t, Name = nm, Alias = t.Alias?.Value, Cols = tr.session.Columns(sc, nm) });
         }
     }
 
     public Tr(Session s, TSqlFragment f)
     {
-        S = s; F = f; T = f.ScriptTokenStream;
+        session = s; fragment = f; tokens = f.ScriptTokenStream;
         f.Accept(new Collect(this));
         f.Accept(this);
     }
@@ -411,13 +411,13 @@ class Tr : TSqlFragmentVisitor
         get
         {
             var sb = new System.Text.StringBuilder();
-            for (int i = F.FirstTokenIndex; i <= F.LastTokenIndex; i++)
+            for (int i = fragment.FirstTokenIndex; i <= fragment.LastTokenIndex; i++)
             {
                 if (pre.TryGetValue(i, out var p)) p.ForEach(x => sb.Append(x));
-                if (rep.TryGetValue(i, out var r)) sb.Append(r);
+                if (replaced.TryGetValue(i, out var r)) sb.Append(r);
                 else
                 {
-                    var t = T[i];
+                    var t = tokens[i];
                     if (t.TokenType == TSqlTokenType.QuotedIdentifier && t.Text.StartsWith("["))
                         sb.Append("\"" + t.Text.Substring(1, t.Text.Length - 2).Replace("]]", "]").Replace("\"", "\"\"") + "\"");
                     else if (t.TokenType == TSqlTokenType.UnicodeStringLiteral) sb.Append(t.Text.Substring(1));
@@ -431,11 +431,11 @@ class Tr : TSqlFragmentVisitor
 
     void Pre(int i, string s) { if (!pre.ContainsKey(i)) pre[i] = new List<string>(); pre[i].Add(s); }
     void Post(int i, string s) { if (!post.ContainsKey(i)) post[i] = new List<string>(); post[i].Insert(0, s); }
-    void Replace(int a, int b, string s) { for (int i = a; i <= b; i++) rep[i] = i == a ? s : ""; }
+    void Replace(int a, int b, string s) { for (int i = a; i <= b; i++) replaced[i] = i == a ? s : ""; }
     void Replace(TSqlFragment f, string s) => Replace(f.FirstTokenIndex, f.LastTokenIndex, s);
     void Wrap(TSqlFragment f, string type) { Pre(f.FirstTokenIndex, "tsql_cv('" + type.Replace("'", "''") + "',"); Post(f.LastTokenIndex, ")"); }
-    string Text(TSqlFragment f) => string.Concat(Enumerable.Range(f.FirstTokenIndex, f.LastTokenIndex - f.FirstTokenIndex + 1).Select(i => T[i].Text));
-    bool Has(int a, int b, TSqlTokenType k) => Enumerable.Range(a, Math.Max(0, b - a)).Any(i => T[i].TokenType == k);
+    string Text(TSqlFragment f) => string.Concat(Enumerable.Range(f.FirstTokenIndex, f.LastTokenIndex - f.FirstTokenIndex + 1).Select(i => tokens[i].Text));
+    bool Has(int a, int b, TSqlTokenType k) => Enumerable.Range(a, Math.Max(0, b - a)).Any(i => tokens[i].TokenType == k);
 
     string ColType(ColumnReferenceExpression c)
     {
@@ -461,7 +461,7 @@ class Tr : TSqlFragmentVisitor
             case ConvertCall c: return Session.TypeText(c.DataType);
             case GlobalVariableExpression g when g.Name.Equals("@@identity", IC): return "decimal(38,0)";
             case StringLiteral _: return "nvarchar";
-            case VariableReference v: return S.VarType(v.Name);
+            case VariableReference v: return session.VarType(v.Name);
             case IntegerLiteral _: return "int";
             case BinaryExpression b: return Infer(b.FirstExpression) == "nvarchar" || Infer(b.SecondExpression) == "nvarchar" ? "nvarchar" : null;
             case FunctionCall f:
@@ -483,10 +483,10 @@ class Tr : TSqlFragmentVisitor
     {
         var n = t.SchemaObject;
         if (n.BaseIdentifier.Value.Equals("sysobjects", IC))
-            Replace(n, "(select name, rowid as id, 'U' as type, 'U' as xtype from \"" + S.Resolve(n).Item1 + "\".sqlite_master where type='table' and name not like 'sqlite%')" + (t.Alias == null ? " sysobjects" : ""));
+            Replace(n, "(select name, rowid as id, 'U' as type, 'U' as xtype from \"" + session.Resolve(n).Item1 + "\".sqlite_master where type='table' and name not like 'sqlite%')" + (t.Alias == null ? " sysobjects" : ""));
         else if (n.DatabaseIdentifier != null || n.SchemaIdentifier != null)
         {
-            var (sc, nm) = S.Resolve(n);
+            var (sc, nm) = session.Resolve(n);
             Replace(n, "\"" + sc + "\".\"" + nm.Replace("\"", "\"\"") + "\"");
         }
         else Pre(n.FirstTokenIndex, "main.");
@@ -497,7 +497,7 @@ class Tr : TSqlFragmentVisitor
         if (b.BinaryExpressionType != BinaryExpressionType.Add) return;
         Pre(b.FirstTokenIndex, "tsql_add(");
         for (int i = b.FirstExpression.LastTokenIndex + 1; i < b.SecondExpression.FirstTokenIndex; i++)
-            if (T[i].TokenType == TSqlTokenType.Plus) { rep[i] = ","; break; }
+            if (tokens[i].TokenType == TSqlTokenType.Plus) { replaced[i] = ","; break; }
         Post(b.LastTokenIndex, ")");
     }
 
@@ -505,7 +505,7 @@ class Tr : TSqlFragmentVisitor
     {
         string n = f.FunctionName.Value.ToLowerInvariant();
         if (n == "getdate" || n == "sysdatetime") Replace(f, Now);
-        else if (n == "isnull") rep[f.FunctionName.FirstTokenIndex] = "ifnull";
+        else if (n == "isnull") replaced[f.FunctionName.FirstTokenIndex] = "ifnull";
         else if ((n == "datediff" || n == "dateadd" || n == "datepart" || n == "datename") && f.Parameters.Count > 0)
             Replace(f.Parameters[0], "'" + Text(f.Parameters[0]).Trim() + "'");
     }
@@ -555,7 +555,7 @@ class Tr : TSqlFragmentVisitor
         InsertTab = t;
         if (!Has(ins.FirstTokenIndex, ins.Target.FirstTokenIndex, TSqlTokenType.Into)) Pre(ins.Target.FirstTokenIndex, "INTO ");
         var cols = ins.Columns.Select(c => c.MultiPartIdentifier.Identifiers.Last().Value).ToList();
-        if (!S.IdentityInsert.Contains(t.Name) && t.Cols.Any(c => c.Identity && cols.Contains(c.Name, StringComparer.OrdinalIgnoreCase)))
+        if (!session.IdentityInsert.Contains(t.Name) && t.Cols.Any(c => c.Identity && cols.Contains(c.Name, StringComparer.OrdinalIgnoreCase)))
             throw new SqlError(544, "Cannot insert explicit value for identity column in table '" + t.Name + "' when IDENTITY_INSERT is set to OFF.");
         if (cols.Count == 0)
         {

@@ -54,18 +54,18 @@ class Conn : IOut
     int packetSize = 4096;
     readonly MemoryStream buf = new MemoryStream();
     readonly BinaryWriter w;
-    readonly Session s = new Session();
+    readonly Session session = new Session();
 
     public Conn(TcpClient c, string pw)
     {
         tcp = c; ns = c.GetStream(); password = pw;
         w = new BinaryWriter(buf, Encoding.Unicode);
-        s.Out = this;
+        session.Out = this;
     }
 
     public void Serve()
     {
-        lock (Session.All) Session.All.Add(s);
+        lock (Session.All) Session.All.Add(session);
         try
         {
             var msg = Read(out byte type, out _);
@@ -77,10 +77,10 @@ class Conn : IOut
                 lock (Session.Gate)
                     try
                     {
-                        s.Begin((status & 0x18) != 0);
+                        session.Begin((status & 0x18) != 0);
                         switch (type)
                         {
-                            case 0x01: Batch(Encoding.Unicode.GetString(msg, Headers(msg), msg.Length - Headers(msg)), new Dictionary<string, (object, string)>(), false); break;
+                            case 0x01: Batch(Encoding.Unicode.GetString(msg, AllHeadersLength(msg), msg.Length - AllHeadersLength(msg)), new Dictionary<string, (object, string)>(), false); break;
                             case 0x03: Rpc(msg); break;
                             case 0x06: Done(0xFD, 0x20, 0, 0); break;
                             default: Done(0xFD, 0, 0, 0); break;
@@ -93,13 +93,13 @@ class Conn : IOut
         catch (Exception) { }
         finally
         {
-            lock (Session.All) Session.All.Remove(s);
-            lock (Session.Gate) s.Close();
+            lock (Session.All) Session.All.Remove(session);
+            lock (Session.Gate) session.Close();
             tcp.Close();
         }
     }
 
-    static int Headers(byte[] m) => m.Length >= 4 ? BitConverter.ToInt32(m, 0) : 0;
+    static int AllHeadersLength(byte[] m) => m.Length >= 4 ? BitConverter.ToInt32(m, 0) : 0;
 
     byte[] Read(out byte type, out byte status)
     {
@@ -168,17 +168,17 @@ class Conn : IOut
         if (!user.Equals("sa", StringComparison.OrdinalIgnoreCase) || Encoding.Unicode.GetString(pw) != password)
             return LoginFailed(user, null);
         if (!Session.Exists(db)) return LoginFailed(user, db);
-        s.Open(db);
-        s.LoginDb = s.Db;
+        session.Open(db);
+        session.LoginDb = session.Db;
         if (size >= 512 && size <= 32767) packetSize = size;
-        EnvDb(s.Db, "master");
+        EnvDb(session.Db, "master");
         Env(7, w2 => { w2.Write((byte)5); w2.Write(Collation); w2.Write((byte)0); });
         Env(2, w2 => { BVarchar(w2, "us_english"); BVarchar(w2, ""); });
-        var la = new MemoryStream();
-        var lw = new BinaryWriter(la, Encoding.Unicode);
-        lw.Write((byte)1); lw.Write(new byte[] { 0x74, 0, 0, 4 });
-        BVarchar(lw, "Microsoft SQL Server"); lw.Write(new byte[] { 16, 0, 0x03, 0xE8 });
-        w.Write((byte)0xAD); w.Write((ushort)la.Length); w.Write(la.ToArray());
+        var loginAck = new MemoryStream();
+        var loginAckWriter = new BinaryWriter(loginAck, Encoding.Unicode);
+        loginAckWriter.Write((byte)1); loginAckWriter.Write(new byte[] { 0x74, 0, 0, 4 });
+        BVarchar(loginAckWriter, "Microsoft SQL Server"); loginAckWriter.Write(new byte[] { 16, 0, 0x03, 0xE8 });
+        w.Write((byte)0xAD); w.Write((ushort)loginAck.Length); w.Write(loginAck.ToArray());
         Env(4, w2 => { BVarchar(w2, packetSize.ToString()); BVarchar(w2, packetSize.ToString()); });
         Done(0xFD, 0, 0, 0);
         Flush();
@@ -197,7 +197,7 @@ class Conn : IOut
     void Batch(string sql, Dictionary<string, (object, string)> pars, bool proc)
     {
         bool failed = false;
-        try { s.Run(sql, pars, proc); }
+        try { session.Run(sql, pars, proc); }
         catch (SqlError e) { Error(e.Number, e.Class, e.Message); failed = true; }
         catch (Exception e) { Error(50000, 16, e.Message); failed = true; }
         if (proc) { w.Write((byte)0x79); w.Write(failed ? -6 : 0); }
@@ -206,7 +206,7 @@ class Conn : IOut
 
     void Rpc(byte[] m)
     {
-        var r = new BinaryReader(new MemoryStream(m, Headers(m), m.Length - Headers(m)), Encoding.Unicode);
+        var r = new BinaryReader(new MemoryStream(m, AllHeadersLength(m), m.Length - AllHeadersLength(m)), Encoding.Unicode);
         int nameLen = r.ReadUInt16();
         string name = nameLen == 0xFFFF ? (r.ReadUInt16() == 10 ? "sp_executesql" : "?") : Encoding.Unicode.GetString(r.ReadBytes(nameLen * 2));
         r.ReadUInt16();
@@ -274,12 +274,12 @@ class Conn : IOut
                     int scale = t == 0x28 ? 0 : r.ReadByte();
                     len = r.ReadByte();
                     if (len == 0) return null;
-                    var b2 = r.ReadBytes(len);
-                    int tl = t == 0x28 ? 0 : t == 0x2B ? len - 5 : t == 0x29 ? len : len - 3;
+                    var dateTimeBytes = r.ReadBytes(len);
+                    int timeLength = t == 0x28 ? 0 : t == 0x2B ? len - 5 : t == 0x29 ? len : len - 3;
                     long units = 0;
-                    for (int i = tl - 1; i >= 0; i--) units = (units << 8) | b2[i];
+                    for (int i = timeLength - 1; i >= 0; i--) units = (units << 8) | dateTimeBytes[i];
                     var d = new DateTime(1, 1, 1).AddTicks(units * (long)Math.Pow(10, 7 - scale));
-                    if (t != 0x29) d = d.AddDays(b2[tl] | (b2[tl + 1] << 8) | (b2[tl + 2] << 16));
+                    if (t != 0x29) d = d.AddDays(dateTimeBytes[timeLength] | (dateTimeBytes[timeLength + 1] << 8) | (dateTimeBytes[timeLength + 2] << 16));
                     return Conv.DateText(d);
                 }
             case 0xE7: case 0xEF: case 0xA7: case 0xAF: case 0xA5: case 0xAD:
@@ -287,22 +287,22 @@ class Conn : IOut
                     int max = r.ReadUInt16();
                     bool text = t != 0xA5 && t != 0xAD, uni = t == 0xE7 || t == 0xEF;
                     if (text) r.ReadBytes(5);
-                    byte[] b3;
+                    byte[] data;
                     if (max == 0xFFFF)
                     {
                         ulong total = r.ReadUInt64();
                         if (total == ulong.MaxValue) return null;
                         var ms = new MemoryStream();
                         for (int n; (n = r.ReadInt32()) != 0;) ms.Write(r.ReadBytes(n), 0, n);
-                        b3 = ms.ToArray();
+                        data = ms.ToArray();
                     }
                     else
                     {
                         len = r.ReadUInt16();
                         if (len == 0xFFFF) return null;
-                        b3 = r.ReadBytes(len);
+                        data = r.ReadBytes(len);
                     }
-                    return !text ? b3 : uni ? Encoding.Unicode.GetString(b3) : (object)Encoding.Latin1.GetString(b3);
+                    return !text ? data : uni ? Encoding.Unicode.GetString(data) : (object)Encoding.Latin1.GetString(data);
                 }
             case 0x63: case 0x23: case 0x22:
                 {
@@ -310,8 +310,8 @@ class Conn : IOut
                     if (t != 0x22) r.ReadBytes(5);
                     len = r.ReadInt32();
                     if (len == -1) return null;
-                    var b4 = r.ReadBytes(len);
-                    return t == 0x63 ? Encoding.Unicode.GetString(b4) : t == 0x23 ? Encoding.Latin1.GetString(b4) : (object)b4;
+                    var data = r.ReadBytes(len);
+                    return t == 0x63 ? Encoding.Unicode.GetString(data) : t == 0x23 ? Encoding.Latin1.GetString(data) : (object)data;
                 }
         }
         throw new SqlError(8016, "The stand-in does not read parameters of TDS type 0x" + t.ToString("X2") + ".");
