@@ -11,7 +11,7 @@ using Xunit;
 [Collection("site")]
 public class AdminTests
 {
-    const string P = "ctl00$ContentPlaceHolder1$";
+    const string ContentPrefix = "ctl00$ContentPlaceHolder1$";
     readonly Site site;
 
     public AdminTests(Site site) { this.site = site; }
@@ -37,7 +37,7 @@ public class AdminTests
         bool was = Checked(page, "cb_allow_select_car");
         foreach (var on in new[] { !was, was })
         {
-            Assert.Contains("操作成功", c.Post(page, "__EVENTTARGET=" + P + "cb_allow_select_car", (P + "cb_allow_select_car", on ? "on" : "")).Body);
+            Assert.Contains("操作成功", c.Post(page, "__EVENTTARGET=" + ContentPrefix + "cb_allow_select_car", (ContentPrefix + "cb_allow_select_car", on ? "on" : "")).Body);
             Assert.Equal(on ? "1" : "0", Setting("allow_apply_select_car"));
             page = c.Get("admin/ApplySetting.aspx");
             Assert.Equal(on, Checked(page, "cb_allow_select_car"));
@@ -56,7 +56,7 @@ public class AdminTests
         {
             var grid = c.Get("admin/car_mgr.aspx");
             var row = Regex.Match(grid.Body, @"Edit\$(\d+)&#39;\)"">Edit</a></td><td>" + car + "</td>").Groups[1].Value;
-            var edit = c.Post(grid, "__EVENTTARGET=" + P + "GridView1", ("__EVENTARGUMENT", "Edit$" + row));
+            var edit = c.Post(grid, "__EVENTTARGET=" + ContentPrefix + "GridView1", ("__EVENTARGUMENT", "Edit$" + row));
             var ddl = Regex.Match(edit.Body, "<select name=\"([^\"]*ddl_drivers)\"[^>]*>(.*?)</select>", RegexOptions.Singleline);
             var opts = Regex.Matches(ddl.Groups[2].Value, "<option value=\"(\\d+)\">([^<]*)</option>").Cast<Match>().ToList();
             var pick = car == "mgrcar1" ? opts.First() : opts.Last();
@@ -73,11 +73,11 @@ public class AdminTests
     {
         var c = site.NewClient();
         foreach (var role in new[] { "roletest1", "role'test2" })
-            Assert.Equal(HttpStatusCode.Found, c.Post(c.Get("admin/Users_Role.aspx"), P + "btn_add", (P + "txt_catname", role)).Status);
+            Assert.Equal(HttpStatusCode.Found, c.Post(c.Get("admin/Users_Role.aspx"), ContentPrefix + "btn_add", (ContentPrefix + "txt_catname", role)).Status);
         var ids = site.Query("select id from users_roles where rolename like 'role%test%'").Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString()).ToList();
         Assert.Equal(2, ids.Count);
 
-        c.Post(c.Get("admin/Users_Role.aspx"), "__EVENTTARGET=" + P + "lb_delete", ("hf_ids", string.Join(",", ids)));
+        c.Post(c.Get("admin/Users_Role.aspx"), "__EVENTTARGET=" + ContentPrefix + "lb_delete", ("hf_ids", string.Join(",", ids)));
         Assert.Equal(0, Convert.ToInt32(site.Scalar("select count(*) from users_roles where rolename like 'role%test%'")));
     }
 
@@ -90,12 +90,12 @@ public class AdminTests
         site.Query("insert into users_dept(catname) values(N'查询部甲'); insert into users_dept(catname) values(N'查询部乙')");
         site.Query("insert into users_roles(rolename) values('QueryRole')");
         var c = site.NewClient();
-        var a = c.Get("admin/Users_Query.aspx?t=dept&name=" + HttpUtility.UrlEncode("查询部甲"));
-        Assert.Contains("人数：2", a.Body);
-        Assert.Contains("qa2", a.Body);
-        var b = c.Post(a, "__EVENTTARGET=lb_lists", ("lb_lists", "查询部乙"));
-        Assert.Contains("人数：1", b.Body);
-        Assert.Contains("qb1", b.Body);
+        var firstDept = c.Get("admin/Users_Query.aspx?t=dept&name=" + HttpUtility.UrlEncode("查询部甲"));
+        Assert.Contains("人数：2", firstDept.Body);
+        Assert.Contains("qa2", firstDept.Body);
+        var secondDept = c.Post(firstDept, "__EVENTTARGET=lb_lists", ("lb_lists", "查询部乙"));
+        Assert.Contains("人数：1", secondDept.Body);
+        Assert.Contains("qb1", secondDept.Body);
 
         var role = c.Get("admin/Users_Query.aspx?name=QueryRole");
         Assert.Contains("人数：2", role.Body);
@@ -125,19 +125,19 @@ public class AdminTests
         site.Query("create table users_users (username nvarchar(50) NOT NULL, password nvarchar(50) NULL, displayname nvarchar(50) NULL, staffcode nvarchar(50) NULL, tel nvarchar(50) NULL, fax nvarchar(50) NULL, email nvarchar(100) NULL, title nvarchar(50) NULL, department nvarchar(100) NULL, mobile nvarchar(50) NULL, sex nvarchar(10) NULL, company nvarchar(100) NULL, intro ntext NULL, pinyin nvarchar(50) NULL, avtor nvarchar(200) NULL)", "appform");
         site.Query("create table users_usersinroles (uid int NOT NULL, rolename nvarchar(50) NOT NULL)", "appform");
         site.Query("insert into users_users select username, password, displayname, staffcode, tel, fax, email, title, department, mobile, sex, company, intro, pinyin, avtor from car.dbo.users_users order by uid", "appform");
-        int n = Convert.ToInt32(site.Scalar("select count(*) from users_users", "appform"));
+        int carUserCount = Convert.ToInt32(site.Scalar("select count(*) from users_users", "appform"));
         site.Query("insert into users_users(username,displayname) values('tb1','tb1'); insert into users_users(username,displayname) values('tb2','tb2')", "appform");
-        site.Query("insert into users_usersinroles values(1,'administrators'); insert into users_usersinroles values(" + (n + 1) + ",'Drivers'); insert into users_usersinroles values(" + (n + 2) + ",'O''Neil')", "appform");
+        site.Query("insert into users_usersinroles values(1,'administrators'); insert into users_usersinroles values(" + (carUserCount + 1) + ",'Drivers'); insert into users_usersinroles values(" + (carUserCount + 2) + ",'O''Neil')", "appform");
 
         var c = site.NewClient();
         Assert.Contains("操作成功", c.Post(c.Get("admin/UserTB.aspx"), "tb_user").Body);
-        Assert.Equal(n + 2, Convert.ToInt32(site.Scalar("select uid from users_users where username='tb2'")));
+        Assert.Equal(carUserCount + 2, Convert.ToInt32(site.Scalar("select uid from users_users where username='tb2'")));
         Assert.Equal(1, Convert.ToInt32(site.Scalar("select uid from users_users where username='admin'")));
         for (int i = 0; i < 2; i++)
             Assert.Contains("操作成功", c.Post(c.Get("admin/UserTB.aspx"), "btn_role").Body);
         Assert.Equal(1, Convert.ToInt32(site.Scalar("select count(*) from users_usersinroles where uid=1 and rolename='administrators'")));
-        Assert.Equal("Drivers", site.Scalar("select rolename from users_usersinroles where uid=" + (n + 1)));
-        Assert.Equal("O'Neil", site.Scalar("select rolename from users_usersinroles where uid=" + (n + 2)));
+        Assert.Equal("Drivers", site.Scalar("select rolename from users_usersinroles where uid=" + (carUserCount + 1)));
+        Assert.Equal("O'Neil", site.Scalar("select rolename from users_usersinroles where uid=" + (carUserCount + 2)));
     }
 
     [Fact]

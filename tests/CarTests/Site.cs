@@ -27,20 +27,20 @@ public sealed class Site : IDisposable
 
     public Site()
     {
-        int b = int.Parse(Environment.GetEnvironmentVariable("TEST_PORT_BASE") ?? "18000");
-        PortBase = b; HttpPort = b + 80; SqlPort = b + 33;
+        int portBase = int.Parse(Environment.GetEnvironmentVariable("TEST_PORT_BASE") ?? "18000");
+        PortBase = portBase; HttpPort = portBase + 80; SqlPort = portBase + 33;
         Root = AppDomain.CurrentDomain.BaseDirectory;
         while (!File.Exists(Path.Combine(Root, "start.sh"))) Root = Path.GetDirectoryName(Root);
         var tmp = Path.Combine(Path.GetTempPath(), "cartest-" + Guid.NewGuid().ToString("N"));
         Dir = Path.Combine(tmp, "site"); RunDir = Path.Combine(tmp, "run");
         Copy(Path.Combine(Root, "001_Car", "site"), Dir);
-        Mail = new Listener(b + 25, smtp: true);
-        Sms = new Listener(b + 26, smtp: false);
-        SetEmailSettings(("smtp", "127.0.0.1"), ("port", (b + 25).ToString()));
-        SetAppSetting("mobile_url", "http://127.0.0.1:" + (b + 26) + "/sms");
+        Mail = new Listener(portBase + 25, smtp: true);
+        Sms = new Listener(portBase + 26, smtp: false);
+        SetEmailSettings(("smtp", "127.0.0.1"), ("port", (portBase + 25).ToString()));
+        SetAppSetting("mobile_url", "http://127.0.0.1:" + (portBase + 26) + "/sms");
         try
         {
-            Shell("start", b);
+            Shell("start", portBase);
             var c = NewClient();
             var page = c.Get("install/default.aspx");
             var done = c.Post(page, "Button1", ("svr", "127.0.0.1," + SqlPort), ("db", "car"), ("uid", "sa"), ("pwd", Password));
@@ -94,7 +94,7 @@ public sealed class Site : IDisposable
         var ds = new DataSet();
         ds.ReadXml(file);
         foreach (DataRow r in ds.Tables[0].Rows)
-            foreach (var i in items) if (r[0].ToString() == i.key) r[1] = i.value;
+            foreach (var item in items) if (r[0].ToString() == item.key) r[1] = item.value;
         ds.WriteXml(file);
     }
 
@@ -125,14 +125,14 @@ public sealed class Site : IDisposable
         return t.Rows.Count > 0 ? t.Rows[0][0] : null;
     }
 
-    void Shell(string arg, int b)
+    void Shell(string arg, int portBase)
     {
         var p = new ProcessStartInfo("bash", Path.Combine(Root, "start.sh") + " " + arg) { UseShellExecute = false };
         p.EnvironmentVariables["SITE_DIR"] = Dir;
         p.EnvironmentVariables["RUN_DIR"] = RunDir;
-        p.EnvironmentVariables["HTTP_PORT"] = (b + 80).ToString();
-        p.EnvironmentVariables["FCGI_PORT"] = (b + 90).ToString();
-        p.EnvironmentVariables["SQL_PORT"] = (b + 33).ToString();
+        p.EnvironmentVariables["HTTP_PORT"] = HttpPort.ToString();
+        p.EnvironmentVariables["FCGI_PORT"] = (portBase + 90).ToString();
+        p.EnvironmentVariables["SQL_PORT"] = SqlPort.ToString();
         using (var proc = Process.Start(p))
         {
             proc.WaitForExit();
@@ -149,7 +149,7 @@ public sealed class Site : IDisposable
 
     public void Dispose()
     {
-        Shell("stop", HttpPort - 80);
+        Shell("stop", PortBase);
         Mail.Dispose();
         Sms.Dispose();
         try { Directory.Delete(Path.GetDirectoryName(Dir), true); } catch { }
@@ -205,13 +205,6 @@ public sealed class Client
     {
         var page = Get("login.aspx");
         return Post(page, "Button1", ("txt_username", user), ("txt_pwd", password));
-    }
-
-    // The name of the first input whose name ends with the given id (controls in masters get a prefix).
-    public static string Name(string body, string id)
-    {
-        return Regex.Matches(body, "name=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value)
-            .First(n => n == id || n.EndsWith("$" + id));
     }
 
     Response Send(string path, HttpRequestMessage req)
