@@ -15,7 +15,7 @@ namespace Appform.Admin
             if (!Page.IsPostBack)
             {
 
-                cb_issendmail.Checked = ((Helper.GetWebconfig("issendmail").ToString() == "1") ? true : false);
+                cb_issendmail.Checked = ((Helper.GetWebconfig("issendmail") == "1") ? true : false);
 
                 Read();
             }
@@ -26,16 +26,16 @@ namespace Appform.Admin
             DataTable dt = Helper.ReadConfigXml(xmlpath);
 
 
-            txt_ews_username.Text = Helper.ReadConfigValue(dt, "ews_username").ToString();
-            txt_ews_password.Text = Helper.ReadConfigValue(dt, "ews_password").ToString();
-            txt_ews_domain.Text = Helper.ReadConfigValue(dt, "ews_domain").ToString();
-            txt_ews_mail.Text = Helper.ReadConfigValue(dt, "ews_mail").ToString();
-            txt_ews_exchangewebservice.Text = Helper.ReadConfigValue(dt, "ews_exchangewebservice").ToString();
-            txt_organizer.Text = Helper.ReadConfigValue(dt, "organizer").ToString();
+            txt_ews_username.Text = Helper.ReadConfigValue(dt, "ews_username");
+            txt_ews_password.Text = Helper.ReadConfigValue(dt, "ews_password");
+            txt_ews_domain.Text = Helper.ReadConfigValue(dt, "ews_domain");
+            txt_ews_mail.Text = Helper.ReadConfigValue(dt, "ews_mail");
+            txt_ews_exchangewebservice.Text = Helper.ReadConfigValue(dt, "ews_exchangewebservice");
+            txt_organizer.Text = Helper.ReadConfigValue(dt, "organizer");
 
             try
             {
-                String val = Helper.ReadConfigValue(dt, "ews_exchangeversion").ToString();
+                String val = Helper.ReadConfigValue(dt, "ews_exchangeversion");
                 this.ddl_ews_exchangeversion.Items.FindByValue(val).Selected = true;
             }
             catch { }

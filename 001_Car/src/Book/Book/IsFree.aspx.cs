@@ -26,7 +26,7 @@ namespace Book.Book
 
            
 
-            if (Request["mod"] == "edit")
+            if (mod == "edit")
             {
                 DateTime ostart = DateTime.Parse(Request["ostart"].ToString());
                 DateTime oend = DateTime.Parse(Request["oend"].ToString());

@@ -49,7 +49,7 @@ namespace Car.Car
                 ListViewDataItem dataItem = (ListViewDataItem)e.Item;
                 DataRowView rowChosen = (DataRowView)dataItem.DataItem;
 
-                Label lbl_audit1result = (Label)e.Item.FindControl("lbl_audit1result") as Label;
+                Label lbl_audit1result = (Label)e.Item.FindControl("lbl_audit1result");
 
                 string audit1status = rowChosen.Row["audit1status"].ToString();
 

@@ -53,7 +53,7 @@ namespace Car.Car
                 ListViewDataItem dataItem = (ListViewDataItem)e.Item;
                 DataRowView rowChosen = (DataRowView)dataItem.DataItem;
 
-                Label lbl_process = (Label)e.Item.FindControl("lbl_process") as Label;
+                Label lbl_process = (Label)e.Item.FindControl("lbl_process");
 
 
                 string process = rowChosen.Row["process"].ToString();

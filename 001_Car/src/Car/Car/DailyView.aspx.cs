@@ -94,7 +94,7 @@ namespace Car.Car
                 case "navigate":
                     DateTime start = (DateTime)e.Data["start"];
                     InitView(start);
-                    Session["Day"] = GetData((DateTime)e.Data["start"], DayPilotScheduler1.Days);
+                    Session["Day"] = GetData(start, DayPilotScheduler1.Days);
                     DayPilotScheduler1.StartDate = start;
                     DayPilotNavigator1.DataSource = Session["Day"];
                     DayPilotScheduler1.DataSource = Session["Day"];

@@ -9,20 +9,16 @@ namespace Car.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            bool b = this.Page.IsPostBack;
-            if (!b)
+            if (!this.Page.IsPostBack)
             {
-                b = System.Web.Configuration.WebConfigurationManager.AppSettings["allow_apply_select_car"]==null;
-                if (b)
+                if (System.Web.Configuration.WebConfigurationManager.AppSettings["allow_apply_select_car"]==null)
                 {
                     //no data,means false
                     cb_allow_select_car.Checked = false;
                 }
                 else
                 {
-                    b = (Helper.GetWebconfig("allow_apply_select_car").ToString() == "1");
-
-                    if (b)
+                    if (Helper.GetWebconfig("allow_apply_select_car") == "1")
                     { cb_allow_select_car.Checked = true; }
                     else
                     {

@@ -24,7 +24,7 @@ namespace Dotnet.Admin
             sql = "";
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
-                sql = sql + " update users_users set pinyin='" + (Pinyin.GetFirst(dr["displayname"].ToString()) ?? "").Replace("'", "''") + "' where uid=" + dr["uid"] + " ; ";
+                sql = sql + " update users_users set pinyin='" + Pinyin.GetFirst(dr["displayname"].ToString()).Replace("'", "''") + "' where uid=" + dr["uid"] + " ; ";
             }
 
             DBHelper.Instance.ExeNonquery(sql);

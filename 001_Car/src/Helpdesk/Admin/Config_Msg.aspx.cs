@@ -14,10 +14,10 @@ namespace Helpdesk.Admin
             if (!Page.IsPostBack)
             {
 
-                cb_issendmsg.Checked = ((Helper.GetWebconfig("issendmobile").ToString() == "1") ? true : false);
-                txt_username.Text = Helper.GetWebconfig("mobile_account").ToString();
-                txt_pwd.Text = Helper.GetWebconfig("mobile_password").ToString();
-                txt_url.Text = Helper.GetWebconfig("mobile_url").ToString();
+                cb_issendmsg.Checked = ((Helper.GetWebconfig("issendmobile") == "1") ? true : false);
+                txt_username.Text = Helper.GetWebconfig("mobile_account");
+                txt_pwd.Text = Helper.GetWebconfig("mobile_password");
+                txt_url.Text = Helper.GetWebconfig("mobile_url");
 
             }
         }

@@ -9,14 +9,12 @@ namespace Car.Car.ajax
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            bool b = UserHelper.GetUserId > 0;
-            if (b)
+            if (UserHelper.GetUserId > 0)
             {
                 String id = Request["id"];
                 String type = Request["type"];
 
-                b=type=="insure";
-                if (b)
+                if (type=="insure")
                 {
                     DBHelper.Instance.ExeNonquery(" delete from car_insure where id=@id", new System.Data.SqlClient.SqlParameter[] { new System.Data.SqlClient.SqlParameter("@id", id) });
                 }
