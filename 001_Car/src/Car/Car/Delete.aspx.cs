@@ -64,7 +64,7 @@ namespace Car.Car
             {
                 tomail = ViewState["ccemail"].ToString();
             }
-            string reqn = UserHelper.GetUserName;
+            string userName = UserHelper.GetUserName;
             int process = 2;
             if (uid == int.Parse(ViewState["appuid"].ToString()))
             {
@@ -74,8 +74,8 @@ namespace Car.Car
             {
                 process = 4;
             }
-            int carid1 = int.Parse(DBHelper.Instance.ExeScalar(" select carid from car_booklists where id=" + id).ToString());
-            if (carid1 > 0)
+            int carid = int.Parse(DBHelper.Instance.ExeScalar(" select carid from car_booklists where id=" + id).ToString());
+            if (carid > 0)
             {
                 if (!isadmin)
                 {
@@ -84,7 +84,7 @@ namespace Car.Car
 
                 }
             }
-            if (carid1 == -1)
+            if (carid == -1)
             {
                 Helper.Result(this, "申请已经被取消，无法再次取消。");
                 return;
@@ -92,14 +92,14 @@ namespace Car.Car
             else
             {
                 DBHelper.Instance.ExeNonquery(" update car_booklists set  carid=-1, carname='',carnum='',carcolor='',duid=-1,dusername='',dtel='',  process=" + process + " where id=" + id);
-                string xtitle = "[Cancel CarID:" + id + "]" + reqn + "取消了用车申请";
+                string subject = "[Cancel CarID:" + id + "]" + userName + "取消了用车申请";
                 if (Helper.IsSendmail)
                 {
                     try
                     {
                         tomail = Helper.FormatEmail(tomail);
 
-                        Helper.Sendmail(tomail, xtitle, xtitle + "；请见用车申请网站。");
+                        Helper.Sendmail(tomail, subject, subject + "；请见用车申请网站。");
                     }
                     catch { }
                 }

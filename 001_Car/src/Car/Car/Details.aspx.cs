@@ -45,8 +45,8 @@ namespace Car.Car
                 lbl_address1.Text = string.IsNullOrEmpty(adarea1.Trim()) ? "" : " 去时途径:" + HttpUtility.HtmlEncode(adarea1);
                 lbl_address2.Text = string.IsNullOrEmpty(adarea2.Trim()) ? "" : " 回时途径:" + HttpUtility.HtmlEncode(adarea2);
 
-                string carid1 = dr["carid"].ToString();
-                if (carid1 == "0")
+                string carid = dr["carid"].ToString();
+                if (carid == "0")
                 {
                     carname.Text = "--";
                     carnum.Text = "--";
@@ -56,7 +56,7 @@ namespace Car.Car
                 }
                 else
                 {
-                    if (carid1 == "-1")
+                    if (carid == "-1")
                     {
                         lbl_tip.Text = " <span class='glyphicon glyphicon-remove'></span> 申请已经取消";
                         pl_op.Visible = false;
@@ -67,110 +67,110 @@ namespace Car.Car
                     dusername.Text = HttpUtility.HtmlEncode(dr["dusername"].ToString());
                     dtel.Text = HttpUtility.HtmlEncode(dr["dtel"].ToString());
                 }
-                string audit1uid1 = dr["audit1uid"].ToString();
+                string audit1uid = dr["audit1uid"].ToString();
 
                 // audit level 1
-                string audit1stats = dr["audit1status"].ToString();
+                string audit1status = dr["audit1status"].ToString();
 
-                if (audit1uid1 == "0")
+                if (audit1uid == "0")
                 {
                     audit1.Text = "无需审批";
                 }
                 else
                 {
-                    string datenote = "";
+                    string decisionNote = "";
                     //waiting
-                    if (audit1stats == "0")
+                    if (audit1status == "0")
                     {
                         audit1.Text = "等待 " + HttpUtility.HtmlEncode(dr["audit1dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit1name"].ToString()) + " 审批";
                     }
 
                     //是否同意
-                    if (audit1stats == "1")
+                    if (audit1status == "1")
                     {
-                        datenote = "";
+                        decisionNote = "";
                         if (dr["audit1note"].ToString() == "")
                         {
-                            datenote = "同意 ， ";
+                            decisionNote = "同意 ， ";
                         }
                         else
                         {
-                            datenote = "同意 ， " + HttpUtility.HtmlEncode(dr["audit1note"].ToString()) + "，";
+                            decisionNote = "同意 ， " + HttpUtility.HtmlEncode(dr["audit1note"].ToString()) + "，";
                         }
-                        audit1.Text = datenote + HttpUtility.HtmlEncode(dr["audit1dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit1name"].ToString()) + "， " + DateTime.Parse(dr["audit1date"].ToString()).ToString("MM-dd HH:mm");
+                        audit1.Text = decisionNote + HttpUtility.HtmlEncode(dr["audit1dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit1name"].ToString()) + "， " + DateTime.Parse(dr["audit1date"].ToString()).ToString("MM-dd HH:mm");
                     }
                     //拒绝
-                    if (audit1stats == "-1")
+                    if (audit1status == "-1")
                     {
-                        datenote = "";
+                        decisionNote = "";
                         if (dr["audit1note"].ToString() == "")
                         {
-                            datenote = "<font color=red>拒绝</font> ， ";
+                            decisionNote = "<font color=red>拒绝</font> ， ";
                         }
                         else
                         {
-                            datenote = "<font color=red>拒绝</font> ， 拒绝原因：" + HttpUtility.HtmlEncode(dr["audit1note"].ToString()) + "，";
+                            decisionNote = "<font color=red>拒绝</font> ， 拒绝原因：" + HttpUtility.HtmlEncode(dr["audit1note"].ToString()) + "，";
                         }
-                        audit1.Text = datenote + HttpUtility.HtmlEncode(dr["audit1dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit1name"].ToString()) + "， " + DateTime.Parse(dr["audit1date"].ToString()).ToString("MM-dd HH:mm");
+                        audit1.Text = decisionNote + HttpUtility.HtmlEncode(dr["audit1dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit1name"].ToString()) + "， " + DateTime.Parse(dr["audit1date"].ToString()).ToString("MM-dd HH:mm");
                     }
                 }
 
                 // audit level 2
-                string audit2uid2 = dr["audit2uid"].ToString();
-                string audit2stats = dr["audit2status"].ToString();
+                string audit2uid = dr["audit2uid"].ToString();
+                string audit2status = dr["audit2status"].ToString();
 
-                if (audit2uid2 == "0")
+                if (audit2uid == "0")
                 {
                     audit2.Text = "无需审批";
                 }
                 else
                 {
-                    string datenote = "";
+                    string decisionNote = "";
                     //waiting
-                    if (audit2stats == "0")
+                    if (audit2status == "0")
                     {
                         audit2.Text = "等待 " + HttpUtility.HtmlEncode(dr["audit2dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit2name"].ToString()) + " 审批";
                     }
 
                     //是否同意
-                    if (audit2stats == "1")
+                    if (audit2status == "1")
                     {
-                        datenote = "";
+                        decisionNote = "";
                         if (dr["audit2note"].ToString() == "")
                         {
-                            datenote = "同意 ， ";
+                            decisionNote = "同意 ， ";
                         }
                         else
                         {
-                            datenote = "同意 ， " + HttpUtility.HtmlEncode(dr["audit2note"].ToString()) + "，";
+                            decisionNote = "同意 ， " + HttpUtility.HtmlEncode(dr["audit2note"].ToString()) + "，";
                         }
-                        audit2.Text = datenote + HttpUtility.HtmlEncode(dr["audit2dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit2name"].ToString()) + "， " + DateTime.Parse(dr["audit2date"].ToString()).ToString("MM-dd HH:mm");
+                        audit2.Text = decisionNote + HttpUtility.HtmlEncode(dr["audit2dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit2name"].ToString()) + "， " + DateTime.Parse(dr["audit2date"].ToString()).ToString("MM-dd HH:mm");
                     }
                     //拒绝
-                    if (audit2stats == "-1")
+                    if (audit2status == "-1")
                     {
-                        datenote = "";
+                        decisionNote = "";
                         if (dr["audit2note"].ToString() == "")
                         {
-                            datenote = "<font color=red>拒绝</font> ， ";
+                            decisionNote = "<font color=red>拒绝</font> ， ";
                         }
                         else
                         {
-                            datenote = "<font color=red>拒绝</font> ， 拒绝原因：" + HttpUtility.HtmlEncode(dr["audit2note"].ToString()) + "，";
+                            decisionNote = "<font color=red>拒绝</font> ， 拒绝原因：" + HttpUtility.HtmlEncode(dr["audit2note"].ToString()) + "，";
                         }
-                        audit2.Text = datenote + HttpUtility.HtmlEncode(dr["audit2dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit2name"].ToString()) + "， " + DateTime.Parse(dr["audit2date"].ToString()).ToString("MM-dd HH:mm");
+                        audit2.Text = decisionNote + HttpUtility.HtmlEncode(dr["audit2dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit2name"].ToString()) + "， " + DateTime.Parse(dr["audit2date"].ToString()).ToString("MM-dd HH:mm");
                     }
                 }
                 // audit level 3
-                string audit3uid3 = dr["audit3uid"].ToString();
+                string audit3uid = dr["audit3uid"].ToString();
 
-                if (audit3uid3 == "0")
+                if (audit3uid == "0")
                 {
                     audit3.Text = "等待 行政专员分配派车";
                 }
                 else
                 {
-                    if (carid1 == "-1")
+                    if (carid == "-1")
                     {
 
                         audit3.Text = "已经取消车辆分配。" + HttpUtility.HtmlEncode(dr["audit3note"].ToString()) + HttpUtility.HtmlEncode(dr["audit3dept"].ToString()) + " " + HttpUtility.HtmlEncode(dr["audit3name"].ToString()) + "， " + DateTime.Parse(dr["audit3date"].ToString()).ToString("MM-dd HH:mm");

@@ -42,31 +42,31 @@ namespace Car.Car
             if (e.Item.ItemType == System.Web.UI.WebControls.ListViewItemType.DataItem)
             {
                 System.Web.UI.WebControls.ListViewDataItem item = (System.Web.UI.WebControls.ListViewDataItem)e.Item;
-                System.Data.DataRowView mp = (System.Data.DataRowView)item.DataItem;
+                System.Data.DataRowView rowView = (System.Data.DataRowView)item.DataItem;
 
-                string process = mp.Row["process"].ToString();
-                string id = mp["id"].ToString();
-                string audit2st = mp["audit2status"].ToString();
+                string process = rowView.Row["process"].ToString();
+                string id = rowView["id"].ToString();
+                string audit2st = rowView["audit2status"].ToString();
                 System.Web.UI.WebControls.Label lbl = e.Item.FindControl("lbl_process") as System.Web.UI.WebControls.Label;
                 lbl.Text = CarHelper.FormatEnum(process);
-                System.Web.UI.WebControls.HyperLink HyperLink1 = e.Item.FindControl("hl_print") as System.Web.UI.WebControls.HyperLink;
-                System.Web.UI.WebControls.HyperLink HyperLink2 = e.Item.FindControl("hl_cancel") as System.Web.UI.WebControls.HyperLink;
+                System.Web.UI.WebControls.HyperLink printLink = e.Item.FindControl("hl_print") as System.Web.UI.WebControls.HyperLink;
+                System.Web.UI.WebControls.HyperLink cancelLink = e.Item.FindControl("hl_cancel") as System.Web.UI.WebControls.HyperLink;
      
 
                
                 if (process == "2" || process == "4" )
                 {
          
-                        HyperLink1.Enabled = false;
-                        HyperLink2.Enabled = false;
-                        HyperLink1.NavigateUrl = "print.aspx?id=" + id;
-                        HyperLink2.NavigateUrl = "delete.aspx?id=" + id;
+                        printLink.Enabled = false;
+                        cancelLink.Enabled = false;
+                        printLink.NavigateUrl = "print.aspx?id=" + id;
+                        cancelLink.NavigateUrl = "delete.aspx?id=" + id;
                     
                 }
                 else
                 {
-                    HyperLink1.NavigateUrl = "print.aspx?id=" + id;
-                    HyperLink2.NavigateUrl = "delete.aspx?id=" + id;
+                    printLink.NavigateUrl = "print.aspx?id=" + id;
+                    cancelLink.NavigateUrl = "delete.aspx?id=" + id;
                 }
 
                

@@ -80,19 +80,19 @@ namespace Car.Car
                 sql = sql + " and  endtime< '" + DateTime.Parse(txt_enddate.Value).AddDays(1).ToString("yyyy-MM-dd HH:mm:ss") + "'";
             }
 
-            string isrooms = "";
+            string driverIds = "";
             foreach (System.Web.UI.WebControls.ListItem li in cb_drivers.Items)
             {
                 if (li.Selected)
                 {
-                    isrooms += int.Parse(li.Value) + ",";
+                    driverIds += int.Parse(li.Value) + ",";
                 }
             }
 
-            if (isrooms != "")
+            if (driverIds != "")
             {
-                isrooms = isrooms+"-2";
-                sql = sql + " and duid in (" + isrooms + ") ";
+                driverIds = driverIds+"-2";
+                sql = sql + " and duid in (" + driverIds + ") ";
             }
 
 
@@ -109,12 +109,12 @@ namespace Car.Car
             if (e.Item.ItemType == System.Web.UI.WebControls.ListViewItemType.DataItem)
             {
                 System.Web.UI.WebControls.ListViewDataItem item = (System.Web.UI.WebControls.ListViewDataItem)e.Item;
-                System.Data.DataRowView mp = (System.Data.DataRowView)item.DataItem;
+                System.Data.DataRowView rowView = (System.Data.DataRowView)item.DataItem;
 
                 System.Web.UI.WebControls.Label lbl = e.Item.FindControl("lbl_process") as System.Web.UI.WebControls.Label;
 
-                string title = mp.Row["process"].ToString();
-                lbl.Text = CarHelper.FormatEnum(title);
+                string process = rowView.Row["process"].ToString();
+                lbl.Text = CarHelper.FormatEnum(process);
             }
         }
 

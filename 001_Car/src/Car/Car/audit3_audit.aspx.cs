@@ -62,15 +62,15 @@ namespace Car.Car
             if (ddl_car.SelectedItem.Value != "")
             {
 
-                DateTime b_time = DateTime.Parse(this.hf_orgin_begintime.Text);
-                DateTime e_time = DateTime.Parse(this.hf_orgin_endtime.Text);
+                DateTime beginTime = DateTime.Parse(this.hf_orgin_begintime.Text);
+                DateTime endTime = DateTime.Parse(this.hf_orgin_endtime.Text);
                 int carid = int.Parse(ddl_car.SelectedItem.Value);
 
-                string sql = " select  COUNT(*) from car_booklists  where (not( endtime<='" + b_time + "' or begintime>='" + e_time + "')) and process<>2 and process<>4 and carid=" + carid;
+                string sql = " select  COUNT(*) from car_booklists  where (not( endtime<='" + beginTime + "' or begintime>='" + endTime + "')) and process<>2 and process<>4 and carid=" + carid;
 
-                int num = int.Parse(DBHelper.Instance.ExeScalar(sql).ToString());
+                int conflictCount = int.Parse(DBHelper.Instance.ExeScalar(sql).ToString());
                 lbl_tip.Visible = true;
-                if (num > 0)
+                if (conflictCount > 0)
                 {
                     lbl_tip.Text = "所选时间段用车冲突，考虑可以拼车等因素，系统仅提示冲突但是仍允许提交，具体以人工判断稳准。";
                 }
@@ -115,19 +115,18 @@ namespace Car.Car
 DBHelper.Instance.ExeDataSet(" select * from users_users where uid=" + UserHelper.GetUserId);
 
 
-                DataRow driverdr = dsuser.Tables[0].Rows[0];
+                DataRow auditorRow = dsuser.Tables[0].Rows[0];
 
-                string audit3uid = driverdr["uid"].ToString();
-                string audit3name = driverdr["displayname"].ToString();
-                string note = audit3note;
-                string audit3dept = driverdr["department"].ToString();
+                string audit3uid = auditorRow["uid"].ToString();
+                string audit3name = auditorRow["displayname"].ToString();
+                string audit3dept = auditorRow["department"].ToString();
                 sql = " update car_booklists set  audit3uid=@audit3uid,audit3name=@audit3name, audit3note=@audit3note, audit3dept=@audit3dept,audit3date=getdate(), carid=-1, carname='', carcolor='', carnum='', dusername='',duid=-1,dtel='' where id=@id";
 
                 SqlParameter[] parameter ={
 		new SqlParameter("@id",id),
 		new SqlParameter("@audit3uid",audit3uid),
 		new SqlParameter("@audit3name",audit3name),
-		new SqlParameter("@audit3note",note),
+		new SqlParameter("@audit3note",audit3note),
 		new SqlParameter("@audit3dept",audit3dept)
 		};
 
@@ -156,20 +155,19 @@ DBHelper.Instance.ExeDataSet(" select * from users_users where uid=" + UserHelpe
                 DataTable drivers = DBHelper.Instance.ExeDataSet("  select * from users_users where uid=@uid", new SqlParameter[] { new SqlParameter("@uid", drcar["duid"]) }).Tables[0];
                 DataRow driverdr = drivers.Rows.Count > 0 ? drivers.Rows[0] : drivers.NewRow();
 
-                DataRow dr = ds.Tables[1].Rows[0];
+                DataRow auditorRow = ds.Tables[1].Rows[0];
 
                 string id2 = drcar["id"].ToString();
                 string carname = drcar["carname"].ToString();
                 string carnum = drcar["carnum"].ToString();
-                string uid2 = driverdr.IsNull("uid") ? "-1" : driverdr["uid"].ToString();
-                string duname = driverdr["displayname"].ToString();
-                string dutel = driverdr["tel"].ToString();
+                string duid = driverdr.IsNull("uid") ? "-1" : driverdr["uid"].ToString();
+                string dusername = driverdr["displayname"].ToString();
+                string dtel = driverdr["tel"].ToString();
                 string carcolor = drcar["color"].ToString();
 
-                string audit3uid = dr["uid"].ToString();
-                string audit3name = dr["displayname"].ToString();
-                string note = audit3note;
-                string audit3dept = dr["department"].ToString();
+                string audit3uid = auditorRow["uid"].ToString();
+                string audit3name = auditorRow["displayname"].ToString();
+                string audit3dept = auditorRow["department"].ToString();
 
 
 
@@ -180,12 +178,12 @@ DBHelper.Instance.ExeDataSet(" select * from users_users where uid=" + UserHelpe
 		new SqlParameter("@carname",carname),
 		new SqlParameter("@carnum",carnum),
 		new SqlParameter("@carcolor",carcolor),		
-		new SqlParameter("@duid",uid2),
-		new SqlParameter("@dusername",duname),
-		new SqlParameter("@dtel",dutel),
+		new SqlParameter("@duid",duid),
+		new SqlParameter("@dusername",dusername),
+		new SqlParameter("@dtel",dtel),
 		new SqlParameter("@audit3uid",audit3uid),
 		new SqlParameter("@audit3name",audit3name),
-		new SqlParameter("@audit3note",note),
+		new SqlParameter("@audit3note",audit3note),
 		
 		new SqlParameter("@audit3dept",audit3dept)
 		
@@ -230,10 +228,10 @@ DBHelper.Instance.ExeDataSet(" select * from users_users where uid=" + UserHelpe
                     {
                         string sqlinfo = " select begintime,endtime,contactname,from1,to1 from car_booklists where id=" + id;
 
-                        SqlDataReader dr = DBHelper.Instance.ExeDataReader(sqlinfo);
-                        dr.Read();
-                        string info=dr["contactname"]+"于"+DateTime.Parse( dr["begintime"].ToString()).ToString("yyyy-MM-dd HH:mm")+"用车，从"+dr["from1"]+"到"+dr["to1"].ToString();
-                        dr.Close();
+                        SqlDataReader reader = DBHelper.Instance.ExeDataReader(sqlinfo);
+                        reader.Read();
+                        string info=reader["contactname"]+"于"+DateTime.Parse( reader["begintime"].ToString()).ToString("yyyy-MM-dd HH:mm")+"用车，从"+reader["from1"]+"到"+reader["to1"].ToString();
+                        reader.Close();
                         Sms.SendMobile(this.txt_noticemobile.Text, info, true, false);
                     }
                 }

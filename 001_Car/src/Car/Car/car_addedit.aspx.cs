@@ -17,23 +17,21 @@ namespace Car.Car
         {
 
           
-            bool b = Request.QueryString["id"] != null;
-            if (b)
+            if (Request.QueryString["id"] != null)
             {
                 carid = Int32.Parse(Request.QueryString["id"]);
             }
 
-            b = this.Page.IsPostBack;
-            if (!b)
+            if (!this.Page.IsPostBack)
             {
-                string[] s = File.ReadAllLines(Server.MapPath("~/app_data/insuretype.txt"));
+                string[] insureTypes = File.ReadAllLines(Server.MapPath("~/app_data/insuretype.txt"));
                 lt_options.Text = "";
-                string str = "";
-                foreach (String ins in s)
+                string options = "";
+                foreach (String insureType in insureTypes)
                 {
-                    str = str + @" <option value='" + ins + "'>" + ins + "</option>";
+                    options = options + @" <option value='" + insureType + "'>" + insureType + "</option>";
                 }
-                lt_options.Text = str;
+                lt_options.Text = options;
                 
                 // 初始化drivers
                System.Data.DataSet ds= CarHelper.GetDrivers();
@@ -44,8 +42,7 @@ namespace Car.Car
 
 
                 //数据
-                b = Request.QueryString["id"] != null;
-                if (b)
+                if (Request.QueryString["id"] != null)
                 {
                     btnAdd.Visible = false;
                     Restore();
@@ -97,8 +94,7 @@ namespace Car.Car
             catch { }
 
             System.Data.DataTable dt = ds.Tables[1];
-            bool b = dt.Rows.Count > 0;
-            if (b)
+            if (dt.Rows.Count > 0)
             {
                 rpt_insure.Visible = true;
                 rpt_insure.DataSource = dt;
@@ -111,8 +107,7 @@ namespace Car.Car
 
             //保险年检
             dt = ds.Tables[2];
-            b = dt.Rows.Count > 0;
-            if (b)
+            if (dt.Rows.Count > 0)
             {
                 rpt_nj.Visible = true;
                 rpt_nj.DataSource = dt;
@@ -129,15 +124,15 @@ namespace Car.Car
             string purchasedate = "1900-1-1";
             string njdate = "1900-1-1";
 
-            string u_drivers = "-1";
-            string u_driver = "";
+            string driverUid = "-1";
+            string driverName = "";
             if (ddl_duid.SelectedItem != null)
             {
-                u_drivers = ddl_duid.SelectedItem.Value;
-                u_driver = ddl_duid.SelectedItem.Text;
+                driverUid = ddl_duid.SelectedItem.Value;
+                driverName = ddl_duid.SelectedItem.Text;
             }
 
-            string initsql = @" 
+            string sql = @" 
 INSERT INTO  car_lists(carname,carnum,num,status,purchasedate,njdate,note,km,color,duid,dusername )
      VALUES(@carname,@carnum,@num,@status,@purchasedate,@njdate,@note,@km,@color,@duid,@dusername)";
 
@@ -153,10 +148,10 @@ INSERT INTO  car_lists(carname,carnum,num,status,purchasedate,njdate,note,km,col
                                       new System.Data.SqlClient.SqlParameter("@note", txt_note.Text),
                         new System.Data.SqlClient.SqlParameter("@km", "0"),
                                       new System.Data.SqlClient.SqlParameter("@color", txt_color.Text),
-	new System.Data.SqlClient.SqlParameter("@duid", u_drivers),
-                                      new System.Data.SqlClient.SqlParameter("@dusername",u_driver)
+	new System.Data.SqlClient.SqlParameter("@duid", driverUid),
+                                      new System.Data.SqlClient.SqlParameter("@dusername",driverName)
                                      };
-            DBHelper.Instance.ExeNonquery(initsql, sps);
+            DBHelper.Instance.ExeNonquery(sql, sps);
 
             Helper.Result(this, "添加成功");
         }
@@ -179,15 +174,15 @@ INSERT INTO  car_lists(carname,carnum,num,status,purchasedate,njdate,note,km,col
             string njdate = "1900-1-1";
 
 
-            string u_drivers = "-1";
-            string u_driver = "";
+            string driverUid = "-1";
+            string driverName = "";
             if (ddl_duid.SelectedItem != null)
             {
-                u_drivers = ddl_duid.SelectedItem.Value;
-                u_driver = ddl_duid.SelectedItem.Text;
+                driverUid = ddl_duid.SelectedItem.Value;
+                driverName = ddl_duid.SelectedItem.Text;
             }
 
-            string initsql = @"
+            string sql = @"
 update  car_lists set carname=@carname,carnum=@carnum,num=@num,status=@status,purchasedate=@purchasedate,njdate=@njdate,note=@note,km=@km,color=@color,duid=@duid,dusername=@dusername where id=" + id;
 
 
@@ -203,10 +198,10 @@ update  car_lists set carname=@carname,carnum=@carnum,num=@num,status=@status,pu
                                       new System.Data.SqlClient.SqlParameter("@note", txt_note.Text),
                         new System.Data.SqlClient.SqlParameter("@km", "0"),
                                       new System.Data.SqlClient.SqlParameter("@color", txt_color.Text),
-		new System.Data.SqlClient.SqlParameter("@duid", u_drivers),
-                                      new System.Data.SqlClient.SqlParameter("@dusername",u_driver)
+		new System.Data.SqlClient.SqlParameter("@duid", driverUid),
+                                      new System.Data.SqlClient.SqlParameter("@dusername",driverName)
                                      };
-            DBHelper.Instance.ExeNonquery(initsql, sps);
+            DBHelper.Instance.ExeNonquery(sql, sps);
 
             Helper.Result(this, "更新成功");
         }
@@ -224,9 +219,9 @@ update  car_lists set carname=@carname,carnum=@carnum,num=@num,status=@status,pu
                                           new System.Data.SqlClient.SqlParameter("@username", UserHelper.GetUserName),
 new System.Data.SqlClient.SqlParameter("@insurename", txt_insurename.Text)
                                      };
-            string str = @"   insert into car_insure(carid,insuretype,money,begintime,endtime,uid,username,insurename)
+            string sql = @"   insert into car_insure(carid,insuretype,money,begintime,endtime,uid,username,insurename)
   values (@carid,@insuretype,@money,@begintime,@endtime,@uid,@username,@insurename) ";
-            DBHelper.Instance.ExeNonquery(str, sps);
+            DBHelper.Instance.ExeNonquery(sql, sps);
 
             Helper.Result(this, "操作成功", Request.RawUrl);
         }
@@ -244,24 +239,22 @@ new System.Data.SqlClient.SqlParameter("@insurename", txt_insurename.Text)
                                                   new System.Data.SqlClient.SqlParameter("@note", TextBox1.Text),
 
                                      };
-            string str = @"   insert into car_check(carid,njusername,money,njdate,expiredate,uid,username,note)
+            string sql = @"   insert into car_check(carid,njusername,money,njdate,expiredate,uid,username,note)
   values (@carid,@njusername,@money,@njdate,@expiredate,@uid,@username,@note) ";
-            DBHelper.Instance.ExeNonquery(str, sps);
+            DBHelper.Instance.ExeNonquery(sql, sps);
 
             Helper.Result(this, "操作成功", Request.RawUrl);
         }
 
         public string insureState(Object endtime)
         {
-            bool b = endtime.ToString() == "";
-            if (b)
+            if (endtime.ToString() == "")
             {
                 return "-";
             }
             else
             {
-                b = System.DateTime.Today > DateTime.Parse(endtime.ToString());
-                if (b)
+                if (System.DateTime.Today > DateTime.Parse(endtime.ToString()))
                 {
                     return "<span style='color:gray'>无</span>";
                 }

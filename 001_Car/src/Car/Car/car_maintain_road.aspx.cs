@@ -30,7 +30,7 @@ namespace Car.Car
         public void BindKm()
         {
 
-            string cy = ddl_year.SelectedItem.Value;
+            string year = ddl_year.SelectedItem.Value;
 
              string sql=@" select   
      car_lists.id as carid, 
@@ -62,7 +62,7 @@ namespace Car.Car
                 for (int m = 1; m <= 12; m++)
                 {
 
-                    dv.RowFilter = "carid=" + carid + " and year=" + cy + " and month=" + m;
+                    dv.RowFilter = "carid=" + carid + " and year=" + year + " and month=" + m;
                     if (dv.Count > 0)
                     {
                         tr += "<td class=tdedit>" + dv[0]["km"] + "</td>";
@@ -88,11 +88,11 @@ namespace Car.Car
 
         public void BindYear()
         {
-            int currenty = DateTime.Now.Year;
+            int currentYear = DateTime.Now.Year;
             for (int i = -5; i < 2; i++)
             {
 
-                ddl_year.Items.Add((currenty + i).ToString());
+                ddl_year.Items.Add((currentYear + i).ToString());
             }
         }
         protected void ddl_year_SelectedIndexChanged(object sender, EventArgs e)

@@ -25,19 +25,19 @@ namespace Car.Car
         public void Bind()
         {
             lbl_title.Text = ddl_year.Text + "年" + ddl_month.Text + "月公用车辆耗油表";
-            string tempday = ddl_year.Text + "-" + ddl_month.Text + "-15";
-            DateTime tempt = DateTime.Parse(tempday);
-            tempt = tempt.AddMonths(-1);
+            string monthMiddle = ddl_year.Text + "-" + ddl_month.Text + "-15";
+            DateTime previousMonth = DateTime.Parse(monthMiddle);
+            previousMonth = previousMonth.AddMonths(-1);
 
             string currentyear = ddl_year.Text;
             string currentmonth = ddl_month.Text;
-            string beforeyear = tempt.Year.ToString();
-            string beforemonth = tempt.Month.ToString();
+            string beforeyear = previousMonth.Year.ToString();
+            string beforemonth = previousMonth.Month.ToString();
 
             string selectsql = " select  id as carid,carname, carnum,dusername from car_lists ;";
             selectsql = selectsql + @"  
            select * from car_km where (year=" + currentyear + " and month=" + currentmonth + ") or (year=" + beforeyear + " and month=" + beforemonth + @"); 
-           select carid, sum(fee) as fee, sum(liter) as liter  from car_oil where   DATEDIFF(MONTH,addoildate,'" + tempday + @"')=0  group by carid   ";
+           select carid, sum(fee) as fee, sum(liter) as liter  from car_oil where   DATEDIFF(MONTH,addoildate,'" + monthMiddle + @"')=0  group by carid   ";
             DataSet ds = DBHelper.Instance.ExeDataSet(selectsql);
 
             StringBuilder sb = new StringBuilder();
@@ -54,7 +54,7 @@ namespace Car.Car
 
                 float fee = 0;
                 float liter = 0;
-                float sub = 0;
+                float kmDriven = 0;
                 tr = "";
                 tr += "<tr>";
 
@@ -88,8 +88,8 @@ namespace Car.Car
                 {
                     tr += "<td>0</td>";
                 }
-                sub = currentkm - lastkm;
-                tr = tr + "<td>" + sub.ToString("0.0") + "</td>";
+                kmDriven = currentkm - lastkm;
+                tr = tr + "<td>" + kmDriven.ToString("0.0") + "</td>";
 
                 //根据出车记录和加油记录计算
 
@@ -109,10 +109,10 @@ namespace Car.Car
                 }
 
 
-                if (sub != 0)
+                if (kmDriven != 0)
                 {
-                    tr = tr + "<td>" + (liter / sub).ToString("0.0000") + "</td>";
-                    tr = tr + "<td>" + (fee / sub).ToString("0.0000") + "</td>";
+                    tr = tr + "<td>" + (liter / kmDriven).ToString("0.0000") + "</td>";
+                    tr = tr + "<td>" + (fee / kmDriven).ToString("0.0000") + "</td>";
 
                 }
                 else
@@ -137,10 +137,10 @@ namespace Car.Car
 
         public void BindYear()
         {
-            int currenty = DateTime.Now.Year;
+            int currentYear = DateTime.Now.Year;
             for (int i = -5; i < 2; i++)
             {
-                ddl_year.Items.Add((currenty + i).ToString());
+                ddl_year.Items.Add((currentYear + i).ToString());
             }
         }
         public void BindMonth()

@@ -35,31 +35,30 @@ namespace Car.Car
             string strsql = " select  carname+'('+dusername+')' as carname, num,id from car_lists   ";
             return DBHelper.Instance.ExeDataSet( strsql).Tables[0];
         }
-        public DataTable GetData(string dt)
+        public DataTable GetData(string dayText)
         {
-            DataTable dt_data = new DataTable();
             DateTime day;
-            string sqlday = DateTime.TryParse(dt, out day) ? day.ToString("yyyy-MM-dd") : "";
+            string sqlday = DateTime.TryParse(dayText, out day) ? day.ToString("yyyy-MM-dd") : "";
             string strsql = " select contactname,contactdept,contacttel,from1,to1,from2,to2,carid,reason, begintime,endtime  from car_booklists where DateDiff(DAY, begintime,'" + sqlday + "') =0 and process<>2 and process<4 ";
-            return dt_data = DBHelper.Instance.ExeDataSet(strsql).Tables[0];
+            return DBHelper.Instance.ExeDataSet(strsql).Tables[0];
         }
-        private void CountWeekAndDay(string dt, DataTable room, DataTable bookData)
+        private void CountWeekAndDay(string dayText, DataTable cars, DataTable bookData)
         {
             DateTime day;
-            dt = DateTime.TryParse(dt, out day) ? day.ToString("yyyy-MM-dd") : "1900-01-01";
+            dayText = DateTime.TryParse(dayText, out day) ? day.ToString("yyyy-MM-dd") : "1900-01-01";
             string string_tdclass = "";
-            int tmpi = room.Rows.Count;
+            int carCount = cars.Rows.Count;
             int cols = 14;
-            string str_td2;
-            int dspti;
+            string headerText;
+            int hour;
             int rowscount;
-            string string_roomid;
-            string strflt;
-            string string_strtitle;
-            string leaveStr;
+            string carId;
+            string filter;
+            string busyCellHtml;
+            string slotTime;
             string datetimefrom;
             string datetimeto;
-            for (int j = 0; j < tmpi + 1; j++)
+            for (int j = 0; j < carCount + 1; j++)
             {
                 HtmlTableRow dtr = new HtmlTableRow();
                 if (j == 0)
@@ -77,34 +76,34 @@ namespace Car.Car
                         HtmlTableCell dtc2 = new HtmlTableCell();
                         if (i == 1)
                         {
-                            str_td2 = "更早";
+                            headerText = "更早";
                         }
                         else if (i == 13)
                         {
-                            str_td2 = "更晚";
+                            headerText = "更晚";
                         }
                         else
                         {
-                            dspti = i + 6;
-                            if (dspti <= 12)
+                            hour = i + 6;
+                            if (hour <= 12)
                             {
-                                if (dspti < 10)
+                                if (hour < 10)
                                 {
-                                    str_td2 = "上午0" + dspti + "点 <br><span class=ss>0" + dspti + ":30</span>";
+                                    headerText = "上午0" + hour + "点 <br><span class=ss>0" + hour + ":30</span>";
                                 }
                                 else
                                 {
-                                    str_td2 = "上午" + dspti + "点<br><span class=ss>" + dspti + ":30</span>";
+                                    headerText = "上午" + hour + "点<br><span class=ss>" + hour + ":30</span>";
                                 }
                             }
                             else
                             {
-                                str_td2 = "下午" + dspti + "点<br><span class=ss>" + dspti + ":30</span>";
+                                headerText = "下午" + hour + "点<br><span class=ss>" + hour + ":30</span>";
                             }
                             dtc2.ColSpan = 2;
                         }
                         dtc2.Attributes.Add("class", "headerT");
-                        dtc2.Controls.Add(new LiteralControl(str_td2));
+                        dtc2.Controls.Add(new LiteralControl(headerText));
                         dtr.Cells.Add(dtc2);
                     }
                 }
@@ -116,49 +115,49 @@ namespace Car.Car
                         {
                             HtmlTableCell dtc3 = new HtmlTableCell();
                             dtc3.Attributes.Add("class", "roomheader");
-                            dtc3.Attributes.Add("roomid", room.Rows[j - 1]["id"].ToString());
-                            dtc3.Controls.Add(new LiteralControl(HttpUtility.HtmlEncode(room.Rows[j - 1]["carname"].ToString() + " (" + room.Rows[j - 1]["num"].ToString() + "人)")));
+                            dtc3.Attributes.Add("roomid", cars.Rows[j - 1]["id"].ToString());
+                            dtc3.Controls.Add(new LiteralControl(HttpUtility.HtmlEncode(cars.Rows[j - 1]["carname"].ToString() + " (" + cars.Rows[j - 1]["num"].ToString() + "人)")));
                             dtr.Cells.Add(dtc3);
                             continue;
                         }
-                        string_roomid = room.Rows[j - 1]["id"].ToString();
+                        carId = cars.Rows[j - 1]["id"].ToString();
                         if (k == 1)
                         {
-                            strflt = " begintime <= #" + dt + " 8:00:00#";
+                            filter = " begintime <= #" + dayText + " 8:00:00#";
                         }
                         else if (k >= 24)
                         {
-                            strflt = " endtime >= #" + dt + " 19:00:00#";
+                            filter = " endtime >= #" + dayText + " 19:00:00#";
                         }
                         else
                         {
-                            datetimefrom = dt + " " + TimeColReation(k);
-                            datetimeto = dt + " " + TimeColReation(k + 1);
-                            strflt = "begintime <= #" + datetimefrom + "#  And endtime>=#" + datetimeto + "#";
+                            datetimefrom = dayText + " " + TimeColReation(k);
+                            datetimeto = dayText + " " + TimeColReation(k + 1);
+                            filter = "begintime <= #" + datetimefrom + "#  And endtime>=#" + datetimeto + "#";
                         }
                         HtmlTableCell dtc4 = new HtmlTableCell();
                         dtc4.Attributes.Add("class", "cell free");
 
                         DataView dv = new DataView(bookData);
-                        dv.RowFilter = " carid=" + string_roomid + " and  " + strflt;
-                        string leave = "";
+                        dv.RowFilter = " carid=" + carId + " and  " + filter;
+                        string bookingsText = "";
                         string_tdclass = "";
                         if (dv.Count > 0)
                         {
                             rowscount = dv.Count;
                             for (int i = 0; i < rowscount; i++)
                             {
-                                leave += (dv[i]["contactname"] + " " + dv[i]["contactdept"] + " " + dv[i]["contacttel"] + " " + dv[i]["reason"] + " ");
+                                bookingsText += (dv[i]["contactname"] + " " + dv[i]["contactdept"] + " " + dv[i]["contacttel"] + " " + dv[i]["reason"] + " ");
                             }
-                            string_strtitle = "<div class=contleave title='" + HttpUtility.HtmlAttributeEncode(leave.Replace("'", "")) + "'>&nbsp;</div>";
-                            dtc4.Controls.Add(new LiteralControl(string_strtitle));
+                            busyCellHtml = "<div class=contleave title='" + HttpUtility.HtmlAttributeEncode(bookingsText.Replace("'", "")) + "'>&nbsp;</div>";
+                            dtc4.Controls.Add(new LiteralControl(busyCellHtml));
                             dtc4.Attributes.Add("class", "cell busy");
                             dtr.Cells.Add(dtc4);
                             continue;
                         }
-                        leaveStr = TimeColReation(k);
+                        slotTime = TimeColReation(k);
                         dtc4.Controls.Add(new LiteralControl("&nbsp;"));
-                        dtc4.Attributes.Add("data-time", leaveStr);
+                        dtc4.Attributes.Add("data-time", slotTime);
                         dtr.Cells.Add(dtc4);
                     }
                 }
@@ -167,62 +166,62 @@ namespace Car.Car
         }
         public string TimeColReation(int colIndex)
         {
-            string str_time = "00:00:00";
+            string time = "00:00:00";
             switch (colIndex)
             {
                 case 1:
-                    str_time = "8:00:00"; break;
+                    time = "8:00:00"; break;
                 case 2:
-                    str_time = "8:00:00"; break;
+                    time = "8:00:00"; break;
                 case 3:
-                    str_time = "8:30:00"; break;
+                    time = "8:30:00"; break;
                 case 4:
-                    str_time = "9:00:00"; break;
+                    time = "9:00:00"; break;
                 case 5:
-                    str_time = "9:30:00"; break;
+                    time = "9:30:00"; break;
                 case 6:
-                    str_time = "10:00:00"; break;
+                    time = "10:00:00"; break;
                 case 7:
-                    str_time = "10:30:00"; break;
+                    time = "10:30:00"; break;
                 case 8:
-                    str_time = "11:00:00"; break;
+                    time = "11:00:00"; break;
                 case 9:
-                    str_time = "11:30:00"; break;
+                    time = "11:30:00"; break;
                 case 10:
-                    str_time = "12:00:00"; break;
+                    time = "12:00:00"; break;
                 case 11:
-                    str_time = "12:30:00"; break;
+                    time = "12:30:00"; break;
                 case 12:
-                    str_time = "13:00:00"; break;
+                    time = "13:00:00"; break;
                 case 13:
-                    str_time = "13:30:00"; break;
+                    time = "13:30:00"; break;
                 case 14:
-                    str_time = "14:00:00"; break;
+                    time = "14:00:00"; break;
                 case 15:
-                    str_time = "14:30:00"; break;
+                    time = "14:30:00"; break;
                 case 16:
-                    str_time = "15:00:00"; break;
+                    time = "15:00:00"; break;
                 case 17:
-                    str_time = "15:30:00"; break;
+                    time = "15:30:00"; break;
                 case 18:
-                    str_time = "16:00:00"; break;
+                    time = "16:00:00"; break;
                 case 19:
-                    str_time = "16:30:00"; break;
+                    time = "16:30:00"; break;
                 case 20:
-                    str_time = "17:00:00"; break;
+                    time = "17:00:00"; break;
                 case 21:
-                    str_time = "17:30:00"; break;
+                    time = "17:30:00"; break;
                 case 22:
-                    str_time = "18:00:00"; break;
+                    time = "18:00:00"; break;
                 case 23:
-                    str_time = "18:30:00"; break;
+                    time = "18:30:00"; break;
                 case 24:
-                    str_time = "19:00:00"; break;
+                    time = "19:00:00"; break;
                 case 25:
-                    str_time = "19:30:00"; break;
+                    time = "19:30:00"; break;
                    
             }
-            return str_time;
+            return time;
         }
     }
 }

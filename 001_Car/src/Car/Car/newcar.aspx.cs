@@ -54,7 +54,7 @@ namespace Car.Car
                 Helper.FillTimes(ddl_starttime);
                 Helper.FillTimes(ddl_endtime);
 
-                if ((Helper.GetWebconfig("allow_apply_select_car")??"") == "1")
+                if (Helper.GetWebconfig("allow_apply_select_car") == "1")
                 {
                     string sql = @" select id, carname, carnum,num,color, uid, displayname ,Tel,avtor from car_lists left join users_users on car_lists.duid=users_users.uid ";
                     rpt_car.DataSource = DBHelper.Instance.ExeDataSet(sql);
@@ -193,7 +193,7 @@ namespace Car.Car
             to2 = txt_to2.Text;
 
             usecartype = rbl_usecartype.SelectedItem.Value;
-            if ((Helper.GetWebconfig("allow_apply_select_car")??"") == "1")
+            if (Helper.GetWebconfig("allow_apply_select_car") == "1")
             {
                 carname = Request["__carname"];
                 carid = Request["__carid"];
@@ -395,14 +395,14 @@ INSERT INTO  [car_booklists]
 
             };
 
-            object newValue = DBHelper.Instance.ExeScalar(sql, sps);
+            object newId = DBHelper.Instance.ExeScalar(sql, sps);
 
             #region send mail
             if (Helper.IsSendmail)
             {
                 // 向审批人发送
                 string subject = "[new]" + appusername + "申请新的用车，请及时审批.";
-                string body =CarSendMail.GetMailContent(int.Parse(newValue.ToString()));
+                string body =CarSendMail.GetMailContent(int.Parse(newId.ToString()));
                 if (audit1uid=="0"  && audit2uid=="0" )
                 {  
                   //send to admin

@@ -17,10 +17,10 @@ namespace Car.admin
             GridViewRow row = GridView1.Rows[e.RowIndex];
 
             DropDownList ddl = row.FindControl("ddl_drivers") as DropDownList;
-            String txt = ddl.SelectedItem.Text;
-            String val = ddl.SelectedItem.Value;
-            this.SqlDataSource1.UpdateParameters["dusername"].DefaultValue = txt;
-            this.SqlDataSource1.UpdateParameters["duid"].DefaultValue = val;
+            String driverName = ddl.SelectedItem.Text;
+            String driverUid = ddl.SelectedItem.Value;
+            this.SqlDataSource1.UpdateParameters["dusername"].DefaultValue = driverName;
+            this.SqlDataSource1.UpdateParameters["duid"].DefaultValue = driverUid;
         }
     }
 }
