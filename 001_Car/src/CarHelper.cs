@@ -24,16 +24,14 @@ select users_users.uid, users_users.displayname as username from users_users whe
 select uid from users_usersinroles where rolename='Drivers'
 ) ";
 
-        DataSet ds = Helper.GetCache("drivers", sql) as DataSet;
-        return ds;
+        return Helper.GetCache("drivers", sql) as DataSet;
     }
 
     public static DataSet GetCar()
     {
         string sql = " select id,carname from car_lists order by carname asc ";
 
-        DataSet ds = Helper.GetCache("car", sql) as DataSet;
-        return ds;
+        return Helper.GetCache("car", sql) as DataSet;
     }
 
     public static string ApiKey
@@ -98,15 +96,15 @@ group by displayname ,department  ,users_users.uid
 
     public static void BindAuditUser1(System.Web.UI.WebControls.DropDownList ddl_to)
     {
-        string pth = "~/app_data/audit_text_cn.txt";
-        string[] strs = System.IO.File.ReadAllLines(HttpContext.Current.Server.MapPath(pth));
-        DataSet ds1 = GetAuditUser1(UserHelper.GetUserId);
+        string path = "~/app_data/audit_text_cn.txt";
+        string[] groupTitles = System.IO.File.ReadAllLines(HttpContext.Current.Server.MapPath(path));
+        DataSet ds = GetAuditUser1(UserHelper.GetUserId);
 
-        DataTable dt1 = ds1.Tables[0];
-        DataTable dt2 = ds1.Tables[1];
-        DataTable dt3 = ds1.Tables[2];
+        DataTable dt1 = ds.Tables[0];
+        DataTable dt2 = ds.Tables[1];
+        DataTable dt3 = ds.Tables[2];
 
-        System.Web.UI.WebControls.ListItem item1 = new System.Web.UI.WebControls.ListItem(strs[0], "");
+        System.Web.UI.WebControls.ListItem item1 = new System.Web.UI.WebControls.ListItem(groupTitles[0], "");
         item1.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(item1);
 
@@ -115,7 +113,7 @@ group by displayname ,department  ,users_users.uid
             ddl_to.Items.Add(new System.Web.UI.WebControls.ListItem(dr["displayname"].ToString(), dr["uid"].ToString()));
         }
 
-        System.Web.UI.WebControls.ListItem item2 = new System.Web.UI.WebControls.ListItem(strs[1], "");
+        System.Web.UI.WebControls.ListItem item2 = new System.Web.UI.WebControls.ListItem(groupTitles[1], "");
         item2.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(item2);
         foreach (DataRow dr in dt2.Rows)
@@ -123,7 +121,7 @@ group by displayname ,department  ,users_users.uid
             ddl_to.Items.Add(new System.Web.UI.WebControls.ListItem(dr["displayname"].ToString(), dr["uid"].ToString()));
         }
 
-        System.Web.UI.WebControls.ListItem item3 = new System.Web.UI.WebControls.ListItem(strs[2], "");
+        System.Web.UI.WebControls.ListItem item3 = new System.Web.UI.WebControls.ListItem(groupTitles[2], "");
         item3.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(item3);
         foreach (DataRow dr in dt3.Rows)
@@ -135,16 +133,16 @@ group by displayname ,department  ,users_users.uid
 
     public static void BindAuditUser2(System.Web.UI.WebControls.DropDownList ddl_to)
     {
-        string pth = "~/app_data/audit_text_cn2.txt";
-        string[]strs = System.IO.File.ReadAllLines (HttpContext.Current.Server.MapPath( pth ));
-        DataSet ds1 = GetAuditUser2(UserHelper.GetUserId);
+        string path = "~/app_data/audit_text_cn2.txt";
+        string[]groupTitles = System.IO.File.ReadAllLines (HttpContext.Current.Server.MapPath( path ));
+        DataSet ds = GetAuditUser2(UserHelper.GetUserId);
 
-        DataTable dt0 = ds1.Tables[0];
-        DataTable dt1 = ds1.Tables[1];
-        DataTable dt2 = ds1.Tables[2];
-        DataTable dt3 = ds1.Tables[3];
+        DataTable dt0 = ds.Tables[0];
+        DataTable dt1 = ds.Tables[1];
+        DataTable dt2 = ds.Tables[2];
+        DataTable dt3 = ds.Tables[3];
 
-        System.Web.UI.WebControls.ListItem item1 = new System.Web.UI.WebControls.ListItem(strs[0], "");
+        System.Web.UI.WebControls.ListItem item1 = new System.Web.UI.WebControls.ListItem(groupTitles[0], "");
         item1.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(item1);
 
@@ -153,7 +151,7 @@ group by displayname ,department  ,users_users.uid
             ddl_to.Items.Add(new System.Web.UI.WebControls.ListItem(dr["displayname"].ToString(), dr["uid"].ToString()));
         }
 
-        System.Web.UI.WebControls.ListItem item2 = new System.Web.UI.WebControls.ListItem(strs[1], "");
+        System.Web.UI.WebControls.ListItem item2 = new System.Web.UI.WebControls.ListItem(groupTitles[1], "");
         item2.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(item2);
         foreach (DataRow dr in dt1.Rows)
@@ -162,7 +160,7 @@ group by displayname ,department  ,users_users.uid
         }
 
 
-        System.Web.UI.WebControls.ListItem item3 = new System.Web.UI.WebControls.ListItem(strs[2], "");
+        System.Web.UI.WebControls.ListItem item3 = new System.Web.UI.WebControls.ListItem(groupTitles[2], "");
         item3.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(item3);
         foreach (DataRow dr in dt2.Rows)
@@ -171,7 +169,7 @@ group by displayname ,department  ,users_users.uid
         }
 
 
-        System.Web.UI.WebControls.ListItem item4 = new System.Web.UI.WebControls.ListItem(strs[3], "");
+        System.Web.UI.WebControls.ListItem item4 = new System.Web.UI.WebControls.ListItem(groupTitles[3], "");
         item4.Attributes.Add("style", "color:orange");
         ddl_to.Items.Add(item4);
         foreach (DataRow dr in dt3.Rows)
@@ -182,13 +180,12 @@ group by displayname ,department  ,users_users.uid
 
     public static DataSet GetAuditUser2(int uid)
     {
-        object datdep = "";
-        datdep = DBHelper.Instance.ExeScalar(" select department from users_users where uid=" + uid);
-        if (!(datdep != null && datdep != DBNull.Value))
+        object department = DBHelper.Instance.ExeScalar(" select department from users_users where uid=" + uid);
+        if (!(department != null && department != DBNull.Value))
         {
-            datdep = "";
+            department = "";
         }
-        datdep = datdep.ToString().Replace("'", "''");
+        department = department.ToString().Replace("'", "''");
 
 
         string sql = "";
@@ -196,7 +193,7 @@ group by displayname ,department  ,users_users.uid
            
 select department+'-'+displayname as displayname ,users_users.uid from users_users left join users_usersinroles
 on users_users.uid=users_usersinroles.uid
-where (rolename='manager') and department='" + datdep + @"'
+where (rolename='manager') and department='" + department + @"'
 group by displayname ,department  ,users_users.uid           
             ";
 
@@ -216,7 +213,7 @@ group by displayname ,department  ,users_users.uid
            
 select department+'-'+displayname as displayname ,users_users.uid from users_users left join users_usersinroles
 on users_users.uid=users_usersinroles.uid
-where (rolename='manager') and department<>'" + datdep + @"'
+where (rolename='manager') and department<>'" + department + @"'
 group by displayname ,department  ,users_users.uid           
             ";
 
@@ -236,13 +233,12 @@ group by displayname ,department  ,users_users.uid
     public static DataSet GetAuditUser1(int uid)
     {
 
-        object datdep = "";
-        datdep = DBHelper.Instance.ExeScalar(" select department from users_users where uid=" + uid);
-        if (!(datdep != null && datdep != DBNull.Value))
+        object department = DBHelper.Instance.ExeScalar(" select department from users_users where uid=" + uid);
+        if (!(department != null && department != DBNull.Value))
         {
-            datdep = "";
+            department = "";
         }
-        datdep = datdep.ToString().Replace("'", "''");
+        department = department.ToString().Replace("'", "''");
 
 
         string sql = "";
@@ -250,7 +246,7 @@ group by displayname ,department  ,users_users.uid
            
 select department+'-'+displayname as displayname ,users_users.uid from users_users left join users_usersinroles
 on users_users.uid=users_usersinroles.uid
-where (rolename='Supervisor') and department='" + datdep + @"'
+where (rolename='Supervisor') and department='" + department + @"'
 group by displayname ,department  ,users_users.uid           
             ";
 
@@ -260,7 +256,7 @@ group by displayname ,department  ,users_users.uid
            
 select department+'-'+displayname as displayname ,users_users.uid from users_users left join users_usersinroles
 on users_users.uid=users_usersinroles.uid
-where (rolename='Supervisor') and department<>'" + datdep + @"'
+where (rolename='Supervisor') and department<>'" + department + @"'
 group by displayname ,department  ,users_users.uid           
             ";
 

@@ -26,18 +26,18 @@ public class Sms
             string account = Helper.GetWebconfig("mobile_account");
             string password = Helper.GetWebconfig("mobile_password");
             string url = Helper.GetWebconfig("mobile_url");
-            string reg = "account={0}&password={1}&mobile={2}&content={3}";
+            string postDataFormat = "account={0}&password={1}&mobile={2}&content={3}";
             UTF8Encoding utf8encoding = new UTF8Encoding();
-            byte[] arrRequest = utf8encoding.GetBytes(string.Format(reg, HttpUtility.UrlEncode(account), HttpUtility.UrlEncode(password), HttpUtility.UrlEncode(mobile), HttpUtility.UrlEncode(content)));
+            byte[] postData = utf8encoding.GetBytes(string.Format(postDataFormat, HttpUtility.UrlEncode(account), HttpUtility.UrlEncode(password), HttpUtility.UrlEncode(mobile), HttpUtility.UrlEncode(content)));
 
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
             webRequest.Method = "POST";
             webRequest.ContentType = "application/x-www-form-urlencoded;charset=UTF-8";
-            webRequest.ContentLength = arrRequest.Length;
+            webRequest.ContentLength = postData.Length;
 
             using (Stream httpstream = webRequest.GetRequestStream())
             {
-                httpstream.Write(arrRequest, 0, arrRequest.Length);
+                httpstream.Write(postData, 0, postData.Length);
                 httpstream.Flush();
                 httpstream.Close();
             }

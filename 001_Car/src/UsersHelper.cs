@@ -91,13 +91,13 @@ public class UsersHelper
         return true;
     }
 
-    public static void BindDept(DropDownList ddl, bool flag)
+    public static void BindDept(DropDownList ddl, bool addAll)
     {
         ddl.DataSource = DBHelper.Instance.ExeDataSet(" select catname from users_dept order by orderid asc, catname asc ");
         ddl.DataTextField = "catname";
         ddl.DataValueField = "catname";
         ddl.DataBind();
-        if (flag)
+        if (addAll)
         {
             ddl.Items.Insert(0, new ListItem("全部", ""));
         }

@@ -26,25 +26,25 @@ namespace Worklog
 
             string uid = Request.QueryString["uid"];
             string code = Request.QueryString["code"];
-            string pwds = pwd.Text;
+            string newPassword = pwd.Text;
             string key = "changepwd_c" + uid;
             if (Cache[key] != null)
             {
-                int c=int.Parse(Cache[key].ToString());
-                if (c>5)
+                int attemptCount=int.Parse(Cache[key].ToString());
+                if (attemptCount>5)
                 {
                     Helper.Result(this,"你多次修改失败，系统暂停修改密码");
                     return ;
                 }
-                c++;
-                Cache.Insert(key, c, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
+                attemptCount++;
+                Cache.Insert(key, attemptCount, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
             else
             {
                 Cache.Insert(key, 0, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
 
-            if (UsersHelper.GetPwd(int.Parse(uid),code,pwds))
+            if (UsersHelper.GetPwd(int.Parse(uid),code,newPassword))
             {
                 Helper.Result(this, "修改成功");
             }

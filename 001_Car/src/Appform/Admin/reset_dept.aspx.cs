@@ -14,12 +14,12 @@ namespace Appform.Admin
         }
         protected void Button1_Click(object sender, EventArgs e)
         {
-            String s = @"
+            String sql = @"
 truncate table users_dept
 insert into users_dept(catname)
 select distinct Department from users_users 
 ";
-            DBHelper.Instance.ExeNonquery(s); 
+            DBHelper.Instance.ExeNonquery(sql); 
             Helper.Result(this, "操作成功");
         }
     }

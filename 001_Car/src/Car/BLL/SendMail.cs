@@ -354,7 +354,7 @@ namespace Car.BLL
 
 
 
-      public static DataTable GetOutlookCalendar(int catid, DateTime dt)
+      public static DataTable GetOutlookCalendar(int carid, DateTime dt)
     {
         string sDt = dt.ToString("yyyy-MM-dd HH:mm:ss");
         string sql = "";
@@ -363,7 +363,7 @@ namespace Car.BLL
                     car_booklists.begintime, 
                     car_booklists.endtime, 
                     car_booklists.contactname + '(' + car_booklists.numbers + '人) ' + car_booklists.reason  AS title ";
-        sql += " from car_booklists   where begintime>'" + sDt + "' and carid=" + catid + " and process<>2 and process<>4   ";
+        sql += " from car_booklists   where begintime>'" + sDt + "' and carid=" + carid + " and process<>2 and process<>4   ";
 
         DataSet ds = DBHelper.Instance.ExeDataSet(sql);
         return ds.Tables[0];

@@ -54,7 +54,7 @@ namespace Dotnet.Admin
         protected void Button1_Click(object sender, EventArgs e)
         {
             string sql = "";
-            string abspath = "";
+            string uploadPath = "";
             string defaultpwd = Helper.GetWebconfig("default_password");
             SqlParameter[] pwdparameter = { new SqlParameter("@password", Helper.Encrypt(defaultpwd)) };
 
@@ -65,8 +65,8 @@ namespace Dotnet.Admin
                     Helper.Result(this, "请上传Excel文件（.xls或.xlsx）");
                     return;
                 }
-                abspath = "../temp/"+ DateTime.Now.ToString("yyyyMMddHHmmss") + ext;
-                FileUpload1.SaveAs(Server.MapPath(abspath));
+                uploadPath = "../temp/"+ DateTime.Now.ToString("yyyyMMddHHmmss") + ext;
+                FileUpload1.SaveAs(Server.MapPath(uploadPath));
 
                 if (cb_del.Checked)
                 {
@@ -98,7 +98,7 @@ namespace Dotnet.Admin
                     DBHelper.Instance.ExeNonquery(sql, pwdparameter);
                 }
 
-                DataTable dt = ExcelHelper.ExcelToTable(abspath);
+                DataTable dt = ExcelHelper.ExcelToTable(uploadPath);
 
                 SqlConnection dbConnection = new SqlConnection(Helper.GetCon());
 
@@ -202,30 +202,29 @@ namespace Dotnet.Admin
 
         }
 
-        #region 将一个DateTable插入数据库
+        #region 将一个DataTable插入数据库
         /// <summary>
-        /// 将一个DateTable插入数据库
+        /// 将一个DataTable插入数据库
         /// </summary>
         /// <param name="strTableName">数据表</param>
         /// <param name="dtData">数据集</param>
         public  void BuckCopy(string  strTableName, DataTable dtData)
         {
             string ConStr = Helper.GetCon("connectionString");
-            DataTable aa=new DataTable();
-            using (SqlBulkCopy sqlRevdBulkCopy = new SqlBulkCopy(ConStr, SqlBulkCopyOptions.KeepIdentity))//引用SqlBulkCopy
+            using (SqlBulkCopy bulkCopy = new SqlBulkCopy(ConStr, SqlBulkCopyOptions.KeepIdentity))//引用SqlBulkCopy
             {
-                sqlRevdBulkCopy.DestinationTableName = strTableName; //数据库中对应的表名
+                bulkCopy.DestinationTableName = strTableName; //数据库中对应的表名
                 
               
 
                 for (int i = 0; i < list.Count; i++)
                 {
-                    sqlRevdBulkCopy.ColumnMappings.Add(list[i][1], list[i][0]);
+                    bulkCopy.ColumnMappings.Add(list[i][1], list[i][0]);
                 }
 
 
-                sqlRevdBulkCopy.WriteToServer(dtData);//写入DateTable
-                sqlRevdBulkCopy.Close();
+                bulkCopy.WriteToServer(dtData);//写入DataTable
+                bulkCopy.Close();
             }
         }
         #endregion

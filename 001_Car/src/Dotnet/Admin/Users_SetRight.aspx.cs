@@ -127,14 +127,14 @@ namespace Dotnet.Admin
 
             }
 
-            string[] myrights = (string[])rights.ToArray(typeof(string));
+            string[] roles = (string[])rights.ToArray(typeof(string));
            
 
 
             if (uid > 0)
             {
 
-                UsersHelper.UpdateUserRoles(uid, myrights);
+                UsersHelper.UpdateUserRoles(uid, roles);
                  Helper.ResultRefresh(this, "操作成功");
 
 
@@ -148,18 +148,18 @@ namespace Dotnet.Admin
                 string[] suids = uids.Split(',');
 
 
-                foreach (string myroleid in myrights)
+                foreach (string roleName in roles)
                 {
 
 
                     foreach (string suid in suids)
                     {
-                        if (myroleid != "" && suid != "")
+                        if (roleName != "" && suid != "")
                         {
-                            sqladd += " if(not exists(select * from users_usersinroles where uid=" + suid + " and rolename='"+myroleid.Replace("'", "''")+"' ))\r\n"+
+                            sqladd += " if(not exists(select * from users_usersinroles where uid=" + suid + " and rolename='"+roleName.Replace("'", "''")+"' ))\r\n"+
 	                              
                                     " begin\r\n"+ 
-                                    " insert into users_usersinroles(uid,rolename) values(" + suid + ",'" + myroleid.Replace("'", "''") + "' )\r\n" +
+                                    " insert into users_usersinroles(uid,rolename) values(" + suid + ",'" + roleName.Replace("'", "''") + "' )\r\n" +
                                     " end  ; ";
                         }
                     }

@@ -20,14 +20,12 @@ namespace Helpdesk.Admin
         {
 
             String temp_path = Server.MapPath(AppHelper.GetAppPath() + "temp");
-            bool b = Directory.Exists(temp_path);
-            if (b)
+            if (Directory.Exists(temp_path))
             {
                 Directory.Delete(temp_path, true);
             }
 
-            b = Directory.Exists(temp_path);
-            if (!b)
+            if (!Directory.Exists(temp_path))
             {
                 Directory.CreateDirectory(temp_path);
             }
@@ -44,32 +42,31 @@ namespace Helpdesk.Admin
 
         public String GetTable()
         {
-            String keyname = System.IO.File.ReadAllText(Server.MapPath("~/app_data/keep_db.txt"));
+            String keepTables = System.IO.File.ReadAllText(Server.MapPath("~/app_data/keep_db.txt"));
 
             String script = "";
 
-            SqlDataReader objValue = DBHelper.Instance.ExeDataReader(" select name from sysobjects where type='U' ");
+            SqlDataReader reader = DBHelper.Instance.ExeDataReader(" select name from sysobjects where type='U' ");
 
-            String col = "";
-            while (objValue.Read())
+            String tableName = "";
+            while (reader.Read())
             {
-                col = objValue["name"].ToString().ToLower();
-                if (Array.IndexOf(keyname.Split(), col) >= 0)
+                tableName = reader["name"].ToString().ToLower();
+                if (Array.IndexOf(keepTables.Split(), tableName) >= 0)
                 {
 
                     continue;
                 }
-                script = script + " truncate table " + col + " ; ";
+                script = script + " truncate table " + tableName + " ; ";
             }
-            objValue.Close();
+            reader.Close();
 
             return script;
 
         }
         protected void btn_back_ext_Click(object sender, EventArgs e)
         {
-            bool b= !Directory.Exists(Server.MapPath("../dbback"));
-            if (b)
+            if (!Directory.Exists(Server.MapPath("../dbback")))
             {
                 Directory.CreateDirectory(Server.MapPath("../dbback"));
             }
@@ -86,12 +83,12 @@ namespace Helpdesk.Admin
         protected void btn_install_ext_Click(object sender, EventArgs e)
         {
             System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(Helper.GetCon());
-            String sql = conn.Database + ".sql";
+            String scriptFile = conn.Database + ".sql";
 
             try
             {
                 // Open the text file using a stream reader.
-                using (StreamReader sr = new StreamReader(Server.MapPath("~/app_data/" + sql)))
+                using (StreamReader sr = new StreamReader(Server.MapPath("~/app_data/" + scriptFile)))
                 {
                     conn.Open();
                     while (!sr.EndOfStream)

@@ -14,7 +14,7 @@ namespace Helpdesk.Install
 
         }
 
-        protected void Button1_Click(object sender, EventArgs ee)
+        protected void Button1_Click(object sender, EventArgs e)
         {
             var apppath = Request.ApplicationPath;
             if (!apppath.EndsWith("/"))
@@ -155,7 +155,7 @@ namespace Helpdesk.Install
 
         }
 
-        public static bool WriteWebConfig(string FileName,string conn,string appname)
+        public static bool WriteWebConfig(string FileName,string conn,string apppath)
         {
             try
             {
@@ -185,7 +185,7 @@ namespace Helpdesk.Install
                     {
                         if (childNode.Attributes["key"].Value.ToLower() == "apppath")
                         {
-                            childNode.Attributes["value"].Value = appname;
+                            childNode.Attributes["value"].Value = apppath;
                             isset = true;
                             break;
                         }
@@ -221,16 +221,16 @@ namespace Helpdesk.Install
         public static void  DeleteDatabase(string conn,string dbname)
         {
             string quotedName = "[" + (dbname ?? "").Replace("]", "]]") + "]";
-            string sqlcmd = string.Format("EXEC msdb.dbo.sp_delete_database_backuphistory @database_name = @dbname; ALTER DATABASE {0} SET SINGLE_USER WITH ROLLBACK IMMEDIATE; DROP DATABASE {0}", quotedName);
+            string sql = string.Format("EXEC msdb.dbo.sp_delete_database_backuphistory @database_name = @dbname; ALTER DATABASE {0} SET SINGLE_USER WITH ROLLBACK IMMEDIATE; DROP DATABASE {0}", quotedName);
             try
             {
                 using (SqlConnection sqlcon = new SqlConnection(conn))
                 {
-                    SqlCommand sqlcmds = new SqlCommand(sqlcmd);
-                    sqlcmds.Parameters.AddWithValue("@dbname", dbname ?? "");
-                    sqlcmds.Connection = sqlcon;
+                    SqlCommand cmd = new SqlCommand(sql);
+                    cmd.Parameters.AddWithValue("@dbname", dbname ?? "");
+                    cmd.Connection = sqlcon;
                     sqlcon.Open();
-                    sqlcmds.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
                     sqlcon.Close();
                 }
 
@@ -244,15 +244,15 @@ namespace Helpdesk.Install
         public static Boolean CreateDatabase(string conn, string dbname)
         {
 
-            string sqlcmd = string.Format("CREATE DATABASE [{0}] ", (dbname ?? "").Replace("]", "]]"));
+            string sql = string.Format("CREATE DATABASE [{0}] ", (dbname ?? "").Replace("]", "]]"));
             try
             {
                 using (SqlConnection sqlcon = new SqlConnection(conn))
                 {
-                    SqlCommand sqlcmds = new SqlCommand(sqlcmd);
-                    sqlcmds.Connection = sqlcon;
+                    SqlCommand cmd = new SqlCommand(sql);
+                    cmd.Connection = sqlcon;
                     sqlcon.Open();
-                    sqlcmds.ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
                     sqlcon.Close();
                 }
                 return true;
