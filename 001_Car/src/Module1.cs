@@ -2,7 +2,7 @@ using System;
 
 internal partial class Module1
 {
-	internal static unsafe tagPOINT* qem(CDrawIsoPlotObj* self, tagPOINT* point, D2* pos)
+	internal static unsafe tagPOINT* DrawIsoPlotObj_PosToPoint(CDrawIsoPlotObj* self, tagPOINT* point, D2* pos)
 	{
 		// Each axis is divided by its own factor (+144 for x, +148 for y) and truncated toward
 		// zero. For example, x 2.5 with factor 0.5 gives 5, and -0.7 with factor 1 gives 0.
@@ -21,13 +21,13 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe int qey(CDrawLumDatObj* self, CDC* apDC, CRect* aRect)
+	internal static unsafe int DrawLumDatObj_GetHeight(CDrawLumDatObj* self, CDC* apDC, CRect* aRect)
 	{
 		// Returns the height as bottom (offset 12) minus top (offset 4).
 		return *(int*)((nint)aRect + 12) - *(int*)((nint)aRect + 4);
 	}
 
-	internal static unsafe int qez(CDrawLumDatObj* self, CPen* pen)
+	internal static unsafe int DrawLumDatObj_CreatePen(CDrawLumDatObj* self, CPen* pen)
 	{
 		// The LOGPEN is built inside the object at +28: style from +20, width.x from +24, width.y
 		// 1, colour from +4. It is rewritten on every call.
@@ -39,7 +39,7 @@ internal partial class Module1
 		return uky((CGdiObject*)pen, (void*)CreatePenIndirect((tagLOGPEN*)logPen));
 	}
 
-	internal static unsafe int qfa(CDrawLumDatObj* self, CBrush* brush)
+	internal static unsafe int DrawLumDatObj_CreateBrush(CDrawLumDatObj* self, CBrush* brush)
 	{
 		// The LOGBRUSH is built inside the object at +44: style from +16, colour from +12, hatch
 		// 0.
@@ -50,7 +50,7 @@ internal partial class Module1
 		return uky((CGdiObject*)brush, (void*)CreateBrushIndirect((tagLOGBRUSH*)logBrush));
 	}
 
-	internal static unsafe EDrawObjType qfc(CDrawLumObj* self)
+	internal static unsafe EDrawObjType DrawLumObj_GetType(CDrawLumObj* self)
 	{
 		return (EDrawObjType)4;
 	}
@@ -60,7 +60,7 @@ internal partial class Module1
 		qhg((CDrawObj*)self);
 	}
 
-	internal static unsafe void qfj(CDrawLumObj* self, CRect* rect, CDrawManager* pDrawman)
+	internal static unsafe void DrawLumObj_ExtendRect(CDrawLumObj* self, CRect* rect, CDrawManager* pDrawman)
 	{
 		// vmg is called again after every item, so the loop bound follows any change qfk makes to
 		// the count.
@@ -79,12 +79,12 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void qfp(CDrawManager* self)
+	internal static unsafe void DrawManager_Destroy(CDrawManager* self)
 	{
 		delete(*(int*)((nint)self + 4));
 	}
 
-	internal static unsafe void qgf(CDrawManager* self, EViewDir aViewDir)
+	internal static unsafe void DrawManager_SetViewDir(CDrawManager* self, EViewDir aViewDir)
 	{
 		*(int*)((nint)self + 48) = (int)aViewDir;
 		// Views 1..7 map to cases 0..6. Any other value is still stored at +48 but leaves the
@@ -115,7 +115,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void qgj(CDrawManager* self, CRect* rect)
+	internal static unsafe void DrawManager_InitEmptyRect(CDrawManager* self, CRect* rect)
 	{
 		*(int*)rect = 16380;
 		*(int*)((nint)rect + 8) = -16380;
@@ -123,19 +123,19 @@ internal partial class Module1
 		*(int*)((nint)rect + 12) = 16380;
 	}
 
-	internal static unsafe void qgq(CDrawManager* self, Pos* pCamera)
+	internal static unsafe void DrawManager_SetCamera(CDrawManager* self, Pos* pCamera)
 	{
 		ubh(*(int*)((nint)self + 4), pCamera);
 		voa(*(int*)((nint)self + 4));
 		*(int*)((nint)self + 48) = 0;
 	}
 
-	internal static unsafe void qgr(CDrawManager* self, EProjMethod aProjMethod)
+	internal static unsafe void DrawManager_SetProjMethod(CDrawManager* self, EProjMethod aProjMethod)
 	{
 		*(int*)self = (int)aProjMethod;
 	}
 
-	internal static unsafe void qgu(CDrawManager* self, float z)
+	internal static unsafe void DrawManager_SetZoom(CDrawManager* self, float z)
 	{
 		// Zoom is clamped to [0.001, 1000]. A NaN fails both tests and is stored unchanged.
 		if (z < 0.001f)
@@ -157,23 +157,23 @@ internal partial class Module1
 		*(float*)((nint)self + 64) = z;
 	}
 
-	internal static unsafe EDrawObjType qgv(CDrawMountainObj* self)
+	internal static unsafe EDrawObjType DrawMountainObj_GetType(CDrawMountainObj* self)
 	{
 		return (EDrawObjType)15;
 	}
 
-	internal static unsafe float qhc(CDrawMountainObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawMountainObj_Distance(CDrawMountainObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		// Reports the largest possible distance, so any object giving a real distance ranks
 		// closer.
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qhd(CDrawMountainObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawMountainObj_Draw(CDrawMountainObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe uint qhh(CDrawObj* self, float shade, int useColor)
+	internal static unsafe uint DrawObj_GetShadeColor(CDrawObj* self, float shade, int useColor)
 	{
 		if (useColor != 0)
 		{
@@ -188,7 +188,7 @@ internal partial class Module1
 		return ((uint)grey << 8 | grey) << 8 | grey;
 	}
 
-	internal static unsafe uint qhi(CDrawObj* self, CDC* apDC)
+	internal static unsafe uint DrawObj_GetColor(CDrawObj* self, CDC* apDC)
 	{
 		// GetDeviceCaps index 24 is NUMCOLORS, which reports -1 on devices deeper than 8 bits per
 		// pixel. Only devices with at most two colours get colour 0 instead of the stored colour
@@ -201,7 +201,7 @@ internal partial class Module1
 		return (uint)(*(int*)((nint)self + 4));
 	}
 
-	internal static unsafe void qho(D3* topleftfront, D3* botrightback, D3* p)
+	internal static unsafe void ExtendBoxByPoint(D3* topleftfront, D3* botrightback, D3* p)
 	{
 		// topleftfront keeps the smallest x and the largest y and z, and botrightback keeps the
 		// opposite. A point already inside leaves both unchanged.
@@ -245,7 +245,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void qhp(CDrawObj* self, D3* topleftfront, D3* botrightback, D3* p, float radius)
+	internal static unsafe void DrawObj_ExtendBoxByPointRadius(CDrawObj* self, D3* topleftfront, D3* botrightback, D3* p, float radius)
 	{
 		float frontX = *(float*)topleftfront;
 		float pointX = *(float*)p;
@@ -289,10 +289,10 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void qhq(CRect* rect, CPoint* p)
+	internal static unsafe void ExtendRectByPoint(CRect* rect, CPoint* p)
 	{
 		// Grows the rectangle to include p with y pointing up: top keeps the largest y and bottom
-		// the smallest. This matches the inverted start from qgj.
+		// the smallest. This matches the inverted start from DrawManager_InitEmptyRect.
 		int leftX = *(int*)p;
 		if (*(int*)rect > leftX)
 		{
@@ -315,48 +315,48 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe EDrawObjType qhs(CDrawObsObj* self)
+	internal static unsafe EDrawObjType DrawObsObj_GetType(CDrawObsObj* self)
 	{
 		return (EDrawObjType)8;
 	}
 
-	internal static unsafe EDrawObjType qib(CDrawObstacleObj* self)
+	internal static unsafe EDrawObjType DrawObstacleObj_GetType(CDrawObstacleObj* self)
 	{
 		return (EDrawObjType)9;
 	}
 
-	internal static unsafe float qik(CDrawObstacleObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawObstacleObj_Distance(CDrawObstacleObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qil(CDrawObstacleObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawObstacleObj_Draw(CDrawObstacleObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe EDrawObjType qim(CDrawOrientationObj* self)
+	internal static unsafe EDrawObjType DrawOrientationObj_GetType(CDrawOrientationObj* self)
 	{
 		return (EDrawObjType)24;
 	}
 
-	internal static unsafe void qir(CDrawOrientationObj* self, D3* topleftfront, D3* botrightback, CDrawManager* pDrawman)
+	internal static unsafe void DrawOrientationObj_ExtendBox(CDrawOrientationObj* self, D3* topleftfront, D3* botrightback, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe void qis(CDrawOrientationObj* self, CRect* rect, CDrawManager* pDrawman)
+	internal static unsafe void DrawOrientationObj_ExtendRect(CDrawOrientationObj* self, CRect* rect, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe float qit(CDrawOrientationObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawOrientationObj_Distance(CDrawOrientationObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qiu(CDrawOrientationObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawOrientationObj_Draw(CDrawOrientationObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe CDrawLumDatObj* qiv(CDrawPolar* self)
+	internal static unsafe CDrawLumDatObj* DrawPolar_Clone(CDrawPolar* self)
 	{
 		// Clones self: 248 bytes are allocated and then copy-constructed by qiw. If qiw throws,
 		// constructed stays false and the finally block frees the raw block. A null allocation
@@ -396,7 +396,7 @@ internal partial class Module1
 		*(float*)((nint)self + 180) = value;
 	}
 
-	internal static float qjq(float _X, int _Y)
+	internal static float PowInt(float _X, int _Y)
 	{
 		// Computes a power by repeated squaring. For 2^5 (exponent 101b), the product becomes 2,
 		// then 32 once x has squared to 16. Exponent 0 returns 1, even for x = 0. A negative
@@ -439,62 +439,62 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe EDrawObjType qjr(CDrawPolyBlockObj* self)
+	internal static unsafe EDrawObjType DrawPolyBlockObj_GetType(CDrawPolyBlockObj* self)
 	{
 		return (EDrawObjType)18;
 	}
 
-	internal static unsafe float qjy(CDrawPolyBlockObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawPolyBlockObj_Distance(CDrawPolyBlockObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qjz(CDrawPolyBlockObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawPolyBlockObj_Draw(CDrawPolyBlockObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe EDrawObjType qka(CDrawPolyLineObj* self)
+	internal static unsafe EDrawObjType DrawPolyLineObj_GetType(CDrawPolyLineObj* self)
 	{
 		return (EDrawObjType)19;
 	}
 
-	internal static unsafe float qkh(CDrawPolyLineObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawPolyLineObj_Distance(CDrawPolyLineObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qki(CDrawPolyLineObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawPolyLineObj_Draw(CDrawPolyLineObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe EDrawObjType qkj(CDrawRepAxesObj* self)
+	internal static unsafe EDrawObjType DrawRepAxesObj_GetType(CDrawRepAxesObj* self)
 	{
 		return (EDrawObjType)22;
 	}
 
-	internal static unsafe void qkq(CDrawRepAxesObj* self, D3* topleftfront, D3* botrightback, CDrawManager* pDrawman)
+	internal static unsafe void DrawRepAxesObj_ExtendBox(CDrawRepAxesObj* self, D3* topleftfront, D3* botrightback, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe void qkr(CDrawRepAxesObj* self, CRect* rect, CDrawManager* pDrawman)
+	internal static unsafe void DrawRepAxesObj_ExtendRect(CDrawRepAxesObj* self, CRect* rect, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe float qks(CDrawRepAxesObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawRepAxesObj_Distance(CDrawRepAxesObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qkt(CDrawRepAxesObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawRepAxesObj_Draw(CDrawRepAxesObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe EDrawObjType qku(CDrawRoadSchemeObj* self)
+	internal static unsafe EDrawObjType DrawRoadSchemeObj_GetType(CDrawRoadSchemeObj* self)
 	{
 		return (EDrawObjType)25;
 	}
 
-	internal static unsafe void qky(CDrawRoadSchemeObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawRoadSchemeObj_DrawForViewDir(CDrawRoadSchemeObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 		EViewDir viewDir = qge(pDrawman);
 		// Only views 1 and 5 draw anything; every other view leaves the scheme undrawn.
@@ -508,7 +508,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void qlb(CDrawRoadSchemeObj* self, D3* p)
+	internal static unsafe void DrawRoadSchemeObj_GetCorners(CDrawRoadSchemeObj* self, D3* p)
 	{
 		// The half width is 6.5 when the field at +24 is 6, and 8.25 otherwise.
 		float halfWidth;
@@ -534,66 +534,66 @@ internal partial class Module1
 		uvu((D3*)((nint)p + 84), negativeHalfWidth, 24f, 9f);
 	}
 
-	internal static unsafe float qle(CDrawRoadSchemeObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawRoadSchemeObj_Distance(CDrawRoadSchemeObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qlf(CDrawRoadSchemeObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawRoadSchemeObj_Draw(CDrawRoadSchemeObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe EDrawObjType qlm(CDrawRoomObj* self)
+	internal static unsafe EDrawObjType DrawRoomObj_GetType(CDrawRoomObj* self)
 	{
 		return 0;
 	}
 
-	internal static unsafe float qlu(CDrawRoomObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawRoomObj_Distance(CDrawRoomObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qlv(CDrawRoomObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawRoomObj_Draw(CDrawRoomObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe EDrawObjType qlw(CDrawScreenAxesObj* self)
+	internal static unsafe EDrawObjType DrawScreenAxesObj_GetType(CDrawScreenAxesObj* self)
 	{
 		return (EDrawObjType)23;
 	}
 
-	internal static unsafe void qlx(CDrawScreenAxesObj* self, D3* aTopLeftFront, D3* aBotRightBack, CDrawManager* apDrawman)
+	internal static unsafe void DrawScreenAxesObj_ExtendBox(CDrawScreenAxesObj* self, D3* aTopLeftFront, D3* aBotRightBack, CDrawManager* apDrawman)
 	{
 	}
 
-	internal static unsafe void qly(CDrawScreenAxesObj* self, CRect* aRect, CDrawManager* apDrawman)
+	internal static unsafe void DrawScreenAxesObj_ExtendRect(CDrawScreenAxesObj* self, CRect* aRect, CDrawManager* apDrawman)
 	{
 	}
 
-	internal static unsafe float qmf(CDrawScreenAxesObj* self, CPoint* aMousePos, CDrawManager* apDrawman)
+	internal static unsafe float DrawScreenAxesObj_Distance(CDrawScreenAxesObj* self, CPoint* aMousePos, CDrawManager* apDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qmg(CDrawScreenAxesObj* self, CDC* apDC, CDrawManager* apDrawman)
+	internal static unsafe void DrawScreenAxesObj_Draw(CDrawScreenAxesObj* self, CDC* apDC, CDrawManager* apDrawman)
 	{
 	}
 
-	internal static unsafe EDrawObjType qmh(CDrawShapeObj* self)
+	internal static unsafe EDrawObjType DrawShapeObj_GetType(CDrawShapeObj* self)
 	{
 		return (EDrawObjType)10;
 	}
 
-	internal static unsafe float qmt(CDrawShapeObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
+	internal static unsafe float DrawShapeObj_Distance(CDrawShapeObj* self, CPoint* mouse_pos, CDrawManager* pDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qmu(CDrawShapeObj* self, CDC* pDC, CDrawManager* pDrawman)
+	internal static unsafe void DrawShapeObj_Draw(CDrawShapeObj* self, CDC* pDC, CDrawManager* pDrawman)
 	{
 	}
 
-	internal static unsafe EDrawObjType qmv(CDrawTextualTableObj* self)
+	internal static unsafe EDrawObjType DrawTextualTableObj_GetType(CDrawTextualTableObj* self)
 	{
 		return (EDrawObjType)14;
 	}
@@ -602,15 +602,15 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void qmx(CDrawTextualTableObj* self, D3* aTopLeftFront, D3* aBotRightBack, CDrawManager* apDrawman)
+	internal static unsafe void DrawTextualTableObj_ExtendBox(CDrawTextualTableObj* self, D3* aTopLeftFront, D3* aBotRightBack, CDrawManager* apDrawman)
 	{
 	}
 
-	internal static unsafe void qmy(CDrawTextualTableObj* self, CRect* aRect, CDrawManager* apDrawman)
+	internal static unsafe void DrawTextualTableObj_ExtendRect(CDrawTextualTableObj* self, CRect* aRect, CDrawManager* apDrawman)
 	{
 	}
 
-	internal static unsafe void qnc(CDrawTextualTableObj* self, uint aNChar, uint aNRepCnt)
+	internal static unsafe void DrawTextualTableObj_HandleKey(CDrawTextualTableObj* self, uint aNChar, uint aNRepCnt)
 	{
 		// Only codes 107 and 109 act, raising or lowering the counter at +356 by one per call.
 		// aNRepCnt is ignored and the counter has no bounds.
@@ -627,12 +627,12 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe float qnf(CDrawTextualTableObj* self, CPoint* aMousePos, CDrawManager* apDrawman)
+	internal static unsafe float DrawTextualTableObj_Distance(CDrawTextualTableObj* self, CPoint* aMousePos, CDrawManager* apDrawman)
 	{
 		return float.MaxValue;
 	}
 
-	internal static unsafe void qng(CDrawTextualTableObj* self, CDC* pDC, CDrawManager* apDrawman)
+	internal static unsafe void DrawTextualTableObj_Draw(CDrawTextualTableObj* self, CDC* pDC, CDrawManager* apDrawman)
 	{
 	}
 
@@ -641,12 +641,12 @@ internal partial class Module1
 		uts((CClxSpreadSheet*)((nint)self + 24));
 	}
 
-	internal static unsafe short qni(COpenLine* self, CClxArchive* pArch)
+	internal static unsafe short OpenLine_Serialize(COpenLine* self, CClxArchive* pArch)
 	{
 		return 1;
 	}
 
-	internal static unsafe void qnr(CLumCartesianPage* self, CDataExchange* pDX)
+	internal static unsafe void LumCartesianPage_DoDataExchange(CLumCartesianPage* self, CDataExchange* pDX)
 	{
 		// The base-class exchange runs first, then each control member is bound to its resource
 		// ID. The offsets must match the class layout.
@@ -656,12 +656,12 @@ internal partial class Module1
 		DDX_Control(pDX, 7042, (CWnd*)((nint)self + 452));
 	}
 
-	internal static unsafe AFX_MSGMAP* qns(CLumCartesianPage* self)
+	internal static unsafe AFX_MSGMAP* LumCartesianPage_GetMessageMap(CLumCartesianPage* self)
 	{
 		return (AFX_MSGMAP*)qnt();
 	}
 
-	internal static unsafe void qob(CLumDescriptionPage* self, CDataExchange* pDX)
+	internal static unsafe void LumDescriptionPage_DoDataExchange(CLumDescriptionPage* self, CDataExchange* pDX)
 	{
 		tze((CClxPropertyPage*)self, pDX);
 		DDX_Control(pDX, 7058, (CWnd*)((nint)self + 196));
@@ -701,12 +701,12 @@ internal partial class Module1
 		DDX_Control(pDX, 7059, (CWnd*)((nint)self + 4860));
 	}
 
-	internal static unsafe AFX_MSGMAP* qoc(CLumDescriptionPage* self)
+	internal static unsafe AFX_MSGMAP* LumDescriptionPage_GetMessageMap(CLumDescriptionPage* self)
 	{
 		return (AFX_MSGMAP*)qod();
 	}
 
-	internal static unsafe AFX_MSGMAP* qog(CLumDetailsSheet* self)
+	internal static unsafe AFX_MSGMAP* LumDetailsSheet_GetMessageMap(CLumDetailsSheet* self)
 	{
 		return (AFX_MSGMAP*)qoh();
 	}
@@ -716,7 +716,7 @@ internal partial class Module1
 		vpn(lumType, *(int*)((nint)self + 672));
 	}
 
-	internal static unsafe void qor(CLumDimensionsPage* self, CDataExchange* pDX)
+	internal static unsafe void LumDimensionsPage_DoDataExchange(CLumDimensionsPage* self, CDataExchange* pDX)
 	{
 		tze((CClxPropertyPage*)self, pDX);
 		DDX_Control(pDX, 7039, (CWnd*)((nint)self + 176));
@@ -748,26 +748,26 @@ internal partial class Module1
 		DDX_Control(pDX, 7006, (CWnd*)((nint)self + 4000));
 	}
 
-	internal static unsafe AFX_MSGMAP* qos(CLumDimensionsPage* self)
+	internal static unsafe AFX_MSGMAP* LumDimensionsPage_GetMessageMap(CLumDimensionsPage* self)
 	{
 		return (AFX_MSGMAP*)qot();
 	}
 
-	internal static unsafe void qow(CLumDimensionsPage* self)
+	internal static unsafe void LumDimensionsPage_OnSecondShapeSelChange(CLumDimensionsPage* self)
 	{
 		qoz(self, (ELumShape)txf((CClxComboBox*)((nint)self + 3512)));
 	}
 
-	internal static unsafe void qox(CLumDimensionsPage* self)
+	internal static unsafe void LumDimensionsPage_OnFirstShapeSelChange(CLumDimensionsPage* self)
 	{
 		qoy(self, (ELumShape)txf((CClxComboBox*)((nint)self + 4000)));
 	}
 
-	internal static unsafe int qpb(CLumDimensionsPage* self, int aGiveMsg)
+	internal static unsafe int LumDimensionsPage_ValidateFirstShape(CLumDimensionsPage* self, int aGiveMsg)
 	{
 		// Only the edits the chosen shape uses are checked: one for shape 1, two for shape 2,
 		// three for shape 3. Any other selection passes. The edits at +1776, +1604 and +1948 must
-		// stay paired with the floats that qpd loads from +4, +8 and +12. aGiveMsg is not passed
+		// stay paired with the floats that LumDimensionsPage_LoadFirstShape loads from +4, +8 and +12. aGiveMsg is not passed
 		// on, since tuc always gets 1.
 		int shape = txf((CClxComboBox*)((nint)self + 4000));
 		switch (shape)
@@ -794,7 +794,7 @@ internal partial class Module1
 		return 1;
 	}
 
-	internal static unsafe void qpd(CLumDimensionsPage* self, CLumDat* apLumDat)
+	internal static unsafe void LumDimensionsPage_LoadFirstShape(CLumDimensionsPage* self, CLumDat* apLumDat)
 	{
 		txb((CClxComboBox*)((nint)self + 4000), *(short*)((nint)apLumDat + 624));
 		// The block at +624 holds a short shape selector followed by floats at +4, +8 and +12.
@@ -816,9 +816,9 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe int qpe(CLumDimensionsPage* self, int aGiveMsg)
+	internal static unsafe int LumDimensionsPage_ValidateSecondShape(CLumDimensionsPage* self, int aGiveMsg)
 	{
-		// Same scheme as qpb, using the combo at +3512, the edits at +928, +756 and +1100, and the
+		// Same scheme as LumDimensionsPage_ValidateFirstShape, using the combo at +3512, the edits at +928, +756 and +1100, and the
 		// data block at +640.
 		int shape = txf((CClxComboBox*)((nint)self + 3512));
 		switch (shape)
@@ -845,7 +845,7 @@ internal partial class Module1
 		return 1;
 	}
 
-	internal static unsafe void qpg(CLumDimensionsPage* self, CLumDat* apLumDat)
+	internal static unsafe void LumDimensionsPage_LoadSecondShape(CLumDimensionsPage* self, CLumDat* apLumDat)
 	{
 		txb((CClxComboBox*)((nint)self + 3512), *(short*)((nint)apLumDat + 640));
 		// Same layout as the +624 block, here loading the edits at +928, +756 and +1100.
@@ -866,22 +866,22 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void qph(CLumDimensionsPage* self, CLumDat* apLumDat)
+	internal static unsafe void LumDimensionsPage_LoadAngle(CLumDimensionsPage* self, CLumDat* apLumDat)
 	{
 		// 57.29577951308232 is 180/π: the value is stored in radians and shown in degrees, so
 		// 0.5236 shows as 30.0.
 		uaf((CClxNumEdit*)((nint)self + 1272), *(double*)((nint)apLumDat + 1088) * 57.29577951308232);
 	}
 
-	internal static unsafe void qpi(CLumDimensionsPage* self, CLumDat* apLumDat)
+	internal static unsafe void LumDimensionsPage_SaveAngle(CLumDimensionsPage* self, CLumDat* apLumDat)
 	{
-		// Converts back to radians before storing, the inverse of qph.
+		// Converts back to radians before storing, the inverse of LumDimensionsPage_LoadAngle.
 		vpo(apLumDat, uzd((CClxNumEdit*)((nint)self + 1272)) / 57.29577951308232);
 	}
 
-	internal static unsafe int qpj(CLumDimensionsPage* self, int aGiveMsg)
+	internal static unsafe int LumDimensionsPage_ValidateAngle(CLumDimensionsPage* self, int aGiveMsg)
 	{
-		// Unlike qpb and qpe, this passes aGiveMsg through.
+		// Unlike LumDimensionsPage_ValidateFirstShape and LumDimensionsPage_ValidateSecondShape, this passes aGiveMsg through.
 		return tuc((CClxNumEdit*)((nint)self + 1272), aGiveMsg);
 	}
 
@@ -890,19 +890,19 @@ internal partial class Module1
 		return (CRuntimeClass*)vrn();
 	}
 
-	internal static unsafe void qpr(CLuminaireWarning* self, CDataExchange* pDX)
+	internal static unsafe void LuminaireWarning_DoDataExchange(CLuminaireWarning* self, CDataExchange* pDX)
 	{
 		tvp((CClxDialog*)self, pDX);
 		DDX_Control(pDX, 1113, (CWnd*)((nint)self + 156));
 		DDX_Control(pDX, 1112, (CWnd*)((nint)self + 316));
 	}
 
-	internal static unsafe AFX_MSGMAP* qps(CLuminaireWarning* self)
+	internal static unsafe AFX_MSGMAP* LuminaireWarning_GetMessageMap(CLuminaireWarning* self)
 	{
 		return (AFX_MSGMAP*)qpt();
 	}
 
-	internal static unsafe void qpx(CLumIsoCandelaPage* self, CDataExchange* pDX)
+	internal static unsafe void LumIsoCandelaPage_DoDataExchange(CLumIsoCandelaPage* self, CDataExchange* pDX)
 	{
 		tze((CClxPropertyPage*)self, pDX);
 		DDX_Control(pDX, 7136, (CWnd*)((nint)self + 176));
@@ -910,12 +910,12 @@ internal partial class Module1
 		DDX_Control(pDX, 7137, (CWnd*)((nint)self + 452));
 	}
 
-	internal static unsafe AFX_MSGMAP* qpy(CLumIsoCandelaPage* self)
+	internal static unsafe AFX_MSGMAP* LumIsoCandelaPage_GetMessageMap(CLumIsoCandelaPage* self)
 	{
 		return (AFX_MSGMAP*)qpz();
 	}
 
-	internal static unsafe void qqh(CLumPolarPage* self, CDataExchange* pDX)
+	internal static unsafe void LumPolarPage_DoDataExchange(CLumPolarPage* self, CDataExchange* pDX)
 	{
 		tze((CClxPropertyPage*)self, pDX);
 		DDX_Control(pDX, 7005, (CWnd*)((nint)self + 176));
@@ -923,7 +923,7 @@ internal partial class Module1
 		DDX_Control(pDX, 7002, (CWnd*)((nint)self + 408));
 	}
 
-	internal static unsafe AFX_MSGMAP* qqi(CLumPolarPage* self)
+	internal static unsafe AFX_MSGMAP* LumPolarPage_GetMessageMap(CLumPolarPage* self)
 	{
 		return (AFX_MSGMAP*)qqj();
 	}
